@@ -1,0 +1,15 @@
+using System.Xml.Serialization;
+
+namespace oio.lorbetec.plo._2009._12._31
+{
+    /// <remarks/>
+    public enum ItemChoiceType
+    {
+
+        /// <remarks/>
+        AlternativPersonIdentifikator,
+
+        /// <remarks/>
+        CPRnummerIdentifikator,
+    }
+}

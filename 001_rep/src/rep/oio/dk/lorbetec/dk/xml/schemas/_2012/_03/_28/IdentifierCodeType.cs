@@ -1,0 +1,27 @@
+namespace rep.oio.dk.lorbetec.dk.xml.schemas._2012._03._28 {
+    using System.Xml.Serialization;
+    
+    
+    /// <remarks/>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
+    [global::System.SerializableAttribute()]
+    [global::System.Xml.Serialization.XmlTypeAttribute(Namespace="http://rep.oio.dk/lorbetec.dk/xml/schemas/2012/03/28/")]
+    [global::System.Xml.Serialization.XmlRootAttribute("IdentifierCode", Namespace="http://rep.oio.dk/lorbetec.dk/xml/schemas/2012/03/28/", IsNullable=false)]
+    public enum IdentifierCodeType {
+
+        /// <remarks/>
+        sygehusafdelingsnummer,
+        
+        /// <remarks/>
+        ydernummer,
+        
+        /// <remarks/>
+        lokationsnummer,
+        
+        /// <remarks/>
+        kommunenummer,
+        
+        /// <remarks/>
+        sorkode,
+    }
+}

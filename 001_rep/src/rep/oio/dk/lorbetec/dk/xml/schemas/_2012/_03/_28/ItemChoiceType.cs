@@ -1,0 +1,17 @@
+namespace rep.oio.dk.lorbetec.dk.xml.schemas._2012._03._28 {
+    using System.Xml.Serialization;
+    
+    
+    /// <remarks/>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3082")]
+    [global::System.SerializableAttribute()]
+    [global::System.Xml.Serialization.XmlTypeAttribute(Namespace="http://rep.oio.dk/lorbetec.dk/xml/schemas/2012/03/28/", IncludeInSchema=false)]
+    public enum ItemChoiceType {
+        
+        /// <remarks/>
+        AlternativeIdentifier,
+        
+        /// <remarks/>
+        CivilRegistrationNumber,
+    }
+}

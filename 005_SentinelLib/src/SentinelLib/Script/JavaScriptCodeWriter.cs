@@ -1,0 +1,14 @@
+using dk.dalvilix.ScriptControl;
+using SentinelLib.Exceptions;
+namespace SentinelLib.Script
+{
+    /// <summary>
+    /// Declares ICodeWriter but adds no members of its own here.
+    /// </summary>
+    internal class JavaScriptCodeWriter: ICodeWriter
+    {
+        public JavaScriptCodeWriter()
+        {
+        }
+    }
+}
