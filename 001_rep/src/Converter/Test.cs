@@ -57,7 +57,7 @@ namespace Converter
                 PosErrors errors = null;
                 // The sample is an XML message that is meant to be faulty, so problems are
                 // expected to come back in errors rather than as an empty result.
-                AstEdifact testedi = AstEdifact.FromEmessage(s, out errors, xmltransform.Resource, null, xmlvalidation.Resource);
+                AstEdifact testedi = AstEdifact.FromEmessage(s, ref errors, xmltransform.Resource, null, xmlvalidation.Resource);
                 // The result is discarded; the call only forces the whole tree to be rendered
                 // once.
                 testedi.ToString();
@@ -127,7 +127,7 @@ namespace Converter
         {
             PosErrors errors = null;
             using (Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream(Test.testedi1))
-                AstEdifact.Parse(new StreamReader(s, System.Text.Encoding.GetEncoding("ISO-8859-1")), out errors);
+                AstEdifact.Parse(new StreamReader(s, System.Text.Encoding.GetEncoding("ISO-8859-1")), ref errors);
 
         }
 
@@ -137,20 +137,20 @@ namespace Converter
             PosErrors errors = null;
 
             using (Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream(Test.testedi1))
-                testedi = AstEdifact.Parse(new StreamReader(s, System.Text.Encoding.GetEncoding("ISO-8859-1")), out errors);
+                testedi = AstEdifact.Parse(new StreamReader(s, System.Text.Encoding.GetEncoding("ISO-8859-1")), ref errors);
             // The message is turned into XML and then parsed back, first from memory and then from
             // a file, so both read paths are exercised on the same content.
             XDocument documet = testedi.ToXml11();
 
             using (XmlReader r = documet.CreateReader())
-                testedi = AstEdifact.Parse(r, out errors);
+                testedi = AstEdifact.Parse(r, ref errors);
 
             // Writes to a fixed path on drive C, so this routine needs write access there.
             using (XmlWriter w = XmlWriter.Create(@"c:\sletmig.xml"))
                 documet.WriteTo(w);
 
             using (XmlReader r = XmlReader.Create(@"c:\sletmig.xml"))
-                testedi = AstEdifact.Parse(r, out errors);
+                testedi = AstEdifact.Parse(r, ref errors);
 
         }
 
@@ -160,11 +160,10 @@ namespace Converter
             PosErrors errors = null;
             using (Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream(Converter.Test.testxml11fejl))
             using (XmlReader r = XmlReader.Create(s))
-                testedi = AstEdifact.Parse(r, out errors);
+                testedi = AstEdifact.Parse(r, ref errors);
 
-            // The visitor gets its own errors list, which replaces the one returned by the parse
-            // above.
-            AstXFTX2FTXVisitor xftx2ftx = new AstXFTX2FTXVisitor(out errors);
+            // The visitor adds its errors to the list returned by the parse above.
+            AstXFTX2FTXVisitor xftx2ftx = new AstXFTX2FTXVisitor(ref errors);
             testedi.accept(xftx2ftx, null);
 
             testedi.ToString();
@@ -187,7 +186,7 @@ namespace Converter
             AstEdifact testedi = null;
             PosErrors errors = null;
             using (Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream(Converter.Test.testedi1))
-                testedi = AstEdifact.Parse(new StreamReader(s, System.Text.Encoding.GetEncoding("ISO-8859-1")), out errors);
+                testedi = AstEdifact.Parse(new StreamReader(s, System.Text.Encoding.GetEncoding("ISO-8859-1")), ref errors);
 
             // Lav xml11 med AST Visitor
             XDocument xml11 = new XDocument();

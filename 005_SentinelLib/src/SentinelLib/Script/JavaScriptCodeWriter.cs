@@ -1,5 +1,4 @@
 using dk.dalvilix.ScriptControl;
-using SentinelLib.Exceptions;
 namespace SentinelLib.Script
 {
     /// <summary>

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using dk.dalvilix.xmlediparser.Edi.EdiUtils;
+using static dk.dalvilix.xmlediparser.Edi.EdiUtils;
 using dk.dalvilix.xmlediconverter.EdiAst.Visitor;
 
 namespace dk.dalvilix.xmlediconverter.EdiAst.Model

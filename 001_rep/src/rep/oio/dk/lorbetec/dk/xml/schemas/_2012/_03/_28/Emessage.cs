@@ -1,7 +1,7 @@
 namespace rep.oio.dk.lorbetec.dk.xml.schemas._2012._03._28 {
     using System.Collections.Generic;
     using System.Runtime.Serialization;
-    using oio.lorbetec.plo._2009._12._31;
+    using global::oio.lorbetec.plo._2009._12._31;
     using System;
     using System.ComponentModel;
     using System.Xml.Serialization;

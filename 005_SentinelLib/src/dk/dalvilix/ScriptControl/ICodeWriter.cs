@@ -1,0 +1,6 @@
+namespace dk.dalvilix.ScriptControl
+{
+    public interface ICodeWriter
+    {
+    }
+}
