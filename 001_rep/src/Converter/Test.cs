@@ -145,11 +145,11 @@ namespace Converter
             using (XmlReader r = documet.CreateReader())
                 testedi = AstEdifact.Parse(r, ref errors);
 
-            // Writes to a fixed path on drive C, so this routine needs write access there.
-            using (XmlWriter w = XmlWriter.Create(@"c:\sletmig.xml"))
+            // Writes to a file in the temp folder, so this routine needs write access there.
+            using (XmlWriter w = XmlWriter.Create(Path.Combine(Path.GetTempPath(), "sletmig.xml")))
                 documet.WriteTo(w);
 
-            using (XmlReader r = XmlReader.Create(@"c:\sletmig.xml"))
+            using (XmlReader r = XmlReader.Create(Path.Combine(Path.GetTempPath(), "sletmig.xml")))
                 testedi = AstEdifact.Parse(r, ref errors);
 
         }

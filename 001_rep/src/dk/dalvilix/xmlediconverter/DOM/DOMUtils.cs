@@ -23,14 +23,15 @@ namespace dk.dalvilix.xmlediconverter.DOM
         }
 
         /// <summary>
-        /// The XPath result is turned into text with ToString; on any failure the default is
-        /// returned.
+        /// The XPath result is turned into text with ToString, and a node set into the text of its
+        /// first node, as XPath's string() gives it; on any failure the default is returned.
         /// </summary>
         public static String xpathvalue(XNode node, String xpath, String def)
         {
             String res = def;
             try {
-                res = node.XPathEvaluate(xpath).ToString();
+                object value = node.XPathEvaluate(xpath);
+                res = (value is IEnumerable<object> ? node.XPathEvaluate("string(" + xpath + ")") : value).ToString();
             } catch (Exception) {
             }
             return res;

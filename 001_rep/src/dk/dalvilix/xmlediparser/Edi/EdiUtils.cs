@@ -134,12 +134,10 @@ namespace dk.dalvilix.xmlediparser.Edi
                         {
                             k--;
                         }
-                        // Keeps the break character on this line. When k is 69 (the last character
-                        // is not a word character) the line stays as is.
-                        if (k < 69)
-                        {
-                            k++;
-                        }
+                        // Keeps the break character on this line, so when k is 69 (the last character
+                        // is not a word character) the line stays as is. A line that is one word is
+                        // cut at 70.
+                        k = (k == 0 && iswordchar(l[0])) ? l.Length : k + 1;
                         // Rewinds the read position to just after the kept part, so the cut-off
                         // word starts the next line. Example: l is 70 characters and k becomes 60,
                         // so n goes back 10.

@@ -284,7 +284,8 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Parser
         /// </summary>
         private IEnumerable<XElement> removeFejl(XElement element)
         {
-            IEnumerable<XElement> fejls =  element.Elements("FEJL");
+            // Copied to a list first: removing while the lazy query runs would end it after the first.
+            IEnumerable<XElement> fejls =  element.Elements("FEJL").ToList();
             foreach (var fejl in fejls)
             {
                 PosErrors.AddError(ref errors, fejl.Value);

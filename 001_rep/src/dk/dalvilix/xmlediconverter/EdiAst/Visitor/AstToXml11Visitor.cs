@@ -79,8 +79,11 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Visitor
             }
             else
             {
-                // The group's own first element is written before the member segments.
-                astObject.Elms[0].accept(this, data);
+                // The group's own elements are written before the member segments.
+                foreach (AstElement elm in astObject.Elms)
+                {
+                    elm.accept(this, data);
+                }
             }
             astObject.acceptAsSegmentOwner(this, data);
             return false;

@@ -210,7 +210,7 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Visitor {
 
 
         // Elements come in groups of four: code, id, code, text.
-        for (int eix = 0; eix * 4 < astObject.Elms.Count(); eix += 4) {
+        for (int eix = 0; eix < astObject.Elms.Count(); eix += 4) {
           AstElement ftncode = astObject.Elm(eix + 0);
           AstElement ftxid = astObject.Elm(eix + 1);
           AstElement fromcode = astObject.Elm(eix + 2);

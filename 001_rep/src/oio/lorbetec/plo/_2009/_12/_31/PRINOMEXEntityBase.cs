@@ -1,6 +1,7 @@
 namespace oio.lorbetec.plo._2009._12._31 {
     using System.ComponentModel;
     
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="urn:oio:lorbetec:plo:2009.12.31")]
     public class PRINOMEXEntityBase<T> : INotifyPropertyChanged {
         public event PropertyChangedEventHandler PropertyChanged;
         

@@ -14,10 +14,10 @@ namespace rep.oio.dk.lorbetec.dk.xml.schemas._2012._03._28 {
     [System.Runtime.Serialization.DataContractAttribute(Name="SimpleFormattedText", Namespace="http://rep.oio.dk/lorbetec.dk/xml/schemas/2012/03/28/")]
     public class SimpleFormattedText : EmessageEntity<SimpleFormattedText> {
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        private System.Collections.Generic.List<object> itemsField;
+        private object[] itemsField;
         
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        private System.Collections.Generic.List<ItemsChoiceType> itemsElementNameField;
+        private ItemsChoiceType[] itemsElementNameField;
         
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
         private System.Collections.Generic.List<string> textField;
@@ -31,10 +31,10 @@ namespace rep.oio.dk.lorbetec.dk.xml.schemas._2012._03._28 {
         [System.Xml.Serialization.XmlElementAttribute("Italic", typeof(BreakableText), Order=0)]
         [System.Xml.Serialization.XmlChoiceIdentifierAttribute("ItemsElementName")]
         [System.Runtime.Serialization.DataMember()]
-        public System.Collections.Generic.List<object> Items {
+        public object[] Items {
             get {
                 if ((this.itemsField == null)) {
-                    this.itemsField = new System.Collections.Generic.List<object>();
+                    this.itemsField = new object[0];
                 }
                 return this.itemsField;
             }
@@ -58,10 +58,10 @@ namespace rep.oio.dk.lorbetec.dk.xml.schemas._2012._03._28 {
         [System.Xml.Serialization.XmlElementAttribute("ItemsElementName", Order=1)]
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         [System.Runtime.Serialization.DataMember()]
-        public System.Collections.Generic.List<ItemsChoiceType> ItemsElementName {
+        public ItemsChoiceType[] ItemsElementName {
             get {
                 if ((this.itemsElementNameField == null)) {
-                    this.itemsElementNameField = new System.Collections.Generic.List<ItemsChoiceType>();
+                    this.itemsElementNameField = new ItemsChoiceType[0];
                 }
                 return this.itemsElementNameField;
             }

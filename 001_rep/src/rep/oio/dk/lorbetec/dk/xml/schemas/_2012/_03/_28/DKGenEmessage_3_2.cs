@@ -7,10 +7,10 @@ namespace rep.oio.dk.lorbetec.dk.xml.schemas._2012._03._28 {
 public class FormattedTextType : EmessageEntity<FormattedTextType> {
 
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        private System.Collections.Generic.List<object> itemsField;
+        private object[] itemsField;
 
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        private System.Collections.Generic.List<ItemsChoiceType1> itemsElementNameField;
+        private ItemsChoiceType1[] itemsElementNameField;
 
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
         private System.Collections.Generic.List<string> textField;
@@ -25,10 +25,10 @@ public class FormattedTextType : EmessageEntity<FormattedTextType> {
         [System.Xml.Serialization.XmlElementAttribute("Underline", typeof(BreakableText), Order=0)]
         [System.Xml.Serialization.XmlChoiceIdentifierAttribute("ItemsElementName")]
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public System.Collections.Generic.List<object> Items {
+        public object[] Items {
             get {
                 if ((this.itemsField == null)) {
-                    this.itemsField = new System.Collections.Generic.List<object>();
+                    this.itemsField = new object[0];
                 }
                 return this.itemsField;
             }
@@ -49,10 +49,10 @@ public class FormattedTextType : EmessageEntity<FormattedTextType> {
         [System.Xml.Serialization.XmlElementAttribute("ItemsElementName", Order=1)]
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public System.Collections.Generic.List<ItemsChoiceType1> ItemsElementName {
+        public ItemsChoiceType1[] ItemsElementName {
             get {
                 if ((this.itemsElementNameField == null)) {
-                    this.itemsElementNameField = new System.Collections.Generic.List<ItemsChoiceType1>();
+                    this.itemsElementNameField = new ItemsChoiceType1[0];
                 }
                 return this.itemsElementNameField;
             }
