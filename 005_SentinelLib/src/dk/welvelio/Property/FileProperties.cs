@@ -559,6 +559,8 @@ namespace dk.welvelio.Property
 						}
 					}
 				}
+				// readProp holds the file as it was before the write; read what was written.
+				RefreshReadProperties();
 			}
 		}
 
