@@ -1,0 +1,27 @@
+using System.Collections;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Http;
+using System.Runtime.Serialization.Formatters;
+
+namespace dk.dalvilix.Util
+{
+    public static class ChannelUtil
+    {
+        /// <summary>An HTTP remoting channel with the SOAP formatter, listening on bindIp:port.</summary>
+        public static HttpChannel createHttpSoupChannel(string name, int port, string bindIp)
+        {
+            IDictionary properties = new Hashtable();
+            if (name != null)
+                properties["name"] = name;
+            properties["port"] = port;
+            if (!string.IsNullOrEmpty(bindIp))
+            {
+                properties["bindTo"] = bindIp;
+                properties["machineName"] = bindIp;
+            }
+            SoapServerFormatterSinkProvider server = new SoapServerFormatterSinkProvider();
+            server.TypeFilterLevel = TypeFilterLevel.Full;
+            return new HttpChannel(properties, new SoapClientFormatterSinkProvider(), server);
+        }
+    }
+}

@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using dk.welvelio.Log;
+
+namespace dk.dalvilix.Util
+{
+    public delegate void TaskCallback(Task sender);
+
+    public interface ITask
+    {
+        void Start();
+
+        void Stop();
+    }
+
+    /// <summary>A task that calls its callback on a thread-pool thread each time NextRun says.</summary>
+    public abstract class Task : ITask
+    {
+        private readonly TaskCallback callback;
+        private Timer timer;
+        private bool stopped;
+
+        protected Task(TaskCallback callback)
+        {
+            this.callback = callback;
+        }
+
+        /// <summary>When the task runs next, after now.</summary>
+        protected abstract DateTime NextRun(DateTime now);
+
+        public void Start()
+        {
+            lock (this)
+            {
+                stopped = false;
+                Plan();
+            }
+        }
+
+        public void Stop()
+        {
+            lock (this)
+            {
+                stopped = true;
+                timer?.Dispose();
+            }
+        }
+
+        private void Plan()
+        {
+            DateTime now = DateTime.Now;
+            long due = (long)Math.Max(0, (NextRun(now) - now).TotalMilliseconds);
+            timer?.Dispose();
+            timer = new Timer(Run, null, Math.Min(due, int.MaxValue), Timeout.Infinite);
+        }
+
+        private void Run(object state)
+        {
+            try
+            {
+                callback(this);
+            }
+            catch (Exception e)
+            {
+                Logs.doTryLog("Fejl i planlagt opgave: " + e, LogSeverity.Error);
+            }
+            lock (this)
+            {
+                if (!stopped)
+                    Plan();
+            }
+        }
+    }
+
+    /// <summary>Runs first at firstRun (at once when that has passed) and then every intervalSeconds.</summary>
+    public class RepeatingTask : Task
+    {
+        private DateTime next;
+        private readonly int intervalSeconds;
+
+        public RepeatingTask(DateTime firstRun, int intervalSeconds, TaskCallback callback) : base(callback)
+        {
+            next = firstRun;
+            this.intervalSeconds = intervalSeconds;
+        }
+
+        protected override DateTime NextRun(DateTime now)
+        {
+            DateTime run = next;
+            next = (run > now ? run : now).AddSeconds(intervalSeconds);
+            return run;
+        }
+    }
+
+    /// <summary>The named tasks of the program; adding a name that is there replaces its task.</summary>
+    public static class Schedule
+    {
+        private static readonly Dictionary<string, ITask> tasks = new Dictionary<string, ITask>();
+
+        public static void add(string name, ITask task)
+        {
+            lock (tasks)
+            {
+                remove(name);
+                tasks[name] = task;
+                task.Start();
+            }
+        }
+
+        public static void remove(string name)
+        {
+            lock (tasks)
+            {
+                if (tasks.TryGetValue(name, out ITask task))
+                {
+                    task.Stop();
+                    tasks.Remove(name);
+                }
+            }
+        }
+    }
+}
