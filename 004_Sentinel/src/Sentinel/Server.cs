@@ -22,9 +22,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
 using System.Collections;
 using System.Data.SqlClient;
-using dk.dalvilix.Semaphore;
 using System.Net;
-using dk.dalvilix.sentinel.Models.SentinelSchema;
 using dk.dalvilix.sentinel.Performance;
 using dk.dalvilix.Xml;
 using Sentinel.BroadCast;
@@ -37,12 +35,10 @@ using SentinelServer;
 using SentinelServer.Services;
 using Sentinel.Interfaces.SQI;
 using dk.dalvilix.Job;
-using dk.dalvilix.Popup;
 using dk.dalvilix.Script.XmlScript;
 using dk.dalvilix.Xml.Schema;
 using System.Diagnostics;
 using dk.dalvilix.xml.Transformation;
-using dk.dalvilix.Sql;
 
 namespace Sentinel
 {
