@@ -901,7 +901,7 @@ namespace Sentinel
                         if (maxWaitCount++ == 5)
                         {
                             Logs.doTryLog("Forcerer lukning af konvertering af elektronisk post", LogSeverity.Error);
-                            converterService.stop(force: true);
+                            converterService.stop(terminate: true);
                         }
                     }
                 }
@@ -915,7 +915,7 @@ namespace Sentinel
                         if (maxWaitCount++ == 5)
                         {
                             Logs.doTryLog("Forcerer lukning af abonnement servicen", LogSeverity.Error);
-                            abonnementService.stop(force: true);
+                            abonnementService.stop(terminate: true);
                         }
                     }
                 }
