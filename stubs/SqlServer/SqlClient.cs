@@ -11,6 +11,7 @@
 //   BACKUP DATABASE <db> TO DISK = <file> [WITH ...]   a consistent copy of <db>'s file to <file>
 //                                                      (VACUUM INTO; an existing <file> is replaced)
 //   RESTORE DATABASE <db> FROM DISK = <file> [WITH ...] <file> copied back as <db>'s file
+//   CREATE DATABASE, IDENTITY, SCOPE_IDENTITY(), @@VERSION   see SentinelSqlTranslations.cs
 // <db> and <file> may be @parameters, 'literals' or plain names; WITH options are ignored.
 // An unknown database, a missing file and any SQLite or file error raise SqlException.
 using System;
@@ -225,7 +226,7 @@ namespace System.Data.SqlClient
 
 		private SqliteCommand Sqlite()
 		{
-			SqliteCommand c = new SqliteCommand(CommandText, Connection.sqlite, Transaction?.sqlite);
+			SqliteCommand c = new SqliteCommand(SentinelSqlTranslations.Translate(CommandText), Connection.sqlite, Transaction?.sqlite);
 			c.CommandTimeout = CommandTimeout;
 			foreach (SqlParameter p in Parameters)
 			{
