@@ -20,7 +20,7 @@ namespace Sentinel.Database.SentinelLokal
     /// order-by texts that callers hand over are given SQL. Projects and rules are not defined yet (a later issue):
     /// the members about them answer that no project exists.
     /// </summary>
-    public class SentinelLokalDatabase : SentinelDatabase
+    public partial class SentinelLokalDatabase : SentinelDatabase
     {
         public class Icd10ProblemInfo
         {
