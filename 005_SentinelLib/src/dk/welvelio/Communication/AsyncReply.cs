@@ -21,7 +21,9 @@ namespace dk.welvelio.Communication
 
         public IAsyncReply getReply()
         {
-            return reply;
+            // The cast makes Mono check the remoting proxy of a client type it can't load against IAsyncReply;
+            // without it, calling reply on that proxy crashes the runtime (SIGSEGV).
+            return (IAsyncReply)(object)reply;
         }
 
         public string getSenderIdentifier()
