@@ -115,7 +115,7 @@ namespace SentinelLib
         public const int defaultUpdTidspunktMM = 0;
         public const int defaultUploadIntervalMin = 60;
         public const int defaultUploadNumOfDays = 1;
-        public const string DefaultMinLogSeverity = "Info";
+        public const string DefaultMinLogSeverity = "Log";
         public const string defaultBuildData = "1";
         public const string defaultNotBuildData = "0";
         public const string defaultDatabaseFilepath = "";
