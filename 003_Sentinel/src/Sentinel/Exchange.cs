@@ -12,16 +12,12 @@ using System.Threading;
 using System.Xml;
 using NetFwTypeLib;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
 
 using dk.welvelio.Communication;
-using dk.welvelio.Communication.CommandXml;
 using dk.welvelio.Log;
 using dk.welvelio.Property;
 
 using dk.dalvilix.Cryptography;
-using dk.dalvilix.db;
-using dk.dalvilix.IDObject;
 using dk.dalvilix.Util;
 using dk.dalvilix.Job;
 using dk.Sentinel.Firewall;

@@ -6,11 +6,8 @@ using System.Diagnostics;
 using System.Transactions;
 using System.Data.SqlClient;
 using System.IO;
-using dk.dalvilix.httpexchange;
 using Sentinel.Database;
-using Configurator.Forms;
 using dk.welvelio.Property;
-using dk.welvelio.Util;
 
 
 namespace Sentinel

@@ -138,6 +138,16 @@ namespace SentinelLib
         public const string sentinelUpdateVersionMutexName = "SentinelUpdateVersionMutex";
         public const string versionUserPrivilegeTypeSentinel = "Sentinel";
         public const string versionUserPrivilegeTypeService = "Service";
+
+        /// <summary>The central server's web services, used when the registry (serverURL, restoreDataServerURL, UpdServerURL) has none.</summary>
+        public class CentralServerAddresses
+        {
+            public string DefaultServerUrl = "http://127.0.0.1:9060/SentinelServices.asmx";
+            public string DefaultRestoreDataServerUrl = "http://127.0.0.1:9060/SentinelRestoreServices.asmx";
+            public string DefaultUpdServerURL = "http://127.0.0.1:9060/SentinelUpdateService.asmx";
+        }
+
+        public static readonly CentralServerAddresses Address = new CentralServerAddresses();
     }
 }
 

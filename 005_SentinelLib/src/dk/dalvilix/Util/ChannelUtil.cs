@@ -10,7 +10,18 @@ namespace dk.dalvilix.Util
         /// <summary>An HTTP remoting channel with the SOAP formatter, listening on bindIp:port.</summary>
         public static HttpChannel createHttpSoupChannel(string name, int port, string bindIp)
         {
+            return createHttpSoupChannel(name, port, bindIp, false, null);
+        }
+
+        /// <summary>The same; rejectRemoteRequests refuses calls from other machines, moreProperties (may be null) are further channel properties.</summary>
+        public static HttpChannel createHttpSoupChannel(string name, int port, string bindIp, bool rejectRemoteRequests, IDictionary moreProperties)
+        {
             IDictionary properties = new Hashtable();
+            if (moreProperties != null)
+                foreach (DictionaryEntry entry in moreProperties)
+                    properties[entry.Key] = entry.Value;
+            if (rejectRemoteRequests)
+                properties["rejectRemoteRequests"] = true;
             if (name != null)
                 properties["name"] = name;
             properties["port"] = port;

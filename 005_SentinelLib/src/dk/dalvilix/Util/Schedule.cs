@@ -91,24 +91,58 @@ namespace dk.dalvilix.Util
             next = (run > now ? run : now).AddSeconds(intervalSeconds);
             return run;
         }
+
+        public override string ToString()
+        {
+            return "hvert " + intervalSeconds + ". sekund fra " + next.ToString("yyyy-MM-dd HH:mm:ss");
+        }
     }
 
-    /// <summary>The named tasks of the program; adding a name that is there replaces its task.</summary>
+    /// <summary>
+    /// The named tasks of the program (a name is a string or a DayOfWeek); adding a name that is there replaces its task.
+    /// lastCall (when the scheduled work last succeeded) and maxInterval (minutes) are read by tasks that run at fixed
+    /// times: when more than maxInterval minutes have passed since lastCall, such a task runs once at its start.
+    /// </summary>
     public static class Schedule
     {
-        private static readonly Dictionary<string, ITask> tasks = new Dictionary<string, ITask>();
+        private static readonly Dictionary<object, ITask> tasks = new Dictionary<object, ITask>();
+
+        public static DateTime lastCall { get; set; }
+
+        public static int maxInterval { get; set; }
 
         public static void add(string name, ITask task)
         {
+            Add(name, task);
+        }
+
+        public static void add(DayOfWeek day, ITask task)
+        {
+            Add(day, task);
+        }
+
+        public static void remove(string name)
+        {
+            Remove(name);
+        }
+
+        public static void remove(DayOfWeek day)
+        {
+            Remove(day);
+        }
+
+        private static void Add(object name, ITask task)
+        {
             lock (tasks)
             {
-                remove(name);
+                Remove(name);
                 tasks[name] = task;
+                Logs.doTryLog("Planlagt opgave " + name + ": " + task, LogSeverity.Info);
                 task.Start();
             }
         }
 
-        public static void remove(string name)
+        private static void Remove(object name)
         {
             lock (tasks)
             {

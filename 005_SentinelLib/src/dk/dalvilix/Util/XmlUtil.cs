@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 using System.IO;
 using System.Xml;
@@ -67,6 +69,50 @@ namespace dk.dalvilix.Util
         {
             XmlElement child = element[name] ?? (XmlElement)element.AppendChild(element.OwnerDocument.CreateElement(name));
             child.InnerText = ToText(value);
+        }
+
+        /// <summary>The nodes at xpath; none when node is null.</summary>
+        public static XmlNodeList Nodes(XmlNode node, string xpath)
+        {
+            return node?.SelectNodes(xpath) ?? new XmlDocument().ChildNodes;
+        }
+
+        /// <summary>The first node at xpath, or null (also when node is null).</summary>
+        public static XmlNode Node(XmlNode node, string xpath)
+        {
+            return node?.SelectSingleNode(xpath);
+        }
+
+        /// <summary>The first element at xpath, or null (also when node is null).</summary>
+        public static XmlElement Element(XmlNode node, string xpath)
+        {
+            return Node(node, xpath) as XmlElement;
+        }
+
+        /// <summary>The elements at xpath; an empty list when node is null.</summary>
+        public static List<XmlElement> Elements(this XmlNode node, string xpath)
+        {
+            return Nodes(node, xpath).OfType<XmlElement>().ToList();
+        }
+
+        /// <summary>Appends a new child element named name and returns it.</summary>
+        public static XmlElement AddE(this XmlElement element, string name)
+        {
+            return (XmlElement)element.AppendChild(element.OwnerDocument.CreateElement(name));
+        }
+
+        /// <summary>Appends a new child element named name holding text and returns it.</summary>
+        public static XmlElement AddE(this XmlElement element, string name, string text)
+        {
+            XmlElement child = AddE(element, name);
+            child.InnerText = text ?? "";
+            return child;
+        }
+
+        /// <summary>Appends a copy of child (from any document) to element.</summary>
+        public static void Add(this XmlElement element, XmlElement child)
+        {
+            element.AppendChild(element.OwnerDocument.ImportNode(child, true));
         }
 
         /// <summary>A deep copy of element in a document of its own.</summary>

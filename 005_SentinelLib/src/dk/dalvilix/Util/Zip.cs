@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Xml;
 using ICSharpCode.SharpZipLib.Zip;
 
 namespace dk.dalvilix.Util
@@ -10,6 +11,7 @@ namespace dk.dalvilix.Util
     /// - zipped base64 text: the text as UTF-8 in a zip archive (SharpZipLib) with one entry named "data", in base64;
     /// - a zipped command: &lt;ZippedBase64&gt;zipped base64 text&lt;/ZippedBase64&gt;. A command that does not start
     ///   that way is plain and passes through FromZippedBase64Command unchanged.
+    /// - a zipped XML document: the document holding that zipped command as its one element.
     /// </summary>
     public static class Zip
     {
@@ -54,6 +56,32 @@ namespace dk.dalvilix.Util
             if (!trimmed.StartsWith(CommandStart) || !trimmed.EndsWith(CommandEnd))
                 return command;
             return FromZippedBase64Str(trimmed.Substring(CommandStart.Length, trimmed.Length - CommandStart.Length - CommandEnd.Length));
+        }
+
+        /// <summary>Zips a document whose XML has at least minLength characters; a shorter one is returned as it is.</summary>
+        public static XmlDocument ToZippedBase64Xml(XmlDocument doc, int minLength)
+        {
+            if (doc.OuterXml.Length < minLength)
+                return doc;
+            XmlDocument zipped = new XmlDocument();
+            zipped.LoadXml(ToZippedBase64Command(doc.OuterXml, minLength));
+            return zipped;
+        }
+
+        /// <summary>The document inside a zipped document; any other document is returned as it is.</summary>
+        public static XmlDocument FromZippedBase64Xml(XmlDocument doc)
+        {
+            if (doc.DocumentElement == null || doc.DocumentElement.Name != "ZippedBase64")
+                return doc;
+            XmlDocument plain = new XmlDocument();
+            plain.LoadXml(FromZippedBase64Str(doc.DocumentElement.InnerText));
+            return plain;
+        }
+
+        /// <summary>Unpacks the zip file (its entries that fileFilter matches; all when null) into targetDir, folders included.</summary>
+        public static void DoUnZipFolder(string zipFile, string fileFilter, string targetDir)
+        {
+            new FastZip().ExtractZip(zipFile, targetDir, fileFilter ?? "");
         }
     }
 }

@@ -1,0 +1,9 @@
+namespace dk.dalvilix.Service
+{
+	public enum ServiceState
+	{
+		NOTFOUND,
+		STOPPED,
+		PAUSED
+	}
+}
