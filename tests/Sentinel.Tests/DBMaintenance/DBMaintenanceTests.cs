@@ -10,7 +10,9 @@ using Xunit;
 
 namespace Sentinel.Tests.DBMaintenance
 {
-    // Console, environment and registry are per process, so these tests stay in this one class.
+    // Console, environment and registry are per process, so these tests stay in this one class, in the collection
+    // of the other tests that change them (the Exchange's), never beside them.
+    [Collection("Server")]
     public class DBMaintenanceTests
     {
         private static readonly string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
