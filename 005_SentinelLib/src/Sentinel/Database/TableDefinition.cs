@@ -39,20 +39,24 @@ namespace Sentinel.Database
             doc.Load(fasteTabellerXmlPath);
             List<TableDefinition> tables = new List<TableDefinition>();
             foreach (XmlElement t in doc.DocumentElement.SelectNodes("Table"))
-            {
-                TableDefinition table = new TableDefinition { Name = t.GetAttribute("Name"), Reduced = t.GetAttribute("Reduced") == "true" };
-                table.Columns.Add(new Column { Name = "S_Id", Type = "int IDENTITY(1,1) PRIMARY KEY" });
-                table.Columns.Add(new Column { Name = "DB_Id", Type = "nvarchar(50)" });
-                table.Columns.Add(new Column { Name = "Opdateret", Type = "datetime" });
-                table.Columns.Add(new Column { Name = "Slettet", Type = "bit NOT NULL", Default = "0" });
-                foreach (XmlElement c in t.SelectNodes("Column"))
-                {
-                    table.Columns.Add(new Column { Name = c.GetAttribute("Name"), Type = c.GetAttribute("Type"), Key = c.GetAttribute("Key") == "true", Default = c.HasAttribute("Default") ? c.GetAttribute("Default") : null });
-                }
-                table.Rows.AddRange(t.SelectNodes("Row").Cast<XmlElement>());
-                tables.Add(table);
-            }
+                tables.Add(Read(t));
             return tables;
+        }
+
+        /// <summary>A table written as FasteTabeller.xml writes one (a project's answer table is written so too).</summary>
+        public static TableDefinition Read(XmlElement t)
+        {
+            TableDefinition table = new TableDefinition { Name = t.GetAttribute("Name"), Reduced = t.GetAttribute("Reduced") == "true" };
+            table.Columns.Add(new Column { Name = "S_Id", Type = "int IDENTITY(1,1) PRIMARY KEY" });
+            table.Columns.Add(new Column { Name = "DB_Id", Type = "nvarchar(50)" });
+            table.Columns.Add(new Column { Name = "Opdateret", Type = "datetime" });
+            table.Columns.Add(new Column { Name = "Slettet", Type = "bit NOT NULL", Default = "0" });
+            foreach (XmlElement c in t.SelectNodes("Column"))
+            {
+                table.Columns.Add(new Column { Name = c.GetAttribute("Name"), Type = c.GetAttribute("Type"), Key = c.GetAttribute("Key") == "true", Default = c.HasAttribute("Default") ? c.GetAttribute("Default") : null });
+            }
+            table.Rows.AddRange(t.SelectNodes("Row").Cast<XmlElement>());
+            return table;
         }
     }
 }

@@ -17,8 +17,8 @@ namespace Sentinel.Database.SentinelLokal
     /// <summary>
     /// The local Sentinel database: the tables of FasteTabeller.xml, records in ComUtil's DataRecord XML, the practice
     /// (ydernr) options, versions and DB_Id (table S__Egenskab). Values always go as parameters; the where and
-    /// order-by texts that callers hand over are given SQL. Projects and rules are not defined yet (a later issue):
-    /// the members about them answer that no project exists.
+    /// order-by texts that callers hand over are given SQL. Projects: SentinelLokalDatabase.Projects.cs. Rules are not
+    /// defined yet (a later issue).
     /// </summary>
     public partial class SentinelLokalDatabase : SentinelDatabase
     {
@@ -141,9 +141,10 @@ namespace Sentinel.Database.SentinelLokal
             return t.StartsWith("int") ? typeof(int) : t.StartsWith("float") ? typeof(double) : t.StartsWith("bit") ? typeof(bool) : t.StartsWith("datetime") ? typeof(DateTime) : typeof(string);
         }
 
-        /// <summary>Reloads what is cached from the database: the kinds of Haendelse.</summary>
+        /// <summary>Reloads what is cached from the database: the kinds of Haendelse and the project definitions.</summary>
         public void RefreshSentinelDatabase()
         {
+            RefreshProjects();
             try
             {
                 HaendelsesType.SetTypes(Query("SELECT * FROM S__HaendelsesType WHERE Slettet = 0", 0).ToDictionary(r => (string)r["HaendelsesKode"],
@@ -319,10 +320,6 @@ namespace Sentinel.Database.SentinelLokal
             return Try("SletAlleYdelser", () => Execute("DELETE FROM Ydelse"));
         }
 
-        // No project is defined yet (projects issue): there is no project table, so no trigger to build and nothing to save.
-        public bool RebuildProjektPatientTrigget() { return true; }
-        public bool ReSaveAllProjects() { return true; }
-        public bool UpdateAllSynkProjects() { return true; }
         // FasteTabeller.xml defines no forloebskriterie data yet, so there is nothing to initialise.
         public bool InitForloebsKriteriePRINOMEXFolder() { return true; }
 
@@ -728,43 +725,6 @@ namespace Sentinel.Database.SentinelLokal
             Logs.doTryLog(string.Format("Stamdata {0}: {1} raekker indsat, {2} fejl", name, rows.Count - errors, errors), errors == 0 ? LogSeverity.Info : LogSeverity.Error);
             if (name == "S__HaendelsesType")
                 RefreshSentinelDatabase();
-        }
-        #endregion
-
-        #region projects (not defined yet: the projects issue)
-        private static XmlElement NoProjects()
-        {
-            XmlDocument doc = new XmlDocument();
-            return (XmlElement)doc.AppendChild(doc.CreateElement("Projects"));
-        }
-
-        public void UpdateSentinelProject(XmlElement project, bool fromFile)
-        {
-            Logs.doTryLog("Projekter er endnu ikke understoettet: projektet " + XmlUtil.Value(project, "ProjectDefinition/ProjectName", "") + " er ikke gemt", LogSeverity.Warn);
-        }
-
-        public void AddProjectUserPrivilege(XmlElement record)
-        {
-            TryInsertOrUpdateDataRecord(record);
-        }
-
-        public XmlNode GetSentinelProjectDefinitions(string ydernr, string initialer, bool tilladYdernrRelateret, bool reduceret) { return NoProjects(); }
-        public XmlNode GetTriggetSentinelProject(string projektNavn, string db_id, int s_id) { return NoProjects(); }
-        public XmlNode GetWaitingTriggetProjects(string ydernr, string initialer, string cpr, bool inklIkkeTilmeldte, bool inklLukkede, out int count, bool reducedInfo) { count = 0; return NoProjects(); }
-        public XmlNode GetSentinelProjectsForUpdate(string ydernr, string initialer, string cpr, bool inklIkkeTilmeldte, bool inklLukkede, out int count, bool reducedInfo) { count = 0; return NoProjects(); }
-        public XmlNode GetSentinelProjectsDisabled(string ydernr, string initialer, string cpr, bool inklIkkeTilmeldte, bool inklLukkede, out int count, bool reducedInfo) { count = 0; return NoProjects(); }
-        public XmlNode TrigSentinelProject(string trigger, bool reduceret, string ydernr, string initialer, string egenLaegeYdernr, string egenLaegeInitialer, string cpr, string table, int s_id, bool virt, string kode, IDictionary context) { return NoProjects(); }
-        public int CountWaitingProjects(string ydernr, string initialer, string cpr, bool inklIkkeTilmeldte, bool inklLukkede) { return 0; }
-        public bool IsProjectTable(string table) { return false; }
-        public bool IsSignedUpForProject(string ydernr, string initialer, string project) { return false; }
-        public bool SignOffUserForProject(string ydernr, string initialer, string project, Context context) { return NoProject(project); }
-        public bool SignUpUserForProject(string ydernr, string initialer, string project, string version, Context context) { return NoProject(project); }
-        public void UpdateProjectAnswer(XmlElement record, IDictionary context) { NoProject(ComUtil.TableName(record)); }
-
-        private static bool NoProject(string project)
-        {
-            Logs.doTryLog("Projektet " + project + " findes ikke (projekter er endnu ikke understoettet)", LogSeverity.Warn);
-            return false;
         }
         #endregion
     }
