@@ -40,7 +40,7 @@ namespace Sentinel.Tests.Server
                 own.Start();
                 string second = own.Log().Substring(log.Length);
                 Assert.DoesNotContain("Opretter", second);
-                Assert.Contains("projektet TestProjekt er ikke gemt", second);
+                Assert.Contains("Projektet TestProjekt kan ikke gemmes", second);
                 Assert.False(File.Exists(project));
                 Assert.Single(Directory.GetFiles(own.ProgramDir, "Test.*.read"));
                 Assert.Equal("3", new Client(own.Url, "genstart").KeepAlive());

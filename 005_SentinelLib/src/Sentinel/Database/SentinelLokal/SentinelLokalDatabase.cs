@@ -668,11 +668,12 @@ namespace Sentinel.Database.SentinelLokal
             return readData.SelectNodes("DataRecord").Cast<XmlNode>().ToList();
         }
 
-        /// <summary>An empty DataRecord of the table: one DataElement without value per column (S_Id only with withS_Id).</summary>
+        /// <summary>An empty DataRecord of the table: one DataElement without value (NULL) per column the record's
+        /// user fills (S_Id only with withS_Id); DB_Id, Opdateret and Slettet are left to the insert.</summary>
         public XmlElement CreateDataRecord(string table, bool withS_Id)
         {
             TableDefinition definition = Table(table) ?? throw new ArgumentException("Ukendt tabel " + table);
-            string[] names = definition.Columns.Select(c => c.Name).Where(n => withS_Id || n != "S_Id").ToArray();
+            string[] names = definition.Columns.Select(c => c.Name).Where(n => (withS_Id || n != "S_Id") && n != "DB_Id" && n != "Opdateret" && n != "Slettet").ToArray();
             XmlDocument doc = new XmlDocument();
             ComUtil.addRecord(doc, definition.Name, names, new object[names.Length]);
             return doc.DocumentElement;
