@@ -2624,7 +2624,8 @@ namespace Sentinel
         public void refreshAutoUpdSchedule()
         {
             dk.dalvilix.Util.Schedule.@remove("AutoUpd");
-            bool updatedIsUsed = bool.Parse(Props.GetStr(Constants.UpdTidspunktBrugesPropName, Constants.defaultUpdTidspunktBruges));
+            string updTidspunktBruges = Props.GetStr(Constants.UpdTidspunktBrugesPropName, Constants.defaultUpdTidspunktBruges).Trim();
+            bool updatedIsUsed = updTidspunktBruges == "1" || updTidspunktBruges.Equals("true", StringComparison.OrdinalIgnoreCase);
             if (updatedIsUsed)
             {
                 int updTidspunktHH = Props.GetInt(Constants.UpdTidspunktHHPropName, Constants.defaultUpdTidspunktHH);
