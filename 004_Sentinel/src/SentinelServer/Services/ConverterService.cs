@@ -18,9 +18,10 @@ namespace SentinelServer.Services
 	/// <summary>
 	/// Converts the electronic mail of every Oversaettelse row with the 001 converter.
 	/// A row (DB_Id, S_Id) points by Post_Id at the ElektroniskPost row (same DB_Id) whose Post holds
-	/// the EDIFACT text (zipped base64, or plain). The text is parsed and converted to Emessage;
+	/// the EDIFACT text zipped base64 (as indsaetpost stores it). The text is parsed and converted to Emessage;
 	/// Format is "EDIFACT", SubFormat the version, Type and SubType those of the first UNH.
-	/// Status: 0 not converted, 1 converted (Oversat holds the Emessage), 2 failed (Oversat holds the errors).
+	/// Status: 0 not converted, 1 converted (Oversat holds the Emessage, Fejl any warnings), 2 failed (Fejl holds
+	/// the errors, Oversat keeps what an earlier version converted).
 	/// ForsoegtMedVersion is set to ConverterVersion on every attempt, OversatMedVersion on success;
 	/// rows tried with a lower version are converted again at start (Low priority), new rows at once
 	/// (ConvertNewOrChangedPost, High). The two pools default to the converter's own .Instance.
@@ -151,9 +152,9 @@ namespace SentinelServer.Services
 						Logs.doTryLog(string.Format("Oversaettelse {0}/{1}{2}: {3}", dbId, s_id, ok ? " med fejl" : " fejlede", errors), ok ? LogSeverity.Warn : LogSeverity.Error);
 
 					XmlElement update = Record(
-						new string[] { "Opdateret", "Status", "ForsoegtMedVersion", "OversatMedVersion", "Oversat", "Format", "SubFormat", "Type", "SubType" },
+						new string[] { "Opdateret", "Status", "ForsoegtMedVersion", "OversatMedVersion", "Oversat", "Fejl", "Format", "SubFormat", "Type", "SubType" },
 						new object[] { DateTime.Now, ok ? StatusOversat : StatusFejl, ConverterVersion, ok ? ConverterVersion : ComUtil.FieldValue(row, "OversatMedVersion", 0),
-							ok ? emessage : errors?.ToString(), "EDIFACT", version, type, subType });
+							ok ? emessage : ComUtil.FieldValue<string>(row, "Oversat", null), errors?.ToString(), "EDIFACT", version, type, subType });
 					ComUtil.AddWhereValue(update, "DB_Id", dbId, false);
 					ComUtil.AddWhereValue(update, "S_Id", s_id, false);
 					if (db.UpdateDataRecord(update) < 0)

@@ -323,8 +323,6 @@ namespace Sentinel.Database.SentinelLokal
         public bool RebuildProjektPatientTrigget() { return true; }
         public bool ReSaveAllProjects() { return true; }
         public bool UpdateAllSynkProjects() { return true; }
-        // FasteTabeller.xml defines no forloebskriterie data yet, so there is nothing to initialise.
-        public bool InitForloebsKriteriePRINOMEXFolder() { return true; }
 
         public void ChangeActuelTransferModes(int maade)
         {
