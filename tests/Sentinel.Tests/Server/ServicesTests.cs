@@ -67,7 +67,7 @@ namespace Sentinel.Tests.Server
             string post = F(Row(client, "ElektroniskPost", "LokalId = 'god'", r => true), "S_Id");
             XElement row = Row(client, "Oversaettelse", "Post_Id = " + post, r => F(r, "Status") != "0");
             Assert.Equal("1", F(row, "Status"));
-            Assert.Equal(new[] { "EDIFACT", "D0633L", "MEDDIS", "1", "1" }, new[] { "Format", "SubFormat", "Type", "ForsoegtMedVersion", "OversatMedVersion" }.Select(f => F(row, f)));
+            Assert.Equal(new[] { "EDIFACT", "D0633L", "MEDDIS", "1", "1", null }, new[] { "Format", "SubFormat", "Type", "ForsoegtMedVersion", "OversatMedVersion", "Fejl" }.Select(f => F(row, f)));
             Assert.Contains("Ambulant besoeg", XElement.Parse(F(row, "Oversat")).ToString());
         }
 

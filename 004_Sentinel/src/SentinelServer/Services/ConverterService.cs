@@ -154,7 +154,7 @@ namespace SentinelServer.Services
 					XmlElement update = Record(
 						new string[] { "Opdateret", "Status", "ForsoegtMedVersion", "OversatMedVersion", "Oversat", "Fejl", "Format", "SubFormat", "Type", "SubType" },
 						new object[] { DateTime.Now, ok ? StatusOversat : StatusFejl, ConverterVersion, ok ? ConverterVersion : ComUtil.FieldValue(row, "OversatMedVersion", 0),
-							ok ? emessage : ComUtil.FieldValue<string>(row, "Oversat", null), errors?.ToString(), "EDIFACT", version, type, subType });
+							ok ? emessage : ComUtil.FieldValue<string>(row, "Oversat", null), errors != null && errors.Count > 0 ? errors.ToString() : null, "EDIFACT", version, type, subType });
 					ComUtil.AddWhereValue(update, "DB_Id", dbId, false);
 					ComUtil.AddWhereValue(update, "S_Id", s_id, false);
 					if (db.UpdateDataRecord(update) < 0)
