@@ -320,9 +320,6 @@ namespace Sentinel.Database.SentinelLokal
             return Try("SletAlleYdelser", () => Execute("DELETE FROM Ydelse"));
         }
 
-        // FasteTabeller.xml defines no forloebskriterie data yet, so there is nothing to initialise.
-        public bool InitForloebsKriteriePRINOMEXFolder() { return true; }
-
         public void ChangeActuelTransferModes(int maade)
         {
             Try("ChangeActuelTransferModes", () => Execute("UPDATE S__OverfoerselsMaade SET Maade = @p0, Opdateret = @p1", maade, DateTime.Now));
