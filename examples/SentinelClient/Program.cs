@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Runtime.Remoting.Channels;
 using System.Threading;
 using dk.dalvilix.Cryptography;
 using dk.dalvilix.Util;
 using dk.welvelio.Communication;
+using dk.welvelio.Sockets.Remoting;
 using Sentinel;
 
 namespace SentinelClient
@@ -13,7 +15,9 @@ namespace SentinelClient
     /// Example client of the local server, as real clients reach it: its own HTTP channel for the callbacks, an
     /// AsyncReply naming it, commands encrypted with CryptUtils. Registers under the identifier, sends each command
     /// (postCommand, or sendCommand with -s), prints every reply the server sends back for a few seconds after each,
-    /// then unregisters. With -u it neither registers nor unregisters.
+    /// then unregisters. With -u it neither registers nor unregisters. With --socket the first argument is
+    /// address:port of the server's socket remoting port (LocalServerNewSocketPort) instead of the URL, and the
+    /// calls and replies go over that TCP connection.
     /// </summary>
     class Program : MarshalByRefObject, IAsyncReply
     {
@@ -31,7 +35,7 @@ namespace SentinelClient
         static int Main(string[] args)
         {
             List<string> rest = new List<string>(args);
-            bool send = rest.Remove("-s"), unregistered = rest.Remove("-u");
+            bool send = rest.Remove("-s"), unregistered = rest.Remove("-u"), socket = rest.Remove("--socket");
             int seconds = 2;
             int w = rest.IndexOf("-w");
             if (w >= 0 && w + 1 < rest.Count)
@@ -41,13 +45,23 @@ namespace SentinelClient
             }
             if (rest.Count < 3)
             {
-                Console.Error.WriteLine("brug: SentinelClient <url> <identifikation> [-s] [-u] [-w sekunder] <kommando-xml>...");
+                Console.Error.WriteLine("brug: SentinelClient <url> | --socket <adresse:port> <identifikation> [-s] [-u] [-w sekunder] <kommando-xml>...");
                 Console.Error.WriteLine("  fx: SentinelClient http://127.0.0.1:9050/SentinelLocalServer/ServerInterface klient1 \"<echo><tekst>hej</tekst></echo>\"");
                 return 1;
             }
 
-            ChannelServices.RegisterChannel(ChannelUtil.createHttpSoupChannel(null, 0, "127.0.0.1"), false);
-            IServerInterface server = (IServerInterface)Activator.GetObject(typeof(IServerInterface), rest[0]);
+            IServerInterface server;
+            if (socket)
+            {
+                string[] endPoint = rest[0].Split(':');
+                RemotingClient client = new RemotingClient(new IPEndPoint(IPAddress.Parse(endPoint[0]), int.Parse(endPoint[1])));
+                server = (IServerInterface)client.GetObject(typeof(IServerInterface), "ServerInterface");
+            }
+            else
+            {
+                ChannelServices.RegisterChannel(ChannelUtil.createHttpSoupChannel(null, 0, "127.0.0.1"), false);
+                server = (IServerInterface)Activator.GetObject(typeof(IServerInterface), rest[0]);
+            }
             AsyncReply sender = new AsyncReply(new Program());
             sender.setSenderIdentifier(rest[1]);
             Func<string, object> sendCommand = xml => server.sendCommand(sender, CryptUtils.Encrypt(xml));
