@@ -131,6 +131,14 @@ namespace Sentinel.Tests.Server
             Sender.setSenderIdentifier(identifier);
         }
 
+        /// <summary>A client over socket remoting (UseSocketConnection): calls and replies go over connection.</summary>
+        public Client(dk.welvelio.Sockets.Remoting.RemotingClient connection, string identifier)
+        {
+            Server = (IServerInterface)connection.GetObject(typeof(IServerInterface), "ServerInterface");
+            Sender = new AsyncReply(this);
+            Sender.setSenderIdentifier(identifier);
+        }
+
         public override object InitializeLifetimeService() => null;
 
         public int reply(string command)
