@@ -17,8 +17,8 @@ namespace Sentinel.Database.SentinelLokal
     /// <summary>
     /// The local Sentinel database: the tables of FasteTabeller.xml, records in ComUtil's DataRecord XML, the practice
     /// (ydernr) options, versions and DB_Id (table S__Egenskab). Values always go as parameters; the where and
-    /// order-by texts that callers hand over are given SQL. Projects and rules are not defined yet (a later issue):
-    /// the members about them answer that no project exists.
+    /// order-by texts that callers hand over are given SQL. Projects are not defined yet (a later issue): the members
+    /// about them answer that no project exists. Rule sign-ups: SentinelLokalDatabase.Options.cs.
     /// </summary>
     public partial class SentinelLokalDatabase : SentinelDatabase
     {
@@ -456,12 +456,6 @@ namespace Sentinel.Database.SentinelLokal
         public bool DeleteTableForYdernrAndInterval(string ydernr, TableDefinition table, DateTime from, DateTime to)
         {
             return Try("DeleteTableForYdernrAndInterval", () => Execute("DELETE FROM [" + table.Name + "] WHERE Ydernr = @p0 AND Opdateret >= @p1 AND Opdateret < @p2", ydernr, from, to));
-        }
-
-        // Rules are not defined yet (a later issue): a sign-up to a rule cannot be stored.
-        public void AendreYdernummerTilmeldingTilRegel(int regel, string ydernr, string initialer, bool tilmeld)
-        {
-            Logs.doTryLog("Regler er endnu ikke understoettet: tilmelding til regel " + regel + " for " + ydernr + " ikke gemt", LogSeverity.Warn);
         }
         #endregion
 

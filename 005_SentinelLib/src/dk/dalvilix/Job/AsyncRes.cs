@@ -98,7 +98,8 @@ namespace dk.dalvilix.Job
     {
         /// <summary>
         /// Runs the steps one after the other; combine gets each step's result and says whether to go on.
-        /// The whole gives the result and exception combine collected.
+        /// The whole gives the result and exception combine collected. A step that finishes before it is subscribed to
+        /// (inline, or on a fast executer) is followed in the same loop, so a long run of them does not deepen the stack.
         /// </summary>
         public static Func<IAsyncRes<TRes>> Sequential<T, TRes>(this IEnumerable<Func<IAsyncRes<T>>> steps, Func<ThreadSafeReference<TRes>, ThreadSafeReference<Exception>, T, Exception, bool> combine)
         {
@@ -111,18 +112,21 @@ namespace dk.dalvilix.Job
                 Action next = null;
                 next = () =>
                 {
-                    if (!step.MoveNext())
+                    while (step.MoveNext())
                     {
-                        all.Finish(tres.Value, tex.Value);
-                        return;
+                        // 0: running, 1: the loop returned (the callback goes on), 2: finished at once (the loop goes on)
+                        int state = 0;
+                        step.Current().Subscribe((s, r, e) =>
+                        {
+                            if (!combine(tres, tex, r, e))
+                                all.Finish(tres.Value, tex.Value);
+                            else if (Interlocked.CompareExchange(ref state, 2, 0) == 1)
+                                next();
+                        });
+                        if (Interlocked.CompareExchange(ref state, 1, 0) != 2)
+                            return;
                     }
-                    step.Current().Subscribe((s, r, e) =>
-                    {
-                        if (combine(tres, tex, r, e))
-                            next();
-                        else
-                            all.Finish(tres.Value, tex.Value);
-                    });
+                    all.Finish(tres.Value, tex.Value);
                 };
                 next();
                 return all;
