@@ -26,7 +26,7 @@ namespace Sentinel.Tests.Exchange
     public class ExchangeTests : IDisposable
     {
         // Records what the Exchange sends; at <Register> it calls the Exchange back as the local server does.
-        private class TestServer : MarshalByRefObject, IServerInterface
+        internal class TestServer : MarshalByRefObject, IServerInterface
         {
             public readonly List<string> Received = new List<string>();
             public int RefuseRegisters;

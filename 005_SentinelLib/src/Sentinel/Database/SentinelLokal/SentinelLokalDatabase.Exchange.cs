@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
+using dk.dalvilix.Util;
 using dk.welvelio.Log;
 
 namespace Sentinel.Database.SentinelLokal
@@ -63,27 +64,135 @@ namespace Sentinel.Database.SentinelLokal
             AddProjectUserPrivilege(record);
         }
 
+        /// <summary>The projects of a "projects" package: DataRecords of S__Projekt whose Definition holds the
+        /// SentinelProject XML (the .project format of SentinelLokalDatabase.Projects.cs). True when all were stored.</summary>
         public bool UpdateSentinelProjects(List<XmlElement> projects, bool fromFile)
         {
-            projects.ForEach(project => UpdateSentinelProject(project, fromFile));
-            return false; // projects are not defined yet (UpdateSentinelProject keeps none)
+            bool ok = true;
+            foreach (XmlElement record in projects)
+            {
+                try
+                {
+                    XmlDocument definition = new XmlDocument();
+                    definition.LoadXml(ComUtil.FieldValue(record, "Definition", ""));
+                    ok &= SaveProject(definition.DocumentElement);
+                }
+                catch (Exception e)
+                {
+                    Logs.doTryLog("Projektet " + ComUtil.FieldValue(record, "ProjektNavn", "") + " fra centralserveren kan ikke laeses: " + e.Message, LogSeverity.Error);
+                    ok = false;
+                }
+            }
+            return ok;
         }
 
+        /// <summary>A project that nobody may sign up for any more (no S__ProjektBrugerRettighed row left that is not
+        /// deleted: the central server withdrew it) is marked deleted; saving its definition again undeletes it.</summary>
         public void MarkOldProjectsAsDeleted()
         {
-            // projects are not defined yet, so there is none to mark
+            Try("MarkOldProjectsAsDeleted", () =>
+            {
+                int marked = Execute("UPDATE S__Projekt SET Slettet = 1, Opdateret = @p0 WHERE Slettet = 0 AND NOT EXISTS " +
+                    "(SELECT 1 FROM S__ProjektBrugerRettighed r WHERE r.ProjektNavn = S__Projekt.ProjektNavn AND r.Slettet = 0)", DateTime.Now);
+                if (marked > 0)
+                {
+                    Logs.doTryLog(marked + " projekter uden rettigheder er markeret som slettet", LogSeverity.Info);
+                    RefreshProjects();
+                }
+            });
         }
 
+        private const int exportBatchSize = 100;
+        private HashSet<string> synkGodkendteYdernumre;
+
+        /// <summary>
+        /// The rules that approve (godkender) records for the central server: a practice's records go up while it uses
+        /// Sentinel (S__YdernrOptioner.BenytterSentinel), records without a Ydernr always. Reads the approved practices
+        /// for the window's ExportData and logs the records of the window that are held back. False when they can't be read.
+        /// </summary>
         public bool SynkUpdateGodkendelseOfRecordsAccordingToRules(DateTime from, DateTime to)
         {
-            Logs.doTryLog("Synkroniseringsregler er endnu ikke understoettet", LogSeverity.Warn);
-            return false; // not yet: the sync rules come with the central sync (issue 12)
+            try
+            {
+                synkGodkendteYdernumre = new HashSet<string>(Query("SELECT Ydernr FROM S__YdernrOptioner WHERE BenytterSentinel = 1", 0).Select(r => (string)r["Ydernr"]));
+                string dbId = GetDB_Id();
+                foreach (string table in ExportTables())
+                {
+                    int heldBack = Query("SELECT Ydernr FROM [" + table + "] WHERE DB_Id = @p0 AND Opdateret >= @p1 AND Opdateret < @p2", 0, dbId, from, to)
+                        .Count(r => !Godkendt(r["Ydernr"] as string));
+                    if (heldBack > 0)
+                        Logs.doTryLog(string.Format("{0} records i {1} sendes ikke til centralserveren: praksis benytter ikke Sentinel", heldBack, table), LogSeverity.Info);
+                }
+                return true;
+            }
+            catch (Exception e)
+            {
+                Logs.doTryLog("SynkUpdateGodkendelseOfRecordsAccordingToRules fejlede: " + e.Message, LogSeverity.Error);
+                synkGodkendteYdernumre = null;
+                return false;
+            }
         }
 
+        private bool Godkendt(string ydernr)
+        {
+            return string.IsNullOrEmpty(ydernr) || synkGodkendteYdernumre.Contains(ydernr);
+        }
+
+        /// <summary>The data tables of FasteTabeller.xml with a Ydernr (not S__) and the projects' answer tables.</summary>
+        private List<string> ExportTables()
+        {
+            return GetYdernummerRelatedTableDefs().Select(t => t.Name).Concat(Projects.Select(p => p.AnswerTable.Name)).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
+        }
+
+        /// <summary>
+        /// Hands the approved records (SynkUpdateGodkendelseOfRecordsAccordingToRules) that this database made (its DB_Id),
+        /// updated (Opdateret) from 'from' up to 'to', deleted ones too, to handler as &lt;DataRecords&gt; of at most 100
+        /// DataRecords (ComUtil's format, S_Id and DB_Id included), table by table. Stops with false when the handler
+        /// answers true (error) or sets terminated, or doTerminate says so; true when all went.
+        /// </summary>
         public bool ExportData(ExportDataHandler handler, DateTime from, DateTime to, Func<bool> doTerminate)
         {
-            Logs.doTryLog("Eksport af data er endnu ikke understoettet", LogSeverity.Warn);
-            return false; // not yet: the export comes with the central sync (issue 12)
+            try
+            {
+                if (synkGodkendteYdernumre == null && !SynkUpdateGodkendelseOfRecordsAccordingToRules(from, to))
+                    return false;
+                string dbId = GetDB_Id();
+                int sent = 0;
+                foreach (string table in ExportTables())
+                {
+                    List<Dictionary<string, object>> rows = Query("SELECT * FROM [" + table + "] WHERE DB_Id = @p0 AND Opdateret >= @p1 AND Opdateret < @p2 ORDER BY S_Id", 0, dbId, from, to)
+                        .Where(r => Godkendt(r["Ydernr"] as string)).ToList();
+                    for (int i = 0; i < rows.Count; i += exportBatchSize)
+                    {
+                        if (doTerminate())
+                            return false;
+                        XmlDocument doc = new XmlDocument();
+                        XmlElement records = (XmlElement)doc.AppendChild(doc.CreateElement("DataRecords"));
+                        foreach (Dictionary<string, object> row in rows.Skip(i).Take(exportBatchSize))
+                        {
+                            XmlDocument record = new XmlDocument();
+                            ComUtil.addRecord(record, table, row.Keys.ToArray(), row.Values.Select(v => v is long l && l <= int.MaxValue && l >= int.MinValue ? (int)l : v).ToArray());
+                            records.AppendChild(doc.ImportNode(record.DocumentElement, true));
+                        }
+                        bool terminated = false;
+                        if (handler(records, ref terminated) || terminated)
+                            return false;
+                        sent += records.ChildNodes.Count;
+                    }
+                }
+                if (sent > 0)
+                    Logs.doTryLog(string.Format("{0} records fra {1} - {2} er sendt til centralserveren", sent, XmlUtil.ToText(from), XmlUtil.ToText(to)), LogSeverity.Info);
+                return true;
+            }
+            catch (Exception e)
+            {
+                Logs.doTryLog("ExportData fejlede: " + e.Message, LogSeverity.Error);
+                return false;
+            }
+            finally
+            {
+                synkGodkendteYdernumre = null;
+            }
         }
 
         public int InstallReceivedData(string ydernr, string folder)

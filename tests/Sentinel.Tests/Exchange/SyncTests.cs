@@ -1,0 +1,223 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Http;
+using System.ServiceProcess;
+using System.Threading;
+using System.Xml;
+using dk.dalvilix.Job;
+using dk.dalvilix.sentinel.webservice.client;
+using dk.dalvilix.Util;
+using dk.welvelio.Communication;
+using dk.welvelio.Property;
+using Microsoft.Win32;
+using Sentinel.Database.SentinelLokal;
+using Xunit;
+
+namespace Sentinel.Tests.Exchange
+{
+	/// <summary>The Exchange's sync with the central server stand-in (stubs/CentralServer), the local server replaced by ExchangeTests' TestServer.</summary>
+	[Collection("Server")]
+	public class SyncTests : IDisposable
+	{
+		private const string Permission = "<DataRecord><TableName>S__ProjektBrugerRettighed</TableName><DataElements><DataElement><FieldName>ProjektNavn</FieldName><StringValue>Influenzavaccination</StringValue></DataElement></DataElements></DataRecord>";
+		private readonly ExchangeTests.TestServer server = new ExchangeTests.TestServer();
+		private readonly HttpChannel channel;
+		private readonly RegistryKey key;
+		private readonly string dir;
+		private readonly SentinelLokalDatabase sdb;
+		private readonly CentralServer.CentralServer central;
+		private ExchangeService service;
+
+		public SyncTests()
+		{
+			dir = Path.Combine(Path.GetTempPath(), "sync-" + Guid.NewGuid().ToString("N"));
+			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(dir, "registry"));
+			Environment.SetEnvironmentVariable("SENTINEL_SQLSERVER_DATA", Path.Combine(dir, "data"));
+			Directory.CreateDirectory(Path.Combine(dir, "data"));
+			string binDir = Path.GetDirectoryName(new Uri(typeof(SyncTests).Assembly.CodeBase).LocalPath);
+			sdb = new SentinelLokalDatabase("localhost", "", "Sentinel", Path.Combine(binDir, "FasteTabeller.xml"), "sentinel", "");
+			sdb.CheckSentinelDatabase("sentinel", "", true);
+			// the Exchange reads FasteTabeller.xml beside its (shadow-copied) assembly
+			string exchangeDir = Path.GetDirectoryName(typeof(ExchangeService).Assembly.Location);
+			if (!File.Exists(Path.Combine(exchangeDir, "FasteTabeller.xml")))
+				File.Copy(Path.Combine(binDir, "FasteTabeller.xml"), Path.Combine(exchangeDir, "FasteTabeller.xml"));
+
+			central = new CentralServer.CentralServer(Path.Combine(dir, "central"), FreePort()) { Log = s => { } };
+			central.Start();
+			int port = FreePort();
+			key = Registry.LocalMachine.CreateSubKey(@"Software\Sentinel");
+			foreach (string name in new[] { "MinIpAddr", "MaxIpAddr" })
+				key.SetValue(name, "127.0.0.1");
+			key.SetValue("serverURL", "http://127.0.0.1:" + central.Port + "/SentinelServices.asmx");
+			key.SetValue("restoreDataServerURL", "http://127.0.0.1:" + central.Port + "/SentinelRestoreServices.asmx");
+			key.SetValue("LocalServerPort", port);
+			key.SetValue("UpdAutoUpdate", 0);
+			key.SetValue("RetryCommunicate", 1);
+			key.SetValue("UploadIntervalMin", 60);
+			key.SetValue("lastSuccessFullUpdate", DateTime.Now.AddDays(-1).ToString(XmlUtil.DateTimeFormat));
+			Props.SetProps(new RegistryProperties(Registry.LocalMachine, @"Software\Sentinel"));
+
+			channel = ChannelUtil.createHttpSoupChannel("synctestserver", port, "127.0.0.1");
+			ChannelServices.RegisterChannel(channel, false);
+			RemotingServices.Marshal(server, "SentinelLocalServer/ServerInterface");
+		}
+
+		public void Dispose()
+		{
+			if (service != null)
+				typeof(ServiceBase).GetMethod("OnStop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, null);
+			RemotingServices.Disconnect(server);
+			ChannelServices.UnregisterChannel(channel);
+			central.Dispose();
+		}
+
+		private static int FreePort()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+
+		private void Place(string path, string content)
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(central.Folder, path)));
+			File.WriteAllText(Path.Combine(central.Folder, path), content);
+		}
+
+		private static string Record(string table, params string[] fields)
+		{
+			return "<DataRecord><TableName>" + table + "</TableName><DataElements>" + string.Concat(Enumerable.Range(0, fields.Length / 2).Select(i =>
+				"<DataElement><FieldName>" + fields[2 * i] + "</FieldName><StringValue>" + fields[2 * i + 1] + "</StringValue></DataElement>")) + "</DataElements></DataRecord>";
+		}
+
+		/// <summary>Starts the Exchange as mono-service does, has the server ask for a full sync and waits until it is over.</summary>
+		private void Sync()
+		{
+			service = new ExchangeService();
+			typeof(ServiceBase).GetMethod("OnStart", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, new object[] { new string[0] });
+			ThreadSafeBool syncronizing = (ThreadSafeBool)typeof(global::Sentinel.Exchange).GetField("Syncronizing", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			Stopwatch watch = Stopwatch.StartNew();
+			while (server.Client == null && watch.Elapsed.TotalSeconds < 30)
+				Thread.Sleep(100);
+			Assert.Equal(0, InterfaceUtil.cryptReply(server.Client, "<syncronizewithcentralserver><onlydata>false</onlydata></syncronizewithcentralserver>"));
+			while (!syncronizing.Value && !server.Received.Contains("<ProjectsChanged/>") && watch.Elapsed.TotalSeconds < 30)
+				Thread.Sleep(50);
+			while ((syncronizing.Value || !server.Received.Contains("<ProjectsChanged/>")) && watch.Elapsed.TotalSeconds < 60)
+				Thread.Sleep(100);
+		}
+
+		[Fact]
+		public void AFullSyncAppliesTheChangesFromCentralUploadsTheNewRecordsAndMovesLastSuccessfullUpdate()
+		{
+			Place("changes/projects/influenza.project", File.ReadAllText(Path.Combine(FindRepo(), "examples", "Projects", "Influenzavaccination.project")));
+			Place("changes/permissions/influenza.xml", Permission);
+			Place("changes/records/haendelse.xml", "<DataRecords>" + Record("Haendelse", "Ydernr", "054321", "Cpr", "0202021234", "HaendelsesKode", "central") + "</DataRecords>");
+			Place("changes/sql/optioner.sql", "INSERT INTO S__YdernrOptioner (Ydernr, BenytterSentinel) VALUES ('012345', 1)");
+			sdb.InsertDataRecord(Xml(Record("Haendelse", "Ydernr", "012345", "Cpr", "0101011234", "HaendelsesKode", "konsultation")));
+			sdb.InsertDataRecord(Xml(Record("Haendelse", "Ydernr", "099999", "Cpr", "0303031234", "HaendelsesKode", "konsultation")));   // practice not using Sentinel
+			DateTime before = DateTime.Now;
+
+			Sync();
+
+			sdb.RefreshSentinelDatabase();
+			string listed = sdb.GetSentinelProjectDefinitions("012345", "AB", false, false).OuterXml;
+			Assert.Contains("<ProjectName>Influenzavaccination</ProjectName>", listed);
+			Assert.Contains("central", sdb.ReadDataRecords("Haendelse", "Ydernr = '054321'").OuterXml);
+			string state = "";
+			Assert.True(sdb.GetTextProperty("SynkGetState", null, null, ref state) && state.Length > 0);
+			string db_id = sdb.GetDB_Id();
+			Assert.Equal(4, File.ReadAllLines(Path.Combine(central.Folder, "store", db_id, "committed.txt")).Length);
+
+			string uploaded = File.ReadAllText(Path.Combine(central.Folder, "store", db_id, "records.xml"));
+			Assert.Contains("0101011234", uploaded);
+			Assert.DoesNotContain("0303031234", uploaded);
+			Assert.Contains(db_id, File.ReadAllText(Path.Combine(central.Folder, "store", db_id, "LastSuccessfullUpdate.xml")));
+			Assert.True(Props.GetDateTime("lastSuccessFullUpdate", DateTime.MinValue) >= before.AddSeconds(-1));
+			Assert.Contains("<LastSuccessfullUpdateChanged/>", server.Received);
+			Assert.Contains("<ProjectsChanged/>", server.Received);
+		}
+
+		[Fact]
+		public void WithUseDownloadDataTheCentralRecordsAreDownloadedAndProjectsWithoutPermissionAreMarkedDeleted()
+		{
+			key.SetValue("UseDownloadData", "true");
+			Place("download/post.xml", Record("ElektroniskPost", "Ydernr", "012345", "LokalId", "brev-fra-central", "Post", "tekst"));
+			XmlDocument project = new XmlDocument();
+			project.Load(Path.Combine(FindRepo(), "examples", "Projects", "Influenzavaccination.project"));
+			sdb.UpdateSentinelProject(project.DocumentElement, true);
+
+			Sync();
+
+			string post = sdb.ReadDataRecords("ElektroniskPost", "LokalId = 'brev-fra-central'").OuterXml;
+			Assert.Contains("Modtaget", post);
+			Assert.True(Props.GetDateTime("lastSuccessFullDownload", DateTime.MinValue) > new DateTime(2005, 5, 1));
+			Assert.Contains("<LastSuccessfullDownloadChanged/>", server.Received);
+			Assert.Contains("true", sdb.ReadDataRecords("S__Projekt", "ProjektNavn = 'Influenzavaccination'").SelectSingleNode("DataRecord/DataElements/DataElement[FieldName='Slettet']").InnerText);
+		}
+
+		[Fact]
+		public void GetChangesPagesUntilAnEmptyFinishedAnswerAndHandsOutWhatWasNotCommittedInTheNextSession()
+		{
+			central.PageSize = 2;
+			for (int i = 1; i <= 3; i++)
+				Place("changes/sql/" + i + ".sql", "SELECT " + i);
+			WSClient.SetUrls((string)key.GetValue("serverURL"), (string)key.GetValue("restoreDataServerURL"));
+
+			var first = WSClient.GetChanges("db1", "", DateTime.MinValue, DateTime.Now, (string[])null, "", out string state, out bool finished, () => false);
+			Assert.Equal(2, first.Count);
+			Assert.False(finished);
+			var second = WSClient.GetChanges("db1", "", DateTime.MinValue, DateTime.Now, first.Take(1), state, out state, out finished, () => false);
+			Assert.Single(second);
+			Assert.False(finished);
+			var third = WSClient.GetChanges("db1", "", DateTime.MinValue, DateTime.Now, second, state, out state, out finished, () => false);
+			Assert.Empty(third);
+			Assert.True(finished);
+
+			var next = WSClient.GetChanges("db1", "", DateTime.MinValue, DateTime.Now, (string[])null, state, out state, out finished, () => false);
+			Assert.Equal(new[] { XmlUtil.Value(first[1], "PackageId", "") }, next.Select(p => XmlUtil.Value(p, "PackageId", "")));
+		}
+
+		[Fact]
+		public void ARefusedOrUnreachableCallEndsInWSClientExceptionAfterItsRetries()
+		{
+			WSClient.SetUrls((string)key.GetValue("serverURL"), (string)key.GetValue("restoreDataServerURL"));
+			XmlDocument upload = Sentinel.ComUtil.makeSimpleCommand("submitData");
+			upload.DocumentElement.AppendChild(upload.ImportNode(Xml("<DataRecords>" + Record("Haendelse", "Cpr", "0101011234") + "</DataRecords>"), true));
+			WSClientException refused = Assert.Throws<WSClientException>(() => WSClient.submitData(upload));
+			Assert.Equal(1, refused.ErrorCode);
+			Assert.Contains("uden DB_Id", refused.ErrorText);
+
+			key.SetValue("RetryCommunicate", 2);
+			key.SetValue("RetryWaitCommunicate", 1000);
+			WSClient.SetUrls("http://127.0.0.1:" + FreePort() + "/SentinelServices.asmx", (string)key.GetValue("restoreDataServerURL"));
+			Stopwatch watch = Stopwatch.StartNew();
+			WSClientException unreachable = Assert.Throws<WSClientException>(() => WSClient.GetChanges("db1", "", DateTime.MinValue, DateTime.Now, (string[])null, "", out string s, out bool f, () => false));
+			Assert.Equal(-9, unreachable.ErrorCode);
+			Assert.InRange(watch.Elapsed.TotalSeconds, 1, 30);   // one wait of 1 s between the two attempts
+		}
+
+		private static XmlElement Xml(string xml)
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml(xml);
+			return doc.DocumentElement;
+		}
+
+		private static string FindRepo()
+		{
+			string d = AppDomain.CurrentDomain.BaseDirectory;
+			while (!File.Exists(Path.Combine(d, "Sentinel.sln")))
+				d = Path.GetDirectoryName(d);
+			return d;
+		}
+	}
+}
