@@ -157,22 +157,24 @@ namespace Sentinel.Tests.Server
 
         public object Register(bool zipped = false) => Send("<Register><version>1.0.0.0</version><AcceptsZippedBase64>" + (zipped ? "true" : "false") + "</AcceptsZippedBase64></Register>");
 
-        /// <summary>Takes the first reply (in order of arrival) whose root element is name; null after the timeout.</summary>
+        /// <summary>Takes the first reply (in order of arrival) whose root element is name (with any attributes, or empty);
+        /// name may go on with the start of its attributes as the server writes them (query_result id="q1"). Null after the timeout.</summary>
         public string Next(string name, int seconds = 15)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
             lock (replies)
                 while (true)
                 {
-                    string found = replies.FirstOrDefault(r => r.StartsWith("<" + name + ">") || r.StartsWith("<" + name + "/>"));
+                    string found = replies.FirstOrDefault(r => r.StartsWith("<" + name) && r.Length > name.Length + 1 && " />".IndexOf(r[name.Length + 1]) >= 0);
                     if (found != null)
                     {
                         replies.Remove(found);
                         return found;
                     }
                     TimeSpan left = end - DateTime.Now;
-                    if (left <= TimeSpan.Zero || !Monitor.Wait(replies, left))
+                    if (left <= TimeSpan.Zero)
                         return null;
+                    Monitor.Wait(replies, left);
                 }
         }
 

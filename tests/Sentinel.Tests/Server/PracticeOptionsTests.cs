@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Xml.Linq;
 using Xunit;
 
@@ -26,12 +27,26 @@ namespace Sentinel.Tests.Server
             "<DataElement><FieldName>Cpr</FieldName><StringValue>0101011234</StringValue></DataElement>" +
             "<DataElement><FieldName>HaendelsesKode</FieldName><StringValue>kontakt</StringValue></DataElement></DataElements></DataRecord></insert>";
 
+        private static int queries;
+
         /// <summary>The rows of a query command as field -> value (a field without value is left out).</summary>
         private static List<Dictionary<string, string>> Query(Client client, string table, string where)
         {
-            client.Post("<query><tablename>" + table + "</tablename><where>" + System.Security.SecurityElement.Escape(where) + "</where></query>");
-            return XElement.Parse(client.Next("query_result")).Descendants("DataRecord").Select(r => r.Descendants("DataElement")
+            string id = "q" + Interlocked.Increment(ref queries);
+            client.Post("<query id=\"" + id + "\"><tablename>" + table + "</tablename><where>" + System.Security.SecurityElement.Escape(where) + "</where></query>");
+            string reply = client.Next("query_result id=\"" + id + "\"", 60);
+            Assert.NotNull(reply);
+            return XElement.Parse(reply).Descendants("DataRecord").Select(r => r.Descendants("DataElement")
                 .Where(e => e.Elements().Count() > 1).ToDictionary(e => e.Element("FieldName").Value, e => e.Elements().Last().Value)).ToList();
+        }
+
+        /// <summary>Posted commands run on several server threads: get asked again until ok holds, at most 60 seconds; the last answer.</summary>
+        private static T Until<T>(Func<T> get, Func<T, bool> ok)
+        {
+            T value;
+            for (DateTime end = DateTime.Now.AddSeconds(60); !ok(value = get()) && DateTime.Now < end; )
+                Thread.Sleep(200);
+            return value;
         }
 
         [Fact]
@@ -39,6 +54,7 @@ namespace Sentinel.Tests.Server
         {
             Client client = Registered(), other = Registered();
             client.Post("<aendreydernrbenyttersentinel><ydernr>71</ydernr><initialer>AB</initialer></aendreydernrbenyttersentinel>");
+            Assert.Contains("<ydernr>000071</ydernr>", other.Next("ydernrbenyttersentinel"));
             client.Post("<aendreydernrbenytterreduceretdata><ydernr>71</ydernr><initialer>AB</initialer><benytreduceretdata>true</benytreduceretdata></aendreydernrbenytterreduceretdata>");
             Assert.Contains("<benytterreduceretdata>true</benytterreduceretdata>", other.Next("ydernrbenytterreduceretdata"));
             client.Post("<logind><ydernr>71</ydernr><initialer>AB</initialer></logind>");
@@ -48,13 +64,11 @@ namespace Sentinel.Tests.Server
             Assert.Contains("<samtykke>true</samtykke>", other.Next("praksissamtykke"));
             client.Post("<praksisopsaetningudfoert><ydernr>71</ydernr><initialer>AB</initialer></praksisopsaetningudfoert>");
             client.Post("<hentydernroptioner id=\"r1\"><ydernr>71</ydernr></hentydernroptioner>");
-            client.Post("<echo>x</echo>");
-            Assert.NotNull(client.Next("echo"));
-            XElement options = XElement.Parse(client.All().Single(r => r.StartsWith("<ydernroptioner id=\"r1\">")));
+            XElement options = XElement.Parse(client.Next("ydernroptioner id=\"r1\""));
             Assert.Equal(new[] { "000071", "true", "true", "AB", "true" }, new[] { "ydernr", "benyttersentinel", "reduceretdata", "reduceretdatasidstaendretaf", "praksissamtykke" }.Select(n => options.Element(n).Value));
             Assert.NotNull(options.Element("reduceretdatasidstaendret"));
             Assert.Null(options.Element("lokaldatabasesidstslettet"));
-            Assert.Equal("false", Query(client, "S__YdernrOptioner", "Ydernr = '000071'").Single()["AdviserOmPraksisOptioner"]);
+            Assert.Equal("false", Until(() => Query(client, "S__YdernrOptioner", "Ydernr = '000071'").Select(r => r.ContainsKey("AdviserOmPraksisOptioner") ? r["AdviserOmPraksisOptioner"] : null).Single(), v => v == "false"));
 
             client.Post("<logind><ydernr>71</ydernr><initialer>AB</initialer></logind>");
             Assert.NotNull(client.Next("adviseromtjekdatabehandleraftale"));
@@ -80,10 +94,11 @@ namespace Sentinel.Tests.Server
             foreach (string y in new[] { "73", "74" })
             {
                 client.Post("<aendreydernrbenyttersentinel><ydernr>" + y + "</ydernr><initialer>AB</initialer></aendreydernrbenyttersentinel>");
+                Assert.Contains("<ydernr>0000" + y + "</ydernr>", other.Next("ydernrbenyttersentinel"));
                 client.Post(Insert(y));
                 client.Post(Insert(y));
             }
-            Assert.Equal(4, Query(client, "Haendelse", "Ydernr IN ('000073', '000074')").Count);
+            Assert.Equal(4, Until(() => Query(client, "Haendelse", "Ydernr IN ('000073', '000074')").Count, n => n == 4));
 
             client.Post("<sletlokaldatabaseforydernummer><ydernr>73</ydernr><initialer>CD</initialer></sletlokaldatabaseforydernummer>");
             var progress = new List<XElement>();
@@ -109,15 +124,15 @@ namespace Sentinel.Tests.Server
         {
             Client client = Registered();
             client.Post("<settransfermode><ydernr>75</ydernr><initialer>AB</initialer><maade>2</maade><gensend>true</gensend><gensendfra>2004-06-01 00:00:00</gensendfra></settransfermode>");
+            Assert.Equal("<ReplySetTransferMode />", client.Next("ReplySetTransferMode"));
             client.Post("<getactueltransfermode><ydernr>75</ydernr></getactueltransfermode>");
             Assert.Contains("<FieldName>Maade</FieldName><IntValue>2</IntValue>", client.Next("ActuelTransferMode"));
-            Assert.Single(client.All(), r => r == "<ReplySetTransferMode />");
-            Assert.Equal("2004-06-01 00:00:00", client.Server.getProperties()["lastSuccessFullUpdate"].ToString());
+            Assert.Equal("2004-06-01 00:00:00", Until(() => Convert.ToString(client.Server.getProperties()["lastSuccessFullUpdate"]), v => v == "2004-06-01 00:00:00"));
 
             client.Post("<updatetransfermode><ydernr>75</ydernr><initialer>AB</initialer><maade>3</maade></updatetransfermode>");
-            client.Post("<getactueltransfermode><ydernr>75</ydernr></getactueltransfermode>");
-            Assert.Contains("<FieldName>Maade</FieldName><IntValue>3</IntValue>", client.Next("ActuelTransferMode"));
-            Assert.Single(client.All(), r => r == "<ReplySetTransferMode />");
+            const string three = "<FieldName>Maade</FieldName><IntValue>3</IntValue>";
+            Assert.Contains(three, Until(() => { client.Post("<getactueltransfermode><ydernr>75</ydernr></getactueltransfermode>"); return client.Next("ActuelTransferMode") ?? ""; }, m => m.Contains(three)));
+            Assert.DoesNotContain(client.All(), r => r.StartsWith("<ReplySetTransferMode"));
         }
 
         [Fact]
@@ -131,10 +146,12 @@ namespace Sentinel.Tests.Server
             Func<string> rows = () => string.Join(" | ", Query(client, "S__Status", "Sub1 = '" + id + "' AND Navn <> 'KlientRegistrering'").OrderBy(r => r["Navn"])
                 .Select(r => r["Navn"] + " " + (r.ContainsKey("Status") ? r["Status"] : "NULL") + " " + r["Tekst"]));
             // UpdateOnly: a new row gets no Status; an existing one gets it
-            Assert.Equal("EPJSystem 0 EPJ-A | EPJVersion NULL 4.2 | KlientAutoopdFejl 7 install, 1.2: fejlede", rows());
+            string expected = "EPJSystem 0 EPJ-A | EPJVersion NULL 4.2 | KlientAutoopdFejl 7 install, 1.2: fejlede";
+            Assert.Equal(expected, Until(rows, r => r == expected));
 
             client.Post("<systemname><name>EPJ-B</name><version>4.3</version></systemname>");
-            Assert.Equal("EPJSystem 0 EPJ-B | EPJVersion 1 4.3 | KlientAutoopdFejl 7 install, 1.2: fejlede", rows());
+            expected = "EPJSystem 0 EPJ-B | EPJVersion 1 4.3 | KlientAutoopdFejl 7 install, 1.2: fejlede";
+            Assert.Equal(expected, Until(rows, r => r == expected));
         }
     }
 }

@@ -91,21 +91,37 @@ namespace Sentinel.Tests.Server
         [Fact]
         public void AtTheSetMinuteTheBackupIsMadeAndRestoresAndTheUpdateIsInstalled()
         {
-            DateTime at = DateTime.Now.AddSeconds(80);
-            string H = at.Hour.ToString(), M = at.Minute.ToString(), bk = Path.Combine(Path.GetTempPath(), "bk" + Path.GetRandomFileName());
-            using (var u = new UpdateServer("AutoBackup", "int", "1", "AutoBackupHH", "int", H, "AutoBackupMM", "int", M,
-                "BackupFilenamePattern", "string", Path.Combine(bk, "Sentinel_{0:HHmm}.bak"),
-                "UpdTidspunktBruges", "int", "1", "UpdTidspunktHH", "int", H, "UpdTidspunktMM", "int", M))
+            string bk = Path.Combine(Path.GetTempPath(), "bk" + Path.GetRandomFileName()), ran;
+            DateTime at;
+            UpdateServer u;
+            Client klient;
+            // the set minute must begin after the server planned it (at its start) and after the package is there: else the next minute
+            for (int attempt = 1; ; attempt++)
             {
-                var klient = new Client(u.Url, "klient1");
+                at = DateTime.Now.AddSeconds(90);
+                at = new DateTime(at.Year, at.Month, at.Day, at.Hour, at.Minute, 0);
+                string H = at.Hour.ToString(), M = at.Minute.ToString();
+                u = new UpdateServer("AutoBackup", "int", "1", "AutoBackupHH", "int", H, "AutoBackupMM", "int", M,
+                    "BackupFilenamePattern", "string", Path.Combine(bk, "Sentinel_{0:HHmm}.bak"),
+                    "UpdTidspunktBruges", "int", "1", "UpdTidspunktHH", "int", H, "UpdTidspunktMM", "int", M);
+                klient = new Client(u.Url, "klient1");
                 Assert.Equal(0, klient.Register());
-                string ran = u.ServerPackage("0.0.1");
-                Assert.NotNull(klient.Next("LastSuccessfullBackupChanged", 100));
+                ran = u.ServerPackage("0.0.1");
+                if (DateTime.Now < at.AddSeconds(-2) || attempt == 3)
+                    break;
+                u.Dispose();
+            }
+            using (u)
+            {
+                Assert.NotNull(klient.Next("LastSuccessfullBackupChanged", (int)(at - DateTime.Now).TotalSeconds + 100));
                 string file = Path.Combine(bk, "Sentinel_" + at.ToString("HHmm") + ".bak");
                 Assert.True(File.Exists(file));
-                Assert.True(UpdateServer.WaitFor(() => File.Exists(ran)));
+                Assert.True(UpdateServer.WaitFor(() => File.Exists(ran) && File.ReadAllText(ran) != "", 60));
                 Assert.Equal(u.ProgramDir, File.ReadAllText(ran));
-                Assert.Equal("Success", u.Sql("SELECT Tekst FROM S__Status WHERE Sub1 = 'Autobackup' AND Sub2 = 'Status'"));
+                // the status rows are written after the broadcast
+                const string status = "SELECT Tekst FROM S__Status WHERE Sub1 = 'Autobackup' AND Sub2 = 'Status'";
+                UpdateServer.WaitFor(() => "Success".Equals(u.Sql(status)));
+                Assert.Equal("Success", u.Sql(status));
 
                 Assert.True(u.Stop());
                 var restore = Process.Start(new ProcessStartInfo("mono", "SentinelDBMaintenance.exe -r localhost Sentinel " + file)
