@@ -8,7 +8,8 @@
 //   <folder>/changes/records/*.xml          DataRecord(s) of any table, inserted or updated locally
 //   <folder>/changes/sql/*.sql              one SQL statement per file, carried out on the local database
 //   <folder>/download/*.xml                 DataRecord(s) for retrieveData (a table with a Modtaget column)
-//   <folder>/restore/<ydernr>/              files handed out by the restore service (file "kode": the code it asks for)
+//   <folder>/restore/<ydernr>/              *.xml: DataRecords added to the ydernr's restore data; file "kode": the code
+//                                           a restore of the ydernr must give
 //   <folder>/updates/Sentinel_<v>.zip, Service_<v>.zip   packages of the update service
 //   <folder>/store/<DB_Id>/records.xml      written: the records submitted (submitData2), each with Modtaget
 //   <folder>/store/<DB_Id>/LastSuccessfullUpdate.xml, committed.txt (the PackageIds the DB_Id has committed)
@@ -19,6 +20,13 @@
 // (the session id) comes back in each answer. An answer holds at most PageSize packages not committed and not yet
 // handed out in the session (an unacknowledged package comes again in the next session only); finished is true
 // only in an answer without packages.
+// Restore data, the one format of the restore service, made here (buildDataToRestore) and read by
+// SentinelLokalDatabase.InstallReceivedData: a zip file (getDataToRestore hands it out in chunks) whose entries are
+// <RestoreDataId>/<name>.xml, flat in one folder named by the RestoreDataId ("<ydernr>_<yyyyMMddHHmmss>"), each file a
+// <DataRecords> document of DataRecords in ComUtil's format, all of the one ydernr: "records.xml" the records submitted
+// (submitData2) by any DB_Id with that Ydernr, as kept in the store (S_Id, DB_Id, Opdateret and Slettet as sent, plus
+// Modtaget, set here), then a copy of each restore/<ydernr>/*.xml. A restore is permitted when there is such data; with
+// a file restore/<ydernr>/kode only for that code.
 // retrieveData: the records of download/ and those submitted, with Modtaget after From and not after To, oldest
 // first, at most MaxRecords; with Ydernumre (separated by , ; or space) only the records of those ydernumre, and
 // submitted records only then.
@@ -367,31 +375,49 @@ namespace CentralServer
 			return Path.Combine(Folder, "restore", Path.GetFileName(ydernr ?? ""));
 		}
 
+		/// <summary>The records submitted with the ydernr (any DB_Id), as stored.</summary>
+		private List<XmlElement> StoredRecords(string ydernr)
+		{
+			string normalized = ComUtil.NormalizeYdernr(ydernr ?? "");
+			return Directory.GetFiles(Path.Combine(Folder, "store"), "records.xml", SearchOption.AllDirectories).SelectMany(ReadRecords)
+				.Where(r => ComUtil.NormalizeYdernr(ComUtil.FieldValue(r, "Ydernr", "")) == normalized).ToList();
+		}
+
 		private XmlDocument RestorePermission(string ydernr, string kode)
 		{
 			string dir = RestoreDir(ydernr), kodeFile = Path.Combine(dir, "kode");
-			string refusal = !Directory.Exists(dir) ? "Der er ingen data at genskabe"
+			string refusal = !Directory.Exists(dir) && StoredRecords(ydernr).Count == 0 ? "Der er ingen data at genskabe"
 				: File.Exists(kodeFile) && File.ReadAllText(kodeFile).Trim() != (kode ?? "").Trim() ? "Forkert kode" : null;
 			XmlDocument doc = Result("getRestoreDataPermissionResult", 0, refusal ?? "OK");
 			doc.DocumentElement.SetValue("RestorePermission", refusal == null ? 1 : 0);
 			return doc;
 		}
 
-		/// <summary>Zips the ydernr's files (not "kode") as entries &lt;id&gt;/&lt;file&gt; into store/restore/&lt;id&gt;.zip.</summary>
+		/// <summary>Builds the ydernr's restore data (the format at the top) into store/restore/&lt;id&gt;.zip.</summary>
 		private XmlDocument BuildDataToRestore(string ydernr)
 		{
 			string dir = RestoreDir(ydernr);
-			if (!Directory.Exists(dir))
+			List<XmlElement> records = StoredRecords(ydernr);
+			if (!Directory.Exists(dir) && records.Count == 0)
 				return Result("buildDataToRestoreResult", 1, "Der er ingen data at genskabe for " + ydernr);
 			string id = Path.GetFileName(dir) + "_" + DateTime.Now.ToString("yyyyMMddHHmmss");
 			string zip = Path.Combine(Directory.CreateDirectory(Path.Combine(Folder, "store", "restore")).FullName, id + ".zip");
+			XmlDocument stored = new XmlDocument();
+			XmlElement root = (XmlElement)stored.AppendChild(stored.CreateElement("DataRecords"));
+			records.ForEach(r => root.Add(r));
 			using (ZipOutputStream output = new ZipOutputStream(File.Create(zip)))
-				foreach (string file in Directory.GetFiles(dir).Where(f => Path.GetFileName(f) != "kode"))
+			{
+				Action<string, byte[]> entry = (name, data) =>
 				{
-					output.PutNextEntry(new ZipEntry(id + "/" + Path.GetFileName(file)));
-					byte[] data = File.ReadAllBytes(file);
+					output.PutNextEntry(new ZipEntry(id + "/" + name));
 					output.Write(data, 0, data.Length);
-				}
+				};
+				entry("records.xml", Encoding.UTF8.GetBytes(stored.OuterXml));
+				if (Directory.Exists(dir))
+					foreach (string file in Directory.GetFiles(dir, "*.xml").Where(f => Path.GetFileName(f) != "records.xml"))
+						entry(Path.GetFileName(file), File.ReadAllBytes(file));
+			}
+			Log(string.Format("buildDataToRestore {0}: {1} records fra lageret", ydernr, records.Count));
 			XmlDocument doc = Result("buildDataToRestoreResult", 0, "OK");
 			doc.DocumentElement.SetValue("RestoreDataId", id);
 			return doc;

@@ -4,7 +4,8 @@ namespace dk.dalvilix.Service
 {
 	/// <summary>
 	/// Installs, starts and asks about Windows services. There is no service control manager here (services run under
-	/// mono-service, one process each), so no service is ever installed, and installing or starting one is not done yet.
+	/// mono-service, one process each, started by whoever runs them), so no service is ever installed and installing or
+	/// starting one throws NotSupportedException; Update.updateVersionService logs that after unpacking the package.
 	/// </summary>
 	public static class WindowService
 	{
@@ -15,7 +16,7 @@ namespace dk.dalvilix.Service
 
 		public static void InstallAndStart(string name, string displayName, string exePath)
 		{
-			throw new NotSupportedException("Installation af servicen " + name + " er endnu ikke understoettet (ingen servicestyring her)"); // not yet: issue 13
+			throw new NotSupportedException("Installation af servicen " + name + " er ikke understoettet her (ingen servicestyring)");
 		}
 
 		public static ServiceState GetServiceStatus(string name)
@@ -25,7 +26,7 @@ namespace dk.dalvilix.Service
 
 		public static void StartService(string name)
 		{
-			throw new NotSupportedException("Start af servicen " + name + " er endnu ikke understoettet (ingen servicestyring her)"); // not yet: issue 13
+			throw new NotSupportedException("Start af servicen " + name + " er ikke understoettet her (ingen servicestyring)");
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Xml;
 using dk.dalvilix.Util;
@@ -195,10 +196,52 @@ namespace Sentinel.Database.SentinelLokal
             }
         }
 
+        /// <summary>
+        /// Installs a practice's restore data from the central server: the folder's *.xml files in the restore data format
+        /// written at the top of stubs/CentralServer/CentralServer.cs (DataRecords documents in ComUtil's format). Each record
+        /// of the ydernr is inserted or updated by the table's keys (TryInsertOrUpdateDataRecord); fields the local table
+        /// does not have (the central server's Modtaget) are left out. The records installed; -1 when some could not be
+        /// saved (another ydernr, an unknown table or a failed insert, logged); -2 when the folder can't be read.
+        /// </summary>
         public int InstallReceivedData(string ydernr, string folder)
         {
-            Logs.doTryLog("Indlaesning af gendannede data er endnu ikke understoettet", LogSeverity.Warn);
-            return -2; // not yet: restore of data is issue 13
+            List<XmlElement> records = new List<XmlElement>();
+            try
+            {
+                foreach (string file in Directory.GetFiles(folder, "*.xml").OrderBy(f => f, StringComparer.Ordinal))
+                {
+                    XmlDocument doc = new XmlDocument();
+                    doc.Load(file);
+                    records.AddRange(doc.DocumentElement.Name == "DataRecord" ? new List<XmlElement> { doc.DocumentElement } : doc.DocumentElement.Elements("DataRecord"));
+                }
+            }
+            catch (Exception e)
+            {
+                Logs.doTryLog("Gendannede data i " + folder + " kan ikke laeses: " + e.Message, LogSeverity.Error);
+                return -2;
+            }
+            string normalized = ComUtil.NormalizeYdernr(ydernr);
+            int installed = 0, failed = 0;
+            foreach (XmlElement record in records)
+            {
+                TableDefinition table = Table(ComUtil.TableName(record));
+                if (table == null || ComUtil.NormalizeYdernr(ComUtil.FieldValue(record, "Ydernr", normalized)) != normalized)
+                {
+                    Logs.doTryLog("Gendannet record i " + ComUtil.TableName(record) + " gemmes ikke: ukendt tabel eller andet ydernr", LogSeverity.Warning);
+                    failed++;
+                    continue;
+                }
+                XmlElement copy = XmlUtil.Copy(record);
+                foreach (XmlElement field in copy.SelectNodes("DataElements/DataElement").Cast<XmlElement>().ToList())
+                    if (table.GetColumn(XmlUtil.Value(field, "FieldName", "").Trim()) == null)
+                        field.ParentNode.RemoveChild(field);
+                if (TryInsertOrUpdateDataRecord(copy) < 0)
+                    failed++;
+                else
+                    installed++;
+            }
+            Logs.doTryLog(string.Format("Gendannede data for {0}: {1} records indlaest, {2} ikke gemt", ydernr, installed, failed), failed > 0 ? LogSeverity.Warning : LogSeverity.Info);
+            return failed > 0 ? -1 : installed;
         }
     }
 }
