@@ -224,8 +224,10 @@ namespace Sentinel.Tests.Exchange
             {
                 Schedule.lastCall = lastCall;
                 OnceAWeekTask task = new OnceAWeekTask(inThreeDays, 12, 0, 0, t => Interlocked.Increment(ref runs));
+                int before = runs;
                 task.Start();
-                Thread.Sleep(500);
+                // the missed run goes at once on a pool thread (waited for); the other is planned days ahead
+                SpinWait.SpinUntil(() => Volatile.Read(ref runs) > before, lastCall < DateTime.Now.AddDays(-7) ? 60000 : 500);
                 task.Stop();
             }
             Assert.Equal(1, runs);

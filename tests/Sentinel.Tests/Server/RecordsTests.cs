@@ -73,6 +73,17 @@ namespace Sentinel.Tests.Server
             Assert.Single(Query(client, "S__PatientSidstOpdateret", "Cpr = '" + cpr + "'", 1));
         }
 
+        /// <summary>Posts a command that gets no reply and waits until a job of the server has taken it up: the job logs the
+        /// command ([PDL-log] cmd=..., cid=...) just before it runs it.</summary>
+        private void Posted(Client client, string command)
+        {
+            string cmd = "[PDL-log] cmd=" + XElement.Parse(command).Name.LocalName + ",", cid = "cid=" + client.Sender.getSenderIdentifier();
+            Func<int> taken = () => server.Log().Split('\n').Count(l => l.Contains(cmd) && l.Contains(cid));
+            int before = taken();
+            client.Post(command);
+            Assert.True(UpdateServer.WaitFor(() => taken() > before, 60), cmd);
+        }
+
         [Fact]
         public void InsertStoresHaendelseAndQueryReadsItBack()
         {
@@ -142,18 +153,25 @@ namespace Sentinel.Tests.Server
             Client client = Practice("5005");
             Func<string, string[], string> kind = (kode, flags) => "<indsaetstamdata>" + Record("S__HaendelsesType",
                 new[] { "HaendelsesKode", kode }.Concat(flags.SelectMany(f => new[] { f, "<BoolValue>true</BoolValue>" })).ToArray()) + "</indsaetstamdata>";
-            client.Post("<startstamdata><tablename><StringValue>S__HaendelsesType</StringValue></tablename></startstamdata>");
-            Thread.Sleep(500);    // posted commands run on several threads: one step at a time
-            client.Post(kind("aabnerJournal", new[] { "Unik", "PatientUnik" }));
-            client.Post(kind("lukkerJournal", new[] { "Unik", "PatientUnik" }));
-            client.Post(kind("virtuel5005", new[] { "Virtuel" }));
-            Thread.Sleep(1000);
-            client.Post("<slutstamdata><tablename><StringValue>S__HaendelsesType</StringValue></tablename></slutstamdata>");
+            // posted commands run on several threads: one step at a time
+            Posted(client, "<startstamdata><tablename><StringValue>S__HaendelsesType</StringValue></tablename></startstamdata>");
+            Posted(client, kind("aabnerJournal", new[] { "Unik", "PatientUnik" }));
+            Posted(client, kind("lukkerJournal", new[] { "Unik", "PatientUnik" }));
+            Posted(client, kind("virtuel5005", new[] { "Virtuel" }));
+            Posted(client, "<slutstamdata><tablename><StringValue>S__HaendelsesType</StringValue></tablename></slutstamdata>");
+            Assert.True(server.LogHas("Stamdata S__HaendelsesType: 3 raekker indsat, 0 fejl", 60));
             Assert.Equal(new[] { "aabnerJournal", "lukkerJournal", "virtuel5005" }, Query(client, "S__HaendelsesType", "1 = 1", 3, "<orderby>HaendelsesKode</orderby>").Select(r => F(r, "HaendelsesKode")));
 
-            client.Post("<insert>" + Haendelse("5005", "0505010001", "virtuel5005") + "</insert>");
-            Ran(client, "0505010001");
-            Assert.Empty(Query(client, "Haendelse", "Ydernr = '005005'"));
+            // the kinds are loaded again just after that log line: from then on a Haendelse of the virtual kind is not stored
+            bool left = false;
+            for (int n = 1; !left && n <= 60; n++)
+            {
+                string cpr = "050501" + n.ToString("0000");
+                client.Post("<insert>" + Haendelse("5005", cpr, "virtuel5005") + "</insert>");
+                Ran(client, cpr);
+                left = Query(client, "Haendelse", "Cpr = '" + cpr + "'").Length == 0;
+            }
+            Assert.True(left);
         }
 
         [Fact]
@@ -218,8 +236,7 @@ namespace Sentinel.Tests.Server
             Assert.Contains("patienten ikke er entydig", client.Next("notification"));
             client.Post(delete(before + "<WhereElement><FieldName>Cpr</FieldName><StringValue>0509010001</StringValue><Operator>=</Operator></WhereElement>"));
             Assert.Single(Query(client, "Haendelse", "HaendelsesKode = 'x5009' AND Slettet = 1", 1));
-            client.Post(delete(""));    // no Opdateret given: only rows older than 10 seconds
-            Thread.Sleep(1000);
+            Posted(client, delete(""));    // no Opdateret given: only rows older than 10 seconds
             Assert.Single(Query(client, "Haendelse", "HaendelsesKode = 'x5009' AND Slettet = 0"));
         }
     }
