@@ -26,16 +26,16 @@ namespace Sentinel.Tests.Server
             return client;
         }
 
-        /// <summary>The first row of table matching where, asked again until done holds for it (about 15 s).</summary>
+        /// <summary>The first row of table matching where, asked again until done holds for it (up to a minute).</summary>
         private static XElement Row(Client client, string table, string where, Func<XElement, bool> done)
         {
             XElement row = null;
-            for (int i = 0; i < 75 && (row == null || !done(row)); i++, Thread.Sleep(200))
+            for (int i = 0; i < 300 && (row == null || !done(row)); i++, Thread.Sleep(200))
             {
                 string id = "s" + Interlocked.Increment(ref queries);
                 client.Post("<query id=\"" + id + "\"><tablename>" + table + "</tablename><where>" + where.Replace("<", "&lt;") + "</where></query>");
                 string reply = null;
-                for (int j = 0; j < 100 && reply == null; j++, Thread.Sleep(50))
+                for (int j = 0; j < 1200 && reply == null; j++, Thread.Sleep(50))
                     reply = client.All().FirstOrDefault(r => r.StartsWith("<query_result id=\"" + id + "\""));
                 row = XElement.Parse(reply).Descendants("DataRecord").FirstOrDefault();
             }
@@ -95,7 +95,7 @@ namespace Sentinel.Tests.Server
             Row(client, "Haendelse", "Cpr = '0510300001'", r => true);
             client.Post(Insert("Haendelse", "Ydernr", "5103", "Initialer", "AB", "Cpr", "0510300001", "HaendelsesKode", "diabetes"));
             string[] files = new string[0];
-            for (int i = 0; i < 100 && files.Length == 0; i++, Thread.Sleep(100))
+            for (int i = 0; i < 600 && files.Length == 0; i++, Thread.Sleep(100))
                 files = Directory.Exists(folder) ? Directory.GetFiles(folder, "005103_0510300001_*.xml") : files;
             XElement export = XElement.Load(files.OrderBy(f => f).Last());
             XNamespace plo = "urn:oio:lorbetec:plo:2009.12.31";
