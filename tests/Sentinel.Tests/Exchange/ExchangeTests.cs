@@ -105,7 +105,7 @@ namespace Sentinel.Tests.Exchange
             ChannelServices.UnregisterChannel(channel);
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

@@ -47,9 +47,9 @@ namespace Sentinel.Tests.Exchange
 			if (!File.Exists(Path.Combine(exchangeDir, "FasteTabeller.xml")))
 				File.Copy(Path.Combine(binDir, "FasteTabeller.xml"), Path.Combine(exchangeDir, "FasteTabeller.xml"));
 
-			central = new CentralServer.CentralServer(Path.Combine(dir, "central"), FreePort()) { Log = s => { lock (calls) calls.Add(s); } };
+			central = new CentralServer.CentralServer(Path.Combine(dir, "central"), ExchangeTests.FreePort()) { Log = s => { lock (calls) calls.Add(s); } };
 			central.Start();
-			int port = FreePort();
+			int port = ExchangeTests.FreePort();
 			key = Registry.LocalMachine.CreateSubKey(@"Software\Sentinel");
 			foreach (string[] value in Values(port))
 				key.SetValue(value[0], value[1]);
@@ -85,25 +85,10 @@ namespace Sentinel.Tests.Exchange
 			central.Dispose();
 		}
 
-		private static int FreePort()
-		{
-			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			return port;
-		}
-
 		private void Place(string path, string content)
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(central.Folder, path)));
 			File.WriteAllText(Path.Combine(central.Folder, path), content);
-		}
-
-		private static string Record(string table, params string[] fields)
-		{
-			return "<DataRecord><TableName>" + table + "</TableName><DataElements>" + string.Concat(Enumerable.Range(0, fields.Length / 2).Select(i =>
-				"<DataElement><FieldName>" + fields[2 * i] + "</FieldName><StringValue>" + fields[2 * i + 1] + "</StringValue></DataElement>")) + "</DataElements></DataRecord>";
 		}
 
 		private void StartExchange()
@@ -141,8 +126,8 @@ namespace Sentinel.Tests.Exchange
 		public void ARestoreRequestWithTheRightKodeBringsThePracticesDataBackFromCentralReportingEachState()
 		{
 			Place("restore/012345/kode", "1234");
-			Place("restore/012345/haendelser.xml", "<DataRecords>" + Record("Haendelse", "Ydernr", "012345", "Cpr", "0101011234", "HaendelsesKode", "konsultation", "Modtaget", "2024-01-01 10:00:00")
-				+ Record("Haendelse", "Ydernr", "012345", "Cpr", "0202021234", "HaendelsesKode", "konsultation") + "</DataRecords>");
+			Place("restore/012345/haendelser.xml", "<DataRecords>" + SyncTests.Record("Haendelse", "Ydernr", "012345", "Cpr", "0101011234", "HaendelsesKode", "konsultation", "Modtaget", "2024-01-01 10:00:00")
+				+ SyncTests.Record("Haendelse", "Ydernr", "012345", "Cpr", "0202021234", "HaendelsesKode", "konsultation") + "</DataRecords>");
 			StartExchange();
 
 			Assert.Equal(0, InterfaceUtil.cryptReply(server.Client, Request("forkert")));
@@ -175,8 +160,8 @@ namespace Sentinel.Tests.Exchange
 			RestoreDataUtil.SetRestoreDataProperty(sdb, "054321", "RestoreDataId", "054321_1", 0, "");
 			RestoreDataUtil.SetRestoreDataPropertyStartDate(sdb, "StartDate", DateTime.Now.AddSeconds(3));
 			Directory.CreateDirectory(Path.Combine(dir, "restoredata", "054321_1"));
-			File.WriteAllText(Path.Combine(dir, "restoredata", "054321_1", "records.xml"), "<DataRecords>" + Record("Haendelse", "Ydernr", "054321", "Cpr", "0303031234")
-				+ Record("Haendelse", "Ydernr", "099999", "Cpr", "0404041234") + "</DataRecords>");
+			File.WriteAllText(Path.Combine(dir, "restoredata", "054321_1", "records.xml"), "<DataRecords>" + SyncTests.Record("Haendelse", "Ydernr", "054321", "Cpr", "0303031234")
+				+ SyncTests.Record("Haendelse", "Ydernr", "099999", "Cpr", "0404041234") + "</DataRecords>");
 
 			StartExchange();
 
@@ -232,7 +217,7 @@ namespace Sentinel.Tests.Exchange
 				File.Copy(Path.Combine(binDir, file), Path.Combine(program, file));
 			string registry = Path.Combine(dir, "exchangeregistry"), values = Path.Combine(registry, "LocalMachine", "software", "sentinel");
 			Directory.CreateDirectory(values);
-			File.WriteAllText(Path.Combine(values, "values.xml"), "<values>" + string.Concat(Values(FreePort()).Concat(new[] { new[] { "UpdAutoUpdate", "1" }, new[] { "UpdNewZipDir", upd },
+			File.WriteAllText(Path.Combine(values, "values.xml"), "<values>" + string.Concat(Values(ExchangeTests.FreePort()).Concat(new[] { new[] { "UpdAutoUpdate", "1" }, new[] { "UpdNewZipDir", upd },
 				new[] { "UpdBufSize", "256" }, new[] { "UpdMaxBackups", "2" } }).Select(v => "<value name=\"" + v[0] + "\" type=\"string\">" + v[1] + "</value>")) + "</values>");
 
 			ProcessStartInfo info = new ProcessStartInfo("mono-service", "--no-daemon -l:" + Path.Combine(dir, "exchange.lock") + " SentinelExchange.exe") { WorkingDirectory = program, UseShellExecute = false };

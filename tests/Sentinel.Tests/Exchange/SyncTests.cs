@@ -49,9 +49,9 @@ namespace Sentinel.Tests.Exchange
 			if (!File.Exists(Path.Combine(exchangeDir, "FasteTabeller.xml")))
 				File.Copy(Path.Combine(binDir, "FasteTabeller.xml"), Path.Combine(exchangeDir, "FasteTabeller.xml"));
 
-			central = new CentralServer.CentralServer(Path.Combine(dir, "central"), FreePort()) { Log = s => { } };
+			central = new CentralServer.CentralServer(Path.Combine(dir, "central"), ExchangeTests.FreePort()) { Log = s => { } };
 			central.Start();
-			int port = FreePort();
+			int port = ExchangeTests.FreePort();
 			key = Registry.LocalMachine.CreateSubKey(@"Software\Sentinel");
 			foreach (string name in new[] { "MinIpAddr", "MaxIpAddr" })
 				key.SetValue(name, "127.0.0.1");
@@ -78,22 +78,13 @@ namespace Sentinel.Tests.Exchange
 			central.Dispose();
 		}
 
-		private static int FreePort()
-		{
-			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			return port;
-		}
-
 		private void Place(string path, string content)
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(central.Folder, path)));
 			File.WriteAllText(Path.Combine(central.Folder, path), content);
 		}
 
-		private static string Record(string table, params string[] fields)
+		internal static string Record(string table, params string[] fields)
 		{
 			return "<DataRecord><TableName>" + table + "</TableName><DataElements>" + string.Concat(Enumerable.Range(0, fields.Length / 2).Select(i =>
 				"<DataElement><FieldName>" + fields[2 * i] + "</FieldName><StringValue>" + fields[2 * i + 1] + "</StringValue></DataElement>")) + "</DataElements></DataRecord>";
@@ -198,7 +189,7 @@ namespace Sentinel.Tests.Exchange
 
 			key.SetValue("RetryCommunicate", 2);
 			key.SetValue("RetryWaitCommunicate", 1000);
-			WSClient.SetUrls("http://127.0.0.1:" + FreePort() + "/SentinelServices.asmx", (string)key.GetValue("restoreDataServerURL"));
+			WSClient.SetUrls("http://127.0.0.1:" + ExchangeTests.FreePort() + "/SentinelServices.asmx", (string)key.GetValue("restoreDataServerURL"));
 			Stopwatch watch = Stopwatch.StartNew();
 			WSClientException unreachable = Assert.Throws<WSClientException>(() => WSClient.GetChanges("db1", "", DateTime.MinValue, DateTime.Now, (string[])null, "", out string s, out bool f, () => false));
 			Assert.Equal(-9, unreachable.ErrorCode);
