@@ -19,6 +19,7 @@ namespace dk.dalvilix.Util
     {
         private readonly TaskCallback callback;
         private Timer timer;
+        private DateTime planned;
         private bool stopped;
 
         protected Task(TaskCallback callback)
@@ -49,14 +50,30 @@ namespace dk.dalvilix.Util
 
         private void Plan()
         {
-            DateTime now = DateTime.Now;
-            long due = (long)Math.Max(0, (NextRun(now) - now).TotalMilliseconds);
+            planned = NextRun(DateTime.Now);
+            Arm();
+        }
+
+        private void Arm()
+        {
+            long due = (long)Math.Ceiling(Math.Max(0, (planned - DateTime.Now).TotalMilliseconds));
             timer?.Dispose();
             timer = new Timer(Run, null, Math.Min(due, int.MaxValue), Timeout.Infinite);
         }
 
         private void Run(object state)
         {
+            // a timer may fire a little early, or long before a time more than 24 days ahead: wait for the planned time
+            lock (this)
+            {
+                if (stopped)
+                    return;
+                if (DateTime.Now < planned)
+                {
+                    Arm();
+                    return;
+                }
+            }
             try
             {
                 callback(this);
