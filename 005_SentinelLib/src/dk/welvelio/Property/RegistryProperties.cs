@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.IO;
+using System.Threading;
 using Microsoft.Win32;
 
 namespace dk.welvelio.Property
@@ -8,16 +10,45 @@ namespace dk.welvelio.Property
 	/// The values of one registry key, read and written live (no cache; Flush and Refresh do
 	/// nothing). Value names match without regard to case, as on Windows. A missing key reads
 	/// as empty and is created on the first write.
+	/// Mono keeps a key's values in a file that it rewrites in place, 3 s after a change; a process
+	/// (the server, the Exchange) that reads the file meanwhile sees no values, and its next write
+	/// saves only its own. So every read and write holds a lock shared by all processes and threads
+	/// (a file lock on Sentinel.registry.lock in the temp folder), and a write is saved at once.
 	/// </summary>
 	public class RegistryProperties : IProperties
 	{
 		private RegistryKey root;
 		private string subKeyPath;
+		private static readonly object threadLock = new object();
+		private static readonly string lockFilename = Path.Combine(Path.GetTempPath(), "Sentinel.registry.lock");
 
 		public RegistryProperties(RegistryKey root, string subKeyPath)
 		{
 			this.root = root;
 			this.subKeyPath = subKeyPath;
+		}
+
+		private static T Locked<T>(Func<T> action)
+		{
+			lock (threadLock)
+			{
+				using (FileStream lockFile = new FileStream(lockFilename, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
+				{
+					while (true)
+					{
+						try
+						{
+							lockFile.Lock(0, 1);
+							break;
+						}
+						catch (IOException)
+						{
+							Thread.Sleep(10);
+						}
+					}
+					return action();
+				}
+			}
 		}
 
 		private static string Name(RegistryKey key, object name)
@@ -36,10 +67,13 @@ namespace dk.welvelio.Property
 		{
 			get
 			{
-				using (RegistryKey key = root.OpenSubKey(subKeyPath))
+				return Locked(() =>
 				{
-					return key == null ? new string[0] : key.GetValueNames();
-				}
+					using (RegistryKey key = root.OpenSubKey(subKeyPath))
+					{
+						return key == null ? new string[0] : key.GetValueNames();
+					}
+				});
 			}
 		}
 
@@ -50,26 +84,39 @@ namespace dk.welvelio.Property
 
 		public void Add(object key, object value)
 		{
-			using (RegistryKey k = root.CreateSubKey(subKeyPath))
+			Locked(() =>
 			{
-				k.SetValue(Name(k, key), value);
-			}
+				using (RegistryKey k = root.CreateSubKey(subKeyPath))
+				{
+					k.SetValue(Name(k, key), value);
+					k.Flush();
+				}
+				return true;
+			});
 		}
 
 		public object Get(object key)
 		{
-			using (RegistryKey k = root.OpenSubKey(subKeyPath))
+			return Locked(() =>
 			{
-				return k?.GetValue(Name(k, key));
-			}
+				using (RegistryKey k = root.OpenSubKey(subKeyPath))
+				{
+					return k?.GetValue(Name(k, key));
+				}
+			});
 		}
 
 		public void Remove(object key)
 		{
-			using (RegistryKey k = root.OpenSubKey(subKeyPath, true))
+			Locked(() =>
 			{
-				k?.DeleteValue(Name(k, key), false);
-			}
+				using (RegistryKey k = root.OpenSubKey(subKeyPath, true))
+				{
+					k?.DeleteValue(Name(k, key), false);
+					k?.Flush();
+				}
+				return true;
+			});
 		}
 
 		public void Clear()
