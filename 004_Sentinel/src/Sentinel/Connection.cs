@@ -290,7 +290,7 @@ namespace Sentinel
 					}
 					for (int i = threads.Count; i < numberOfReplyThreads; i++)
 					{
-						Thread T = new Thread(new ThreadStart(SendThreadProc));
+						Thread T = new Thread(new ThreadStart(SendThreadProc)) { IsBackground = true };
 						threads.Add(T);
 						T.Start();
 					}

@@ -141,6 +141,8 @@ namespace Sentinel.Tests.Exchange
 			Assert.Equal(new[] { "Ajourfør ProjektDefinitioner...", "Starter byg af data fra CS...", "Henter data fra CS...", "Unzipper data fra CS...",
 				"Installerer data fra CS...", "Genbyg ProjektPatientTrigget...", "Genbyg UbesvaretProjekt...", "Restore af data gennemført" }.Select(s => "012345 - " + s), statuses.Skip(2));
 			Assert.Equal(2, sdb.ReadDataRecords("Haendelse", "Ydernr = '012345'").SelectNodes("DataRecord").Count);
+			for (int i = 0; i < 50 && !CentralStatusLog().Contains("restore 012345 9 "); i++)
+				Thread.Sleep(100);   // central may hear of the last state after the client
 			string log = CentralStatusLog();
 			foreach (int status in Enumerable.Range(2, 8))
 				Assert.Contains("restore 012345 " + status + " ", log);
@@ -193,11 +195,11 @@ namespace Sentinel.Tests.Exchange
 		public void ANewerSentinelPackageIsDownloadedInChunksIntoUpdNewZipDirAndTheOldestVersionBeyondUpdMaxBackupsIsRemoved()
 		{
 			string upd = Directory.CreateDirectory(Path.Combine(dir, "upd")).FullName, program = Directory.CreateDirectory(Path.Combine(dir, "program")).FullName;
-			foreach (string old in new[] { "Server_0.0.1", "Client_0.0.1", "Server_0.0.2", "Client_0.0.2" })
+			foreach (string old in new[] { "Server_4.0.25", "Client_4.0.25", "Server_4.0.26", "Client_4.0.26" })
 				File.WriteAllText(Path.Combine(upd, old + ".zip"), "gammel");
 			Directory.CreateDirectory(Path.Combine(central.Folder, "updates"));
-			using (ZipOutputStream zip = new ZipOutputStream(File.Create(Path.Combine(central.Folder, "updates", "Sentinel_0.0.3.zip"))))
-				foreach (string package in new[] { "Server_0.0.3.zip", "Client_0.0.3.zip", "UpdateVersion_0.0.3.zip" })
+			using (ZipOutputStream zip = new ZipOutputStream(File.Create(Path.Combine(central.Folder, "updates", "Sentinel_4.0.27.zip"))))
+				foreach (string package in new[] { "Server_4.0.27.zip", "Client_4.0.27.zip", "UpdateVersion_4.0.27.zip" })
 				{
 					zip.PutNextEntry(new ZipEntry(package));
 					byte[] data = Enumerable.Range(0, 300).Select(i => (byte)i).ToArray();
@@ -227,7 +229,7 @@ namespace Sentinel.Tests.Exchange
 			using (Process exchange = Process.Start(info))
 				try
 				{
-					for (int i = 0; i < 600 && !CentralStatusLog().Contains("0.0.3 download"); i++)
+					for (int i = 0; i < 600 && !CentralStatusLog().Contains("4.0.27 download"); i++)
 						Thread.Sleep(100);
 				}
 				finally
@@ -235,17 +237,17 @@ namespace Sentinel.Tests.Exchange
 					exchange.Kill();
 				}
 
-			Assert.Contains("status 012345 0.0.3 download true Ok", CentralStatusLog());
-			Assert.Equal(new[] { "Client_0.0.2.zip", "Client_0.0.3.zip", "Server_0.0.2.zip", "Server_0.0.3.zip" }, Directory.GetFiles(upd).Select(Path.GetFileName).OrderBy(f => f));
-			Assert.Equal(300, new FileInfo(Path.Combine(upd, "Client_0.0.3.zip")).Length);
-			long size = new FileInfo(Path.Combine(central.Folder, "updates", "Sentinel_0.0.3.zip")).Length;
+			Assert.Contains("status 012345 4.0.27 download true Ok", CentralStatusLog());
+			Assert.Equal(new[] { "Client_4.0.26.zip", "Client_4.0.27.zip", "Server_4.0.26.zip", "Server_4.0.27.zip" }, Directory.GetFiles(upd).Select(Path.GetFileName).OrderBy(f => f));
+			Assert.Equal(300, new FileInfo(Path.Combine(upd, "Client_4.0.27.zip")).Length);
+			long size = new FileInfo(Path.Combine(central.Folder, "updates", "Sentinel_4.0.27.zip")).Length;
 			lock (calls)
 				Assert.Equal(size / 256 + 2, calls.Count(c => c == "getSentinelPacket: OK"));   // full chunks, the rest, the empty end
 			// the update-version service package is unpacked beside the Exchange; installing it is not supported here
 			Assert.True(File.Exists(Path.Combine(program, "SentinelUpdateVersionService.exe")));
 			string log = File.ReadAllText(Path.Combine(program, "SentinelExchange.log"));
 			Assert.Contains("Installation af servicen SentinelUpdateVersion er ikke understoettet her", log);
-			Assert.Contains("Ny version 0.0.3 downloaded", sdb.ReadDataRecords("S__Status", "Navn = 'AutoopdDownload'").OuterXml);
+			Assert.Contains("Ny version 4.0.27 downloaded", sdb.ReadDataRecords("S__Status", "Navn = 'AutoopdDownload'").OuterXml);
 		}
 
 		private static System.Xml.XmlElement Xml(string xml)

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using dk.welvelio.Log;
 using Xunit;
 
@@ -28,6 +29,7 @@ namespace Sentinel.Tests.Server
                 Assert.Contains("Opretter tabellen S__Status", log);
                 Assert.Contains("Genbyggede S__TabelDefinition", log);
                 Assert.True(own.LogHas("ConverterService: 0 breve venter paa oversaettelse"));
+                Assert.Contains("Sletter alle ydelser", log);   // the new database (DB_Version 0.0.0) goes through the version steps
 
                 Assert.True(own.Stop());
                 log = own.Log();
@@ -37,13 +39,45 @@ namespace Sentinel.Tests.Server
 
                 string project = Path.Combine(own.ProgramDir, "Test.project");
                 File.WriteAllText(project, "<Project><ProjectDefinition><ProjectName>TestProjekt</ProjectName></ProjectDefinition></Project>");
+                string values = Path.Combine(own.Dir, "registry", "LocalMachine", "software", "sentinel", "values.xml");
+                var registry = XElement.Load(values);
+                registry.Elements().Where(v => (string)v.Attribute("name") == "lastSuccessFullUpdate").Remove();
+                registry.Add(new XElement("value", new XAttribute("name", "lastSuccessFullUpdate"), new XAttribute("type", "string"), "2026-01-01 00:00:00"));
+                registry.Save(values);
                 own.Start();
                 string second = own.Log().Substring(log.Length);
                 Assert.DoesNotContain("Opretter", second);
+                Assert.DoesNotContain("Sletter alle ydelser", second);   // the database is of the server's version now
+                Assert.Contains(">2026-01-01 00:00:00<", File.ReadAllText(values));
                 Assert.Contains("Projektet TestProjekt kan ikke gemmes", second);
                 Assert.False(File.Exists(project));
                 Assert.Single(Directory.GetFiles(own.ProgramDir, "Test.*.read"));
                 Assert.Equal("3", new Client(own.Url, "genstart").KeepAlive());
+            }
+        }
+
+        /// <summary>A client that takes its time over each reply once Slow is set.</summary>
+        private class SlowClient : MarshalByRefObject, dk.welvelio.Communication.IAsyncReply
+        {
+            public volatile bool Slow;
+            public override object InitializeLifetimeService() => null;
+            public int reply(string command) { if (Slow) System.Threading.Thread.Sleep(20000); return 0; }
+        }
+
+        [Fact]
+        public void StopsWhileRepliesToASlowClientAreQueued()
+        {
+            using (var own = new LocalServer())
+            {
+                var slow = new SlowClient();
+                var sender = new dk.welvelio.Communication.AsyncReply(slow);
+                sender.setSenderIdentifier("langsom");
+                var server = new Client(own.Url, "langsom").Server;
+                Assert.Equal(0, server.sendCommand(sender, dk.dalvilix.Cryptography.CryptUtils.Encrypt("<Register><version>1.0.0.0</version></Register>")));
+                slow.Slow = true;
+                for (int i = 0; i < 3; i++)
+                    server.postCommand(sender, dk.dalvilix.Cryptography.CryptUtils.Encrypt("<keepalive/>"));
+                Assert.True(own.Stop());   // the reply threads that are stopped start no new ones that keep the process alive
             }
         }
 

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Sentinel.Tests.Server
 {
-    /// <summary>A server whose update folder (UpdNewZipDir) is Upd; the server's own version is 0.0.0 (no assembly version).</summary>
+    /// <summary>A server whose update folder (UpdNewZipDir) is Upd; the server's own version is 4.0.24 (Directory.Build.props).</summary>
     public class UpdateServer : LocalServer, IDisposable
     {
         public readonly string Upd;
@@ -106,7 +106,7 @@ namespace Sentinel.Tests.Server
                     "UpdTidspunktBruges", "int", "1", "UpdTidspunktHH", "int", H, "UpdTidspunktMM", "int", M);
                 klient = new Client(u.Url, "klient1");
                 Assert.Equal(0, klient.Register());
-                ran = u.ServerPackage("0.0.1");
+                ran = u.ServerPackage("4.0.25");
                 if (DateTime.Now < at.AddSeconds(-2) || attempt == 3)
                     break;
                 u.Dispose();
@@ -140,7 +140,7 @@ namespace Sentinel.Tests.Server
         {
             var exchange = Registered("__exchange");
             var klient = Registered("klient1");
-            string ran = s.ServerPackage("0.0.1");
+            string ran = s.ServerPackage("4.0.25");
             try
             {
                 exchange.Post("<projectschanged/>");
@@ -156,7 +156,7 @@ namespace Sentinel.Tests.Server
             }
             finally
             {
-                File.Delete(Path.Combine(s.Upd, "Server_0.0.1.zip"));
+                File.Delete(Path.Combine(s.Upd, "Server_4.0.25.zip"));
                 exchange.Send("<unregister/>");
             }
         }
@@ -165,7 +165,7 @@ namespace Sentinel.Tests.Server
         public void NoNewerPackageDoesNothingAndAPackageWithoutSetupIsReportedToTheExchange()
         {
             var exchange = Registered("__exchange");
-            string ran = s.ServerPackage("0.0.0");
+            string ran = s.ServerPackage("4.0.24");
             try
             {
                 exchange.Post("<projectschanged/>");
@@ -173,10 +173,10 @@ namespace Sentinel.Tests.Server
                 Thread.Sleep(1000);
                 Assert.False(Directory.Exists(Path.GetDirectoryName(ran)));
 
-                s.ServerPackage("0.0.2", setup: false);
+                s.ServerPackage("4.0.26", setup: false);
                 exchange.Post("<projectschanged/>");
                 XElement status = XElement.Parse(exchange.Next("giveStatus"));
-                Assert.Equal(new[] { "0.0.2", "Server install", "false" }, new[] { "version", "event", "success" }.Select(n => status.Element(n).Value));
+                Assert.Equal(new[] { "4.0.26", "Server install", "false" }, new[] { "version", "event", "success" }.Select(n => status.Element(n).Value));
                 Assert.Equal(1, Convert.ToInt32(s.Sql("SELECT Status FROM S__Status WHERE Navn = 'AutoopdInstall'")));
             }
             finally
@@ -192,15 +192,15 @@ namespace Sentinel.Tests.Server
         {
             byte[] zip = new byte[50000];
             new Random(8).NextBytes(zip);
-            File.WriteAllBytes(Path.Combine(s.Upd, "Client_0.0.0.zip"), zip);
+            File.WriteAllBytes(Path.Combine(s.Upd, "Client_4.0.24.zip"), zip);
             var klient = Registered("klient1");
             try
             {
-                XElement offer = XElement.Parse((string)klient.Send("<getnewsentinelversionnumber><clientOS>Debian</clientOS><clientVersion>0.0</clientVersion></getnewsentinelversionnumber>"));
-                Assert.Equal(new[] { "0.0.0", "0" }, new[] { offer.Element("version").Value, offer.Element("value").Value });
+                XElement offer = XElement.Parse((string)klient.Send("<getnewsentinelversionnumber><clientOS>Debian</clientOS><clientVersion>4.0</clientVersion></getnewsentinelversionnumber>"));
+                Assert.Equal(new[] { "4.0.24", "0" }, new[] { offer.Element("version").Value, offer.Element("value").Value });
                 Assert.Equal("Debian", s.Sql("SELECT Tekst FROM S__Status WHERE Navn = 'KlientOperativsystem' AND Sub1 = 'klient1'"));
 
-                var chunks = Enumerable.Range(0, 5).Select(i => XElement.Parse((string)klient.Send("<getclientpacket><clientVersion>0.0.0</clientVersion><from>" + i * 16384 +
+                var chunks = Enumerable.Range(0, 5).Select(i => XElement.Parse((string)klient.Send("<getclientpacket><clientVersion>4.0.24</clientVersion><from>" + i * 16384 +
                     "</from><maxLen>16384</maxLen></getclientpacket>"))).Select(r => Convert.FromBase64String(r.Element("packet").Value)).ToList();
                 Assert.Equal(new[] { 16384, 16384, 16384, 848, 0 }, chunks.Select(c => c.Length));
                 Assert.Equal(zip, chunks.SelectMany(c => c));
@@ -216,7 +216,7 @@ namespace Sentinel.Tests.Server
         {
             var klient = new Client(Url, "klient2");
             Assert.Equal("<Result><version></version><value>1</value></Result>",
-                klient.Send("<getnewsentinelversionnumber><clientOS>Debian</clientOS><clientVersion>0.0.0</clientVersion></getnewsentinelversionnumber>"));
+                klient.Send("<getnewsentinelversionnumber><clientOS>Debian</clientOS><clientVersion>4.0.24</clientVersion></getnewsentinelversionnumber>"));
             Assert.Equal("<Result><packet></packet><value>1</value></Result>",
                 klient.Send("<getclientpacket><clientVersion>9.9</clientVersion><from>0</from><maxLen>100</maxLen></getclientpacket>"));
             klient.Send("<unregister/>");
