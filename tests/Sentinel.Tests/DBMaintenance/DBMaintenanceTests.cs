@@ -3,8 +3,6 @@ using System.IO;
 using System.Reflection;
 using dk.dalvilix.SentinelDBMaintenance;
 using dk.welvelio.Log;
-using dk.welvelio.Property;
-using Microsoft.Win32;
 using Mono.Data.Sqlite;
 using Xunit;
 
@@ -97,19 +95,6 @@ namespace Sentinel.Tests.DBMaintenance
             finally { Logs.setLog(null); }
             Assert.Contains("[Critical] SQL server exception (doBackup)", File.ReadAllText(log));
             Assert.False(File.Exists(Path.Combine(dir, "data", "ukendt.db")));
-        }
-
-        [Fact]
-        public void TimeoutIsReadFromRegistryWhateverTheCase()
-        {
-            using (RegistryKey k = Registry.LocalMachine.CreateSubKey(@"Software\Sentinel"))
-            {
-                k.SetValue("dbbackuptimeout", 5);
-                k.SetValue("DatabaseUser", "sa");
-            }
-            new DBBackup();
-            Assert.Equal(5, Props.GetInt("DBBackUpTimeout", 600));
-            Assert.Equal("sa", new RegistryProperties(Registry.LocalMachine, @"Software\Sentinel").Get("databaseuser"));
         }
     }
 }

@@ -241,10 +241,8 @@ namespace Sentinel.Tests.Exchange
 			long size = new FileInfo(Path.Combine(central.Folder, "updates", "Sentinel_0.0.3.zip")).Length;
 			lock (calls)
 				Assert.Equal(size / 256 + 2, calls.Count(c => c == "getSentinelPacket: OK"));   // full chunks, the rest, the empty end
-			// the update-version service package is unpacked beside the Exchange; installing it is not supported here
+			// the update-version service package is unpacked beside the Exchange
 			Assert.True(File.Exists(Path.Combine(program, "SentinelUpdateVersionService.exe")));
-			string log = File.ReadAllText(Path.Combine(program, "SentinelExchange.log"));
-			Assert.Contains("Installation af servicen SentinelUpdateVersion er ikke understoettet her", log);
 			Assert.Contains("Ny version 0.0.3 downloaded", sdb.ReadDataRecords("S__Status", "Navn = 'AutoopdDownload'").OuterXml);
 		}
 

@@ -141,6 +141,7 @@ namespace Sentinel.Tests.Exchange
 		public void WithUseDownloadDataTheCentralRecordsAreDownloadedAndProjectsWithoutPermissionAreMarkedDeleted()
 		{
 			key.SetValue("UseDownloadData", "true");
+			key.SetValue("lastSuccessFullDownload", "2005-05-01 00:00:00");
 			Place("download/post.xml", Record("ElektroniskPost", "Ydernr", "012345", "LokalId", "brev-fra-central", "Post", "tekst"));
 			XmlDocument project = new XmlDocument();
 			project.Load(Path.Combine(FindRepo(), "examples", "Projects", "Influenzavaccination.project"));

@@ -120,7 +120,7 @@ namespace Sentinel.Tests.Server
         }
 
         [Fact]
-        public void TransferModeSetReadUpdatedAndResendMovesTheLastUpdateBack()
+        public void TransferModeSetReadResendMovesTheLastUpdateBackAndUpdateSetsOnlyAMissingMode()
         {
             Client client = Registered();
             client.Post("<settransfermode><ydernr>75</ydernr><initialer>AB</initialer><maade>2</maade><gensend>true</gensend><gensendfra>2004-06-01 00:00:00</gensendfra></settransfermode>");
@@ -129,9 +129,11 @@ namespace Sentinel.Tests.Server
             Assert.Contains("<FieldName>Maade</FieldName><IntValue>2</IntValue>", client.Next("ActuelTransferMode"));
             Assert.Equal("2004-06-01 00:00:00", Until(() => Convert.ToString(client.Server.getProperties()["lastSuccessFullUpdate"]), v => v == "2004-06-01 00:00:00"));
 
+            // the job queue takes commands in order: once 76 has its mode, the update of 75 has run
             client.Post("<updatetransfermode><ydernr>75</ydernr><initialer>AB</initialer><maade>3</maade></updatetransfermode>");
-            const string three = "<FieldName>Maade</FieldName><IntValue>3</IntValue>";
-            Assert.Contains(three, Until(() => { client.Post("<getactueltransfermode><ydernr>75</ydernr></getactueltransfermode>"); return client.Next("ActuelTransferMode") ?? ""; }, m => m.Contains(three)));
+            client.Post("<updatetransfermode><ydernr>76</ydernr><initialer>AB</initialer><maade>3</maade></updatetransfermode>");
+            Func<string> modes = () => string.Join(" ", Query(client, "S__OverfoerselsMaade", "Ydernr IN ('000075', '000076')").Select(r => r["Ydernr"] + ":" + r["Maade"]).OrderBy(m => m));
+            Assert.Equal("000075:2 000076:3", Until(modes, m => m.Contains("000076")));
             Assert.DoesNotContain(client.All(), r => r.StartsWith("<ReplySetTransferMode"));
         }
 

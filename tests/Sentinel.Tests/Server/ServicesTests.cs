@@ -83,7 +83,7 @@ namespace Sentinel.Tests.Server
         }
 
         [Fact]
-        public void CoveredPatientIsExportedAndOthersAreNot()
+        public void CoveredPatientIsExportedWithBirthDateAndSexFromTheCprAndOthersAreNot()
         {
             Client client = Practice("5103");
             string folder = Path.Combine(server.ProgramDir, "PRINOMEX");
@@ -91,16 +91,18 @@ namespace Sentinel.Tests.Server
             Row(client, "S__Abonnement", "Ydernr = '005103'", r => true);
             client.Post(Insert("Haendelse", "Ydernr", "5103", "Initialer", "AB", "Cpr", "0510300002", "HaendelsesKode", "konsultation"));
             Row(client, "S__PatientSidstOpdateret", "Cpr = '0510300002'", r => true);
-            client.Post(Insert("Haendelse", "Ydernr", "5103", "Initialer", "AB", "Cpr", "0510300001", "HaendelsesKode", "konsultation"));
-            Row(client, "Haendelse", "Cpr = '0510300001'", r => true);
-            client.Post(Insert("Haendelse", "Ydernr", "5103", "Initialer", "AB", "Cpr", "0510300001", "HaendelsesKode", "diabetes"));
+            client.Post(Insert("Haendelse", "Ydernr", "5103", "Initialer", "AB", "Cpr", "0101011234", "HaendelsesKode", "konsultation"));
+            Row(client, "Haendelse", "Cpr = '0101011234' AND Ydernr = '005103'", r => true);
+            client.Post(Insert("Haendelse", "Ydernr", "5103", "Initialer", "AB", "Cpr", "0101011234", "HaendelsesKode", "diabetes"));
             string[] files = new string[0];
             for (int i = 0; i < 600 && files.Length == 0; i++, Thread.Sleep(100))
-                files = Directory.Exists(folder) ? Directory.GetFiles(folder, "005103_0510300001_*.xml") : files;
+                files = Directory.Exists(folder) ? Directory.GetFiles(folder, "005103_0101011234_*.xml") : files;
             XElement export = XElement.Load(files.OrderBy(f => f).Last());
             XNamespace plo = "urn:oio:lorbetec:plo:2009.12.31";
             Assert.Equal(plo + "PRINOMEX", export.Name);
-            Assert.Equal("0510300001", export.Element(plo + "StamdataStruktur").Element(plo + "Item").Value);
+            // a woman born 1 January 1901 (7th digit 1: the 1900s, last digit even)
+            Assert.Equal(new[] { "0101011234", "1901-01-01T00:00:00", "kvinde" }, new[] { "Item", "FoedselsDato", "PersonKoenKode" }
+                .Select(n => export.Element(plo + "StamdataStruktur").Element(plo + n).Value));
             Assert.Equal("005103", export.Descendants(plo + "YderIdentifikator").Single().Value);
             Assert.Equal(new[] { "konsultation", "diabetes" }, export.Descendants(plo + "OverskriftTekst").Select(e => e.Value));
             Assert.Empty(Directory.GetFiles(folder, "005103_0510300002_*"));

@@ -21,7 +21,8 @@ namespace SentinelServer.Services
 	/// HaendelsesKode), the patient's data is written as one file &lt;folder&gt;/&lt;ydernr&gt;_&lt;cpr&gt;_&lt;yyyyMMddHHmmssfff&gt;.xml
 	/// in the PLO form of 001 (oio.lorbetec.plo._2009._12._31, DataContractSerializer): root PRINOMEX in
 	/// urn:oio:lorbetec:plo:2009.12.31 holding PLOHeaderStruktur (partial extract, system "Sentinel", KlinikStruktur's
-	/// YderIdentifikator = ydernr, the time), StamdataStruktur (the CPRnummerIdentifikator) and NoteSamling (a NoteStruktur
+	/// YderIdentifikator = ydernr, the time), StamdataStruktur (the CPRnummerIdentifikator, FoedselsDato and PersonKoenKode
+	/// from the cpr) and NoteSamling (a NoteStruktur
 	/// per Haendelse row of the patient at ydernr, oldest first: UUID DB_Id/S_Id, OverskriftTekst the code, DatoTid
 	/// Opdateret, BehandlerIdentifikator Initialer). The folder is S__Egenskab PRINOMEXFolder, set on a new database by
 	/// SentinelLokalDatabase.InitForloebsKriteriePRINOMEXFolder (folder PRINOMEX beside the program). A patient no
@@ -87,7 +88,11 @@ namespace SentinelServer.Services
 
 					PLOHeaderStrukturType header = new PLOHeaderStrukturType { DelvistUdtraekIndikator = true, SystemIdentifikator = "Sentinel", DatoTid = DateTime.Now };
 					header.KlinikStruktur.YderIdentifikator = ydernr;
-					StamdataStrukturType stamdata = new StamdataStrukturType { ItemElementName = ItemChoiceType1.CPRnummerIdentifikator, Item = cpr };
+					// cpr DDMMYYNNNN: the 7th digit gives the century, an odd last digit a man
+					int yy = int.Parse(cpr.Substring(4, 2)), c = cpr[6] - '0';
+					StamdataStrukturType stamdata = new StamdataStrukturType { ItemElementName = ItemChoiceType1.CPRnummerIdentifikator, Item = cpr,
+						FoedselsDato = new DateTime(yy + (c < 4 ? 1900 : c == 4 || c == 9 ? (yy <= 36 ? 2000 : 1900) : (yy <= 57 ? 2000 : 1800)), int.Parse(cpr.Substring(2, 2)), int.Parse(cpr.Substring(0, 2))),
+						PersonKoenKode = (cpr[9] - '0') % 2 == 1 ? PersonKoenKodeType.mand : PersonKoenKodeType.kvinde };
 					NoteSamlingType noter = new NoteSamlingType();
 					foreach (XmlNode haendelse in haendelser)
 					{

@@ -339,7 +339,7 @@ namespace Sentinel.Database.SentinelLokal
 
         public bool EnterTransferMode(string ydernr, string initialer, int maade, DateTime fra, bool overwrite)
         {
-            return Try("EnterTransferMode", () => SetYdernrRow("S__OverfoerselsMaade", ydernr, "Initialer", initialer, "Maade", maade, "Fra", fra));
+            return (overwrite || !GetActuelTransferMode(ydernr).HasChildNodes) && Try("EnterTransferMode", () => SetYdernrRow("S__OverfoerselsMaade", ydernr, "Initialer", initialer, "Maade", maade, "Fra", fra));
         }
 
         private static bool Try(string what, Action action)
