@@ -141,6 +141,8 @@ namespace Sentinel.Tests.Exchange
 			Assert.Equal(new[] { "Ajourfør ProjektDefinitioner...", "Starter byg af data fra CS...", "Henter data fra CS...", "Unzipper data fra CS...",
 				"Installerer data fra CS...", "Genbyg ProjektPatientTrigget...", "Genbyg UbesvaretProjekt...", "Restore af data gennemført" }.Select(s => "012345 - " + s), statuses.Skip(2));
 			Assert.Equal(2, sdb.ReadDataRecords("Haendelse", "Ydernr = '012345'").SelectNodes("DataRecord").Count);
+			for (int i = 0; i < 100 && !CentralStatusLog().Contains("restore 012345 9 "); i++)
+				Thread.Sleep(100);   // central is told each status after the server
 			string log = CentralStatusLog();
 			foreach (int status in Enumerable.Range(2, 8))
 				Assert.Contains("restore 012345 " + status + " ", log);
