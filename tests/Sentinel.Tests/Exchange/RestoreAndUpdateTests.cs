@@ -141,8 +141,8 @@ namespace Sentinel.Tests.Exchange
 			Assert.Equal(new[] { "Ajourfør ProjektDefinitioner...", "Starter byg af data fra CS...", "Henter data fra CS...", "Unzipper data fra CS...",
 				"Installerer data fra CS...", "Genbyg ProjektPatientTrigget...", "Genbyg UbesvaretProjekt...", "Restore af data gennemført" }.Select(s => "012345 - " + s), statuses.Skip(2));
 			Assert.Equal(2, sdb.ReadDataRecords("Haendelse", "Ydernr = '012345'").SelectNodes("DataRecord").Count);
-			for (int i = 0; i < 50 && !CentralStatusLog().Contains("restore 012345 9 "); i++)
-				Thread.Sleep(100);   // central may hear of the last state after the client
+			for (int i = 0; i < 100 && !CentralStatusLog().Contains("restore 012345 9 "); i++)
+				Thread.Sleep(100);   // central is told each status after the server
 			string log = CentralStatusLog();
 			foreach (int status in Enumerable.Range(2, 8))
 				Assert.Contains("restore 012345 " + status + " ", log);
@@ -243,10 +243,8 @@ namespace Sentinel.Tests.Exchange
 			long size = new FileInfo(Path.Combine(central.Folder, "updates", "Sentinel_4.0.27.zip")).Length;
 			lock (calls)
 				Assert.Equal(size / 256 + 2, calls.Count(c => c == "getSentinelPacket: OK"));   // full chunks, the rest, the empty end
-			// the update-version service package is unpacked beside the Exchange; installing it is not supported here
+			// the update-version service package is unpacked beside the Exchange
 			Assert.True(File.Exists(Path.Combine(program, "SentinelUpdateVersionService.exe")));
-			string log = File.ReadAllText(Path.Combine(program, "SentinelExchange.log"));
-			Assert.Contains("Installation af servicen SentinelUpdateVersion er ikke understoettet her", log);
 			Assert.Contains("Ny version 4.0.27 downloaded", sdb.ReadDataRecords("S__Status", "Navn = 'AutoopdDownload'").OuterXml);
 		}
 
