@@ -9,7 +9,7 @@
 //   <folder>/changes/sql/*.sql              one SQL statement per file, carried out on the local database
 //   <folder>/download/*.xml                 DataRecord(s) for retrieveData (a table with a Modtaget column)
 //   <folder>/restore/<ydernr>/              *.xml: DataRecords added to the ydernr's restore data; file "kode": the code
-//                                           a restore of the ydernr must give
+//                                           a restore of the ydernr must give (<ydernr> six digits: 012345)
 //   <folder>/updates/Sentinel_<v>.zip, Service_<v>.zip   packages of the update service
 //   <folder>/store/<DB_Id>/records.xml      written: the records submitted (submitData2), each with Modtaget
 //   <folder>/store/<DB_Id>/LastSuccessfullUpdate.xml, committed.txt (the PackageIds the DB_Id has committed)
@@ -372,7 +372,7 @@ namespace CentralServer
 		#region restore and update services
 		private string RestoreDir(string ydernr)
 		{
-			return Path.Combine(Folder, "restore", Path.GetFileName(ydernr ?? ""));
+			return Path.Combine(Folder, "restore", Path.GetFileName(ComUtil.NormalizeYdernr(ydernr)));
 		}
 
 		/// <summary>The records submitted with the ydernr (any DB_Id), as stored.</summary>

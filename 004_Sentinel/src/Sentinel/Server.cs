@@ -521,6 +521,12 @@ namespace Sentinel
                 abonnementService = new AbonnementService(databasePool, abonnemetnServiceQueue);
                 abonnementService.start();
 
+                // deletions of a practice's data stopped before they finished go on
+                foreach (XmlNode record in sdb.readData2DataRecordList(sdb.ReadDataRecords("S__YdernrOptioner", "SletIGang = 1")))
+                {
+                    DoDeleteYdernummer(sdb, ComUtil.FieldValue(record, "Ydernr", ""), ComUtil.FieldValue(record, "SletAf", ""), true);
+                }
+
                 return true;
             }
             catch (Exception e)

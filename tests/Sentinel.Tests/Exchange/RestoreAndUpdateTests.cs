@@ -130,17 +130,22 @@ namespace Sentinel.Tests.Exchange
 				+ SyncTests.Record("Haendelse", "Ydernr", "012345", "Cpr", "0202021234", "HaendelsesKode", "konsultation") + "</DataRecords>");
 			StartExchange();
 
+			// without its leading 0 the ydernr names the same practice and its kode
+			Assert.Equal(0, InterfaceUtil.cryptReply(server.Client, Request("forkert").Replace("<ydernr>012345", "<ydernr>12345")));
+			Assert.Equal("12345 -Forkert kode", Statuses("Forkert kode", 10).Single());
 			Assert.Equal(0, InterfaceUtil.cryptReply(server.Client, Request("forkert")));
-			Assert.Equal("012345 -Forkert kode", Statuses("Forkert kode", 10).Single());
+			Assert.Equal("012345 -Forkert kode", Statuses("012345 -Forkert kode", 10).Last());
 			Assert.False(RestoreDataUtil.ExistRestoreDataProperty(sdb, "012345", "Restore"));
 
 			Assert.Equal(0, InterfaceUtil.cryptReply(server.Client, Request("1234")));
 			List<string> statuses = Statuses("Restore af data gennemført");
 
-			Assert.StartsWith("012345 - Starter Restore job kl ", statuses[1]);
+			Assert.StartsWith("012345 - Starter Restore job kl ", statuses[2]);
 			Assert.Equal(new[] { "Ajourfør ProjektDefinitioner...", "Starter byg af data fra CS...", "Henter data fra CS...", "Unzipper data fra CS...",
-				"Installerer data fra CS...", "Genbyg ProjektPatientTrigget...", "Genbyg UbesvaretProjekt...", "Restore af data gennemført" }.Select(s => "012345 - " + s), statuses.Skip(2));
+				"Installerer data fra CS...", "Genbyg ProjektPatientTrigget...", "Genbyg UbesvaretProjekt...", "Restore af data gennemført" }.Select(s => "012345 - " + s), statuses.Skip(3));
 			Assert.Equal(2, sdb.ReadDataRecords("Haendelse", "Ydernr = '012345'").SelectNodes("DataRecord").Count);
+			for (int i = 0; i < 50 && !CentralStatusLog().Contains("restore 012345 9 "); i++)
+				Thread.Sleep(100);   // the Exchange tells central after the server
 			string log = CentralStatusLog();
 			foreach (int status in Enumerable.Range(2, 8))
 				Assert.Contains("restore 012345 " + status + " ", log);
@@ -148,6 +153,27 @@ namespace Sentinel.Tests.Exchange
 				Thread.Sleep(100);
 			Assert.False(RestoreDataUtil.ExistRestoreDataProperty(sdb, "012345", "Restore"));
 			Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(dir, "restoredata")));
+		}
+
+		[Fact]
+		public void ARestoreBringsBackTheAnswerRowsAndChangesNoRowMadeByAnotherDatabase()
+		{
+			System.Xml.XmlDocument project = new System.Xml.XmlDocument();
+			project.Load(Server.ProjectServer.Sample);
+			sdb.UpdateSentinelProject(project.DocumentElement, true);
+			int local = sdb.InsertDataRecord(Xml(SyncTests.Record("Haendelse", "Ydernr", "054321", "Cpr", "0303031234")));
+			// S_Id is unique only within the database that made the row
+			Place("restore/012345/gammel-pc.xml", "<DataRecords>" + SyncTests.Record("InfluenzaSvar", "Ydernr", "012345", "Cpr", "0101011234", "DB_Id", "gammel-pc", "Bemaerkning", "svar")
+				+ "<DataRecord><TableName>Haendelse</TableName><DataElements><DataElement><FieldName>S_Id</FieldName><IntValue>" + local + "</IntValue></DataElement>"
+				+ "<DataElement><FieldName>DB_Id</FieldName><StringValue>gammel-pc</StringValue></DataElement><DataElement><FieldName>Ydernr</FieldName><StringValue>012345</StringValue></DataElement>"
+				+ "<DataElement><FieldName>Cpr</FieldName><StringValue>0101011234</StringValue></DataElement></DataElements></DataRecord></DataRecords>");
+			StartExchange();
+
+			Assert.Equal(0, InterfaceUtil.cryptReply(server.Client, Request("")));
+			Assert.Equal("012345 - Restore af data gennemført", Statuses("Restore af data gennemført").Last());
+			Assert.Contains("<StringValue>svar</StringValue>", sdb.ReadDataRecords("InfluenzaSvar", "Ydernr = '012345'").OuterXml);
+			Assert.Contains("<StringValue>054321</StringValue>", sdb.ReadDataRecords("Haendelse", "S_Id = " + local).OuterXml);
+			Assert.Single(sdb.ReadDataRecords("Haendelse", "DB_Id = 'gammel-pc' AND Ydernr = '012345'").SelectNodes("DataRecord"));
 		}
 
 		[Fact]

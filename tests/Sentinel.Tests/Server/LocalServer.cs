@@ -10,6 +10,7 @@ using System.Threading;
 using dk.dalvilix.Cryptography;
 using dk.dalvilix.Util;
 using dk.welvelio.Communication;
+using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Sentinel.Tests.Server
@@ -99,6 +100,17 @@ namespace Sentinel.Tests.Server
         {
             Process.Start("kill", "-TERM " + process.Id).WaitForExit();
             return process.WaitForExit(seconds * 1000);
+        }
+
+        /// <summary>Carries out sql on the server's database file (SQLite, the SQL Server stand-in's).</summary>
+        public object Sql(string sql)
+        {
+            using (var c = new SqliteConnection("Data Source=" + Path.Combine(Dir, "data", "Sentinel.db")))
+            using (var cmd = new SqliteCommand(sql, c))
+            {
+                c.Open();
+                return cmd.ExecuteScalar();
+            }
         }
 
         public void Dispose()

@@ -120,6 +120,28 @@ namespace Sentinel.Tests.Server
         }
 
         [Fact]
+        public void ADeletionStoppedHalfWayGoesOnWhenTheServerStartsAgain()
+        {
+            Client client = Registered(), other = Registered();
+            foreach (string y in new[] { "76", "77" })
+            {
+                client.Post("<aendreydernrbenyttersentinel><ydernr>" + y + "</ydernr><initialer>AB</initialer></aendreydernrbenyttersentinel>");
+                Assert.Contains("<ydernr>0000" + y + "</ydernr>", other.Next("ydernrbenyttersentinel"));
+                client.Post(Insert(y));
+            }
+            Assert.Equal(2, Until(() => Query(client, "Haendelse", "Ydernr IN ('000076', '000077')").Count, n => n == 2));
+
+            // the state a deletion of 76 leaves when the server is stopped before it finished
+            Assert.True(server.Stop());
+            server.Sql("UPDATE S__YdernrOptioner SET SletAf = 'CD', SletUdfoert = 0, SletFejl = 0, SletIGang = 1, SletProgress = 0.5, SidstSlettet = '"
+                + DateTime.Now.AddSeconds(1).ToString("yyyy-MM-dd HH:mm:ss") + "' WHERE Ydernr = '000076'");
+
+            server.Start();
+            Assert.True(server.LogHas("Ydernummer 000076 blev slettet", 120));
+            Assert.Equal(new[] { "000077" }, Query(Registered(), "Haendelse", "Ydernr IN ('000076', '000077')").Select(r => r["Ydernr"]));
+        }
+
+        [Fact]
         public void TransferModeSetReadUpdatedAndResendMovesTheLastUpdateBack()
         {
             Client client = Registered();

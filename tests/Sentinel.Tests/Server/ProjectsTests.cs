@@ -212,6 +212,46 @@ namespace Sentinel.Tests.Server
         }
 
         [Fact]
+        public void QueryAndGetrecordsListTheRowsOfAnAnswerTable()
+        {
+            Client client = LoggedIn("100008", "AB");
+            SignUp(client, "setproject", "Influenzavaccination", "100008", "AB");
+            client.Post(Insert("100008", "AB", "0101011234", "konsultation"));
+            Assert.NotNull(client.Next("TriggedProject"));
+
+            const string cpr = "<FieldName>Cpr</FieldName><StringValue>0101011234</StringValue>";
+            client.Post("<query><tablename>InfluenzaSvar</tablename><where>Ydernr = '100008'</where></query>");
+            Assert.Contains(cpr, client.Next("query_result"));
+            client.Post(User("getrecords", "100008", "AB", "<tablename>InfluenzaSvar</tablename>"));
+            Assert.Contains(cpr, client.Next("getrecords_result"));
+        }
+
+        [Fact]
+        public void DeletionOfAPracticesDataEmptiesItsAnswerRowsAndTriggeredProjectsAndLeavesTheOtherPractices()
+        {
+            Client client = LoggedIn("100009", "AB"), other = LoggedIn("100010", "AB");
+            SignUp(client, "setproject", "Influenzavaccination", "100009", "AB");
+            SignUp(other, "setproject", "Influenzavaccination", "100010", "AB");
+            client.Post(Insert("100009", "AB", "0101011234", "konsultation"));
+            Assert.NotNull(client.Next("TriggedProject"));
+            other.Post(Insert("100010", "AB", "0101011234", "konsultation"));
+            Assert.NotNull(other.Next("TriggedProject"));
+
+            client.Post(User("sletlokaldatabaseforydernummer", "100009", "AB"));
+            Assert.True(server.LogHas("Ydernummer 100009 blev slettet", 180));
+            client.Post("<query><tablename>InfluenzaSvar</tablename><where>Ydernr IN ('100009', '100010')</where></query>");
+            Assert.Equal(new[] { "100010" }, XElement.Parse(client.Next("query_result")).Descendants("DataElement")
+                .Where(e => (string)e.Element("FieldName") == "Ydernr").Select(e => (string)e.Element("StringValue")));
+            client.Post(User("getwaitingprojects", "100009", "AB"));
+            Assert.Empty(Reply(client, "WaitingProjects").Element("Projects").Elements());
+            other.Post(User("getwaitingprojects", "100010", "AB"));
+            Assert.Single(Reply(other, "WaitingProjects").Element("Projects").Elements());
+            // no triggered project of the patient is left waiting, so the same insert triggers again
+            client.Post(Insert("100009", "AB", "0101011234", "konsultation"));
+            Assert.NotNull(client.Next("TriggedProject"));
+        }
+
+        [Fact]
         public void TheTriggerMatchesEventTableCodeAndRecordAndItsScriptRuns()
         {
             Client client = LoggedIn("100007", "AB"), colleague = LoggedIn("100007", "CD");

@@ -7,7 +7,6 @@ using System.Threading;
 using System.Xml.Linq;
 using ICSharpCode.SharpZipLib.Zip;
 using Microsoft.CSharp;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Sentinel.Tests.Server
@@ -51,16 +50,6 @@ namespace Sentinel.Tests.Server
                 if (condition())
                     return true;
             return false;
-        }
-
-        public object Sql(string sql)
-        {
-            using (var c = new SqliteConnection("Data Source=" + Path.Combine(Dir, "data", "Sentinel.db")))
-            using (var cmd = new SqliteCommand(sql, c))
-            {
-                c.Open();
-                return cmd.ExecuteScalar();
-            }
         }
 
         public new void Dispose()

@@ -142,7 +142,7 @@ namespace Sentinel.Database.SentinelLokal
         /// <summary>The data tables of FasteTabeller.xml with a Ydernr (not S__) and the projects' answer tables.</summary>
         private List<string> ExportTables()
         {
-            return GetYdernummerRelatedTableDefs().Select(t => t.Name).Concat(Projects.Select(p => p.AnswerTable.Name)).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
+            return GetYdernummerRelatedTableDefs().Where(t => !t.Name.StartsWith("S__")).Select(t => t.Name).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
         }
 
         /// <summary>

@@ -156,7 +156,7 @@ namespace Sentinel.Database.SentinelLokal
             try
             {
                 Project project = ReadProject(definition);
-                if (Table(project.AnswerTable.Name) != null)
+                if (Tables.Any(t => string.Equals(t.Name, project.AnswerTable.Name, StringComparison.OrdinalIgnoreCase)))
                     throw new ArgumentException("svartabellen " + project.AnswerTable.Name + " er en fast tabel");
                 CreateAnswerTable(project);
                 if (Execute("UPDATE S__Projekt SET Version = @p1, Definition = @p2, Slettet = 0, Opdateret = @p3 WHERE ProjektNavn = @p0", project.Name, project.Version, definition.OuterXml, DateTime.Now) == 0)

@@ -45,9 +45,11 @@ namespace Sentinel.Database.SentinelLokal
             get { return definitions.GetOrAdd(fasteTabellerXmlPath.Replace('\\', Path.DirectorySeparatorChar), TableDefinition.Load); }
         }
 
+        /// <summary>A table of FasteTabeller.xml or the answer table of a loaded project.</summary>
         private TableDefinition Table(string name)
         {
-            return Tables.FirstOrDefault(t => string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase));
+            return Tables.FirstOrDefault(t => string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase))
+                ?? Projects.Select(p => p.AnswerTable).FirstOrDefault(t => string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase));
         }
 
         #region database, versions, status
@@ -440,10 +442,11 @@ namespace Sentinel.Database.SentinelLokal
             Try("SetYdernrLokalDatabaseSidstSlettet", () => SetYdernrRow("S__YdernrOptioner", ydernr, "SletAf", af, "SletUdfoert", udfoert, "SletFejl", fejl, "SletIGang", iGang, "SletProgress", progress, "SidstSlettet", sidstSlettet));
         }
 
-        /// <summary>The data tables (not S__) that have a Ydernr column.</summary>
+        /// <summary>The practice's tables, which a deletion empties: the data tables (not S__) that have a Ydernr column,
+        /// the projects' answer tables and S__ProjektPatientTrigget.</summary>
         public IEnumerable<TableDefinition> GetYdernummerRelatedTableDefs()
         {
-            return Tables.Where(t => !t.Name.StartsWith("S__") && t.GetColumn("Ydernr") != null).ToList();
+            return Tables.Where(t => (!t.Name.StartsWith("S__") || t.Name == "S__ProjektPatientTrigget") && t.GetColumn("Ydernr") != null).Concat(Projects.Select(p => p.AnswerTable)).ToList();
         }
 
         /// <summary>Deletes the practice's rows of the table updated from 'from' up to 'to'.</summary>
@@ -570,13 +573,17 @@ namespace Sentinel.Database.SentinelLokal
             }
         }
 
-        /// <summary>Upsert by the table's keys: an existing row is updated (its S_Id returned), else the record is inserted.</summary>
+        /// <summary>Upsert by the table's keys: an existing row is updated (its S_Id returned), else the record is inserted.
+        /// S_Id is unique only within one database: a record with a DB_Id matches by S_Id only a row of that DB_Id.</summary>
         public int TryInsertOrUpdateDataRecord(XmlElement record)
         {
             try
             {
                 XmlElement copy = XmlUtil.Copy(record);
-                bool keyed = GetPrimaryKeyColumnNames(ComUtil.TableName(copy)).All(key => ComUtil.MoveDataElementToWhereElements(copy, key) != null);
+                List<string> keys = GetPrimaryKeyColumnNames(ComUtil.TableName(copy));
+                bool keyed = keys.All(key => ComUtil.MoveDataElementToWhereElements(copy, key) != null);
+                if (keys.Contains("S_Id"))
+                    ComUtil.MoveDataElementToWhereElements(copy, "DB_Id");
                 int s_id = keyed ? XmlUtil.Value(ReadDataRecords(copy), "DataRecord[1]/DataElements/DataElement/IntValue[../FieldName='S_Id']", 0) : 0;
                 if (s_id > 0)
                     return UpdateDataRecord(copy) < 0 ? -1 : s_id;
