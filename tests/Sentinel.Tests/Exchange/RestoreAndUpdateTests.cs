@@ -23,72 +23,13 @@ namespace Sentinel.Tests.Exchange
 {
 	/// <summary>The Exchange's restore of a practice's data and its download of new versions, against the central server stand-in.</summary>
 	[Collection("Server")]
-	public class RestoreAndUpdateTests : IDisposable
+	public class RestoreAndUpdateTests : CentralTests
 	{
-		private readonly ExchangeTests.TestServer server = new ExchangeTests.TestServer();
-		private readonly HttpChannel channel;
-		private readonly RegistryKey key;
-		private readonly string dir, binDir;
-		private readonly SentinelLokalDatabase sdb;
-		private readonly CentralServer.CentralServer central;
-		private readonly List<string> calls = new List<string>();
-		private ExchangeService service;
-
-		public RestoreAndUpdateTests()
+		public RestoreAndUpdateTests() : base("restore")
 		{
-			dir = Path.Combine(Path.GetTempPath(), "restore-" + Guid.NewGuid().ToString("N"));
-			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(dir, "registry"));
-			Environment.SetEnvironmentVariable("SENTINEL_SQLSERVER_DATA", Path.Combine(dir, "data"));
-			Directory.CreateDirectory(Path.Combine(dir, "data"));
-			binDir = Path.GetDirectoryName(new Uri(typeof(RestoreAndUpdateTests).Assembly.CodeBase).LocalPath);
-			sdb = new SentinelLokalDatabase("localhost", "", "Sentinel", Path.Combine(binDir, "FasteTabeller.xml"), "sentinel", "");
-			sdb.CheckSentinelDatabase("sentinel", "", true);
-			string exchangeDir = Path.GetDirectoryName(typeof(ExchangeService).Assembly.Location);
-			if (!File.Exists(Path.Combine(exchangeDir, "FasteTabeller.xml")))
-				File.Copy(Path.Combine(binDir, "FasteTabeller.xml"), Path.Combine(exchangeDir, "FasteTabeller.xml"));
-
-			central = new CentralServer.CentralServer(Path.Combine(dir, "central"), ExchangeTests.FreePort()) { Log = s => { lock (calls) calls.Add(s); } };
-			central.Start();
-			int port = ExchangeTests.FreePort();
-			key = Registry.LocalMachine.CreateSubKey(@"Software\Sentinel");
-			foreach (string[] value in Values(port))
-				key.SetValue(value[0], value[1]);
-			key.SetValue("UpdAutoUpdate", 0);
+			key.SetValue("Ydernumre", "012345");
 			key.SetValue("RestoreDataDir", Path.Combine(dir, "restoredata"));
 			key.SetValue("lastSuccessFullUpdate", DateTime.Now.ToString(XmlUtil.DateTimeFormat));
-			Props.SetProps(new RegistryProperties(Registry.LocalMachine, @"Software\Sentinel"));
-
-			channel = ChannelUtil.createHttpSoupChannel("restoretestserver", port, "127.0.0.1");
-			ChannelServices.RegisterChannel(channel, false);
-			RemotingServices.Marshal(server, "SentinelLocalServer/ServerInterface");
-		}
-
-		private string[][] Values(int port)
-		{
-			string url = "http://127.0.0.1:" + central.Port + "/";
-			return new[] { new[] { "MinIpAddr", "127.0.0.1" }, new[] { "MaxIpAddr", "127.0.0.1" }, new[] { "LocalServerPort", port.ToString() },
-				new[] { "serverURL", url + "SentinelServices.asmx" }, new[] { "restoreDataServerURL", url + "SentinelRestoreServices.asmx" },
-				new[] { "UpdServerURL", url + "SentinelUpdateService.asmx" }, new[] { "RetryCommunicate", "1" }, new[] { "UploadIntervalMin", "60" },
-				new[] { "Ydernumre", "012345" } };
-		}
-
-		public void Dispose()
-		{
-			if (service != null)
-				typeof(ServiceBase).GetMethod("OnStop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, null);
-			// the restore thread looks for more work 15 s after its last; the next test's restore waits for it to end
-			FieldInfo running = typeof(global::Sentinel.Exchange).GetField("RestoreDataJobThreadStatus", BindingFlags.NonPublic | BindingFlags.Static);
-			for (int i = 0; i < 300 && (int)running.GetValue(null) != 0; i++)
-				Thread.Sleep(100);
-			RemotingServices.Disconnect(server);
-			ChannelServices.UnregisterChannel(channel);
-			central.Dispose();
-		}
-
-		private void Place(string path, string content)
-		{
-			Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(central.Folder, path)));
-			File.WriteAllText(Path.Combine(central.Folder, path), content);
 		}
 
 		private void StartExchange()
@@ -243,7 +184,7 @@ namespace Sentinel.Tests.Exchange
 				File.Copy(Path.Combine(binDir, file), Path.Combine(program, file));
 			string registry = Path.Combine(dir, "exchangeregistry"), values = Path.Combine(registry, "LocalMachine", "software", "sentinel");
 			Directory.CreateDirectory(values);
-			File.WriteAllText(Path.Combine(values, "values.xml"), "<values>" + string.Concat(Values(ExchangeTests.FreePort()).Concat(new[] { new[] { "UpdAutoUpdate", "1" }, new[] { "UpdNewZipDir", upd },
+			File.WriteAllText(Path.Combine(values, "values.xml"), "<values>" + string.Concat(Values(ExchangeTests.FreePort()).Concat(new[] { new[] { "Ydernumre", "012345" }, new[] { "UpdAutoUpdate", "1" }, new[] { "UpdNewZipDir", upd },
 				new[] { "UpdBufSize", "256" }, new[] { "UpdMaxBackups", "2" } }).Select(v => "<value name=\"" + v[0] + "\" type=\"string\">" + v[1] + "</value>")) + "</values>");
 
 			ProcessStartInfo info = new ProcessStartInfo("mono-service", "--no-daemon -l:" + Path.Combine(dir, "exchange.lock") + " SentinelExchange.exe") { WorkingDirectory = program, UseShellExecute = false };

@@ -24,64 +24,13 @@ namespace Sentinel.Tests.Exchange
 {
 	/// <summary>The Exchange's sync with the central server stand-in (stubs/CentralServer), the local server replaced by ExchangeTests' TestServer.</summary>
 	[Collection("Server")]
-	public class SyncTests : IDisposable
+	public class SyncTests : CentralTests
 	{
 		private const string Permission = "<DataRecord><TableName>S__ProjektBrugerRettighed</TableName><DataElements><DataElement><FieldName>ProjektNavn</FieldName><StringValue>Influenzavaccination</StringValue></DataElement></DataElements></DataRecord>";
-		private readonly ExchangeTests.TestServer server = new ExchangeTests.TestServer();
-		private readonly HttpChannel channel;
-		private readonly RegistryKey key;
-		private readonly string dir;
-		private readonly SentinelLokalDatabase sdb;
-		private readonly CentralServer.CentralServer central;
-		private ExchangeService service;
 
-		public SyncTests()
+		public SyncTests() : base("sync")
 		{
-			dir = Path.Combine(Path.GetTempPath(), "sync-" + Guid.NewGuid().ToString("N"));
-			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(dir, "registry"));
-			Environment.SetEnvironmentVariable("SENTINEL_SQLSERVER_DATA", Path.Combine(dir, "data"));
-			Directory.CreateDirectory(Path.Combine(dir, "data"));
-			string binDir = Path.GetDirectoryName(new Uri(typeof(SyncTests).Assembly.CodeBase).LocalPath);
-			sdb = new SentinelLokalDatabase("localhost", "", "Sentinel", Path.Combine(binDir, "FasteTabeller.xml"), "sentinel", "");
-			sdb.CheckSentinelDatabase("sentinel", "", true);
-			// the Exchange reads FasteTabeller.xml beside its (shadow-copied) assembly
-			string exchangeDir = Path.GetDirectoryName(typeof(ExchangeService).Assembly.Location);
-			if (!File.Exists(Path.Combine(exchangeDir, "FasteTabeller.xml")))
-				File.Copy(Path.Combine(binDir, "FasteTabeller.xml"), Path.Combine(exchangeDir, "FasteTabeller.xml"));
-
-			central = new CentralServer.CentralServer(Path.Combine(dir, "central"), ExchangeTests.FreePort()) { Log = s => { } };
-			central.Start();
-			int port = ExchangeTests.FreePort();
-			key = Registry.LocalMachine.CreateSubKey(@"Software\Sentinel");
-			foreach (string name in new[] { "MinIpAddr", "MaxIpAddr" })
-				key.SetValue(name, "127.0.0.1");
-			key.SetValue("serverURL", "http://127.0.0.1:" + central.Port + "/SentinelServices.asmx");
-			key.SetValue("restoreDataServerURL", "http://127.0.0.1:" + central.Port + "/SentinelRestoreServices.asmx");
-			key.SetValue("LocalServerPort", port);
-			key.SetValue("UpdAutoUpdate", 0);
-			key.SetValue("RetryCommunicate", 1);
-			key.SetValue("UploadIntervalMin", 60);
 			key.SetValue("lastSuccessFullUpdate", DateTime.Now.AddDays(-1).ToString(XmlUtil.DateTimeFormat));
-			Props.SetProps(new RegistryProperties(Registry.LocalMachine, @"Software\Sentinel"));
-
-			channel = ChannelUtil.createHttpSoupChannel("synctestserver", port, "127.0.0.1");
-			ChannelServices.RegisterChannel(channel, false);
-			RemotingServices.Marshal(server, "SentinelLocalServer/ServerInterface");
-		}
-
-		public void Dispose()
-		{
-			if (service != null)
-				typeof(ServiceBase).GetMethod("OnStop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, null);
-			RemotingServices.Disconnect(server);
-			ChannelServices.UnregisterChannel(channel);
-			central.Dispose();
-		}
-
-		private void Place(string path, string content)
-		{
-			Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(central.Folder, path)));
-			File.WriteAllText(Path.Combine(central.Folder, path), content);
 		}
 
 		internal static string Record(string table, params string[] fields)
