@@ -43,8 +43,8 @@ namespace dk.dalvilix.SentinelDBMaintenance
 			//Ok push the filepath parameter into the right variables
 			string fileExtension = Path.GetExtension(filePath),
 					fileName = Path.GetFileNameWithoutExtension(filePath),
-					//Note remove trailing directoy marker from filePath
-					filePath2 = Path.GetDirectoryName(filePath),
+					//Note remove trailing directoy marker from filePath; a bare file name lies in the current folder
+					filePath2 = Path.GetDirectoryName(Path.GetFullPath(filePath)),
 					//Create the day appendix as yyyymmdd
 					days = DateTime.Now.ToString("_yyyyMMdd"),
 					file;

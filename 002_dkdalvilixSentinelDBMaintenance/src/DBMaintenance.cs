@@ -11,14 +11,14 @@ namespace dk.dalvilix.SentinelDBMaintenance
 		/// The main entry point for the application.
 		/// </summary>
 		[STAThread]
-		static void Main(string[] args)
+		static int Main(string[] args)
 		{
 			Console.WriteLine("Sentinel Database maintenance. Copyright © 2005, 2009");
 			// Every task needs exactly the flag plus server, database and file; anything else
 			// prints usage.
 			if(args.Length != 4) {
 				ShowUsage();
-				return;
+				return 0;
 			}
 
 			//If the first arguement isn't -b or -r, then the arguements doesn't fit.
@@ -27,19 +27,19 @@ namespace dk.dalvilix.SentinelDBMaintenance
 			if(tmp.CompareTo("-b") != 0 &&
 				tmp.CompareTo("-r") != 0 ) {
 				ShowUsage();
-				return;
+				return 0;
 			}
 
 			if(args[0].ToLower() == "-b") {
 				Console.WriteLine("Performing database backup...");
 				DBBackup b = new DBBackup();
-				// The -1/0 result is ignored, so the process exit code does not show failure.
-				b.doBackup(args[1],args[2],args[3]);
+				// The -1/0 result is the process exit code, so a failure shows.
+				return b.doBackup(args[1],args[2],args[3]);
 			}
 			else {
 				Console.WriteLine("Performing database restore...");
 				DBRestore r = new DBRestore();
-				r.doRestore(args[1],args[2],args[3]);
+				return r.doRestore(args[1],args[2],args[3]);
 			}
 		}
 

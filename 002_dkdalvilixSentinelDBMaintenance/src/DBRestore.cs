@@ -54,8 +54,8 @@ namespace dk.dalvilix.SentinelDBMaintenance
 				myCommand.Parameters.AddWithValue("@database", databaseName);
 				myCommand.Parameters.AddWithValue("@file", filePath);
 
-				// No CommandTimeout is set, so the 30 second default applies and a large restore
-				// can time out.
+				// No time limit (0): a large restore takes longer than the 30 second default.
+				myCommand.CommandTimeout = 0;
 				myCommand.ExecuteNonQuery();
 				retval = 0;
 			}

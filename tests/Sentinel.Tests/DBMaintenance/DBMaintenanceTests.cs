@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using dk.dalvilix.SentinelDBMaintenance;
@@ -95,6 +96,24 @@ namespace Sentinel.Tests.DBMaintenance
             finally { Logs.setLog(null); }
             Assert.Contains("[Critical] SQL server exception (doBackup)", File.ReadAllText(log));
             Assert.False(File.Exists(Path.Combine(dir, "data", "ukendt.db")));
+        }
+
+        [Fact]
+        public void BareFileNameIsBackedUpInTheWorkingFolderAndAFailureExitsNonZero()
+        {
+            string db = NewDatabase(), cwd = Directory.CreateDirectory(Path.Combine(dir, "cwd" + db)).FullName;
+            Func<string, int> run = a =>
+            {
+                using (Process p = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SentinelDBMaintenance.exe") + "\" " + a) { WorkingDirectory = cwd, UseShellExecute = false, RedirectStandardOutput = true }))
+                {
+                    p.StandardOutput.ReadToEnd();
+                    p.WaitForExit();
+                    return p.ExitCode;
+                }
+            };
+            Assert.Equal(0, run("-b localhost " + db + " x.bak"));
+            Assert.True(File.Exists(Path.Combine(cwd, "x_" + today + ".bak")));
+            Assert.NotEqual(0, run("-r localhost " + db + " mangler.bak"));
         }
     }
 }
