@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Data.SqlClient;
 using dk.welvelio.Property;
 using dk.welvelio.Log;
@@ -52,7 +53,7 @@ namespace dk.dalvilix.SentinelDBMaintenance
 					"WITH NOUNLOAD, STATS = 10;"
 					,myConnection);
 				myCommand.Parameters.AddWithValue("@database", databaseName);
-				myCommand.Parameters.AddWithValue("@file", filePath);
+				myCommand.Parameters.AddWithValue("@file", Path.GetFullPath(filePath));
 
 				// No time limit (0): a large restore takes longer than the 30 second default.
 				myCommand.CommandTimeout = 0;
