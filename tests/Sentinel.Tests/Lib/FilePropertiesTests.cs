@@ -4,7 +4,6 @@ using Xunit;
 
 namespace Sentinel.Tests.Lib
 {
-    // FileProperties keeps its tables static, so all its tests stay in this one class.
     public class FilePropertiesTests
     {
         private static string NewFile(string xml = null)
@@ -44,9 +43,42 @@ namespace Sentinel.Tests.Lib
             string f = NewFile();
             var p = new FileProperties(f);
             p.Add("pw", "hemmelig", true);
+            Assert.Equal("hemmelig", p.Get("pw"));
             p.Flush();
             Assert.DoesNotContain("hemmelig", File.ReadAllText(f));
             Assert.Equal("hemmelig", new FileProperties(f).Get("pw"));
+        }
+
+        [Fact]
+        public void TwoFilesKeepTheirOwnProperties()
+        {
+            var a = new FileProperties(NewFile("<Properties><Property><Key>a</Key><Value>1</Value></Property></Properties>"));
+            var b = new FileProperties(NewFile("<Properties><Property><Key>b</Key><Value>2</Value></Property></Properties>"));
+            Assert.Null(a["b"]);
+            Assert.Null(b["a"]);
+            Assert.Equal("1", a["a"]);
+        }
+
+        [Fact]
+        public void PropertyWithoutValueSkipsOnlyItself()
+        {
+            string f = NewFile("<Properties><Property><Key>x</Key></Property><Property><Key>a</Key><Value>1</Value></Property></Properties>");
+            var p = new FileProperties(f, true, false);
+            Assert.Equal("1", p["a"]);
+            p.Add("b", "2");
+            Assert.Equal("1", new FileProperties(f)["a"]);
+        }
+
+        [Fact]
+        public void NullOrNumberValueKeepsFile()
+        {
+            string f = NewFile("<Properties><Property><Key>a</Key><Value>1</Value></Property></Properties>");
+            var p = new FileProperties(f);
+            p.Add("n", 5);
+            p.Add("z", null);
+            p.Flush();
+            Assert.Equal("1", new FileProperties(f)["a"]);
+            Assert.Equal("5", new FileProperties(f)["n"]);
         }
 
         [Fact]

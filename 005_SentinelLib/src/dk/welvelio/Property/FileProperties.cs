@@ -119,15 +119,18 @@ namespace dk.welvelio.Property
 		private string keyName = "Key";
 		private string valueName = "Value";
 		/// <summary>
-		/// Static, so every FileProperties instance shares these tables even when they point at
-		/// different files.
+		/// The properties of this instance's file as last read; replaced, never changed, on each read.
 		/// </summary>
-		private static Hashtable readProp = new Hashtable();
+		private Hashtable readProp = new Hashtable();
+		/// <summary>
+		/// Guards readProp, which is replaced on every read, so it cannot be locked itself.
+		/// </summary>
+		private object readPropLock = new object();
 		/// <summary>
 		/// Pending edits not yet written to the file; a key here overrides the same key in readProp
 		/// until the next write clears it.
 		/// </summary>
-		private static Hashtable changeProp = new Hashtable();
+		private Hashtable changeProp = new Hashtable();
 
         /// <summary>
         /// Constructor to create a FileProperties object in custom defined file
@@ -196,14 +199,17 @@ namespace dk.welvelio.Property
                             }
                         }
                     }
-                    if (changeProp.Count > 0)
+                    lock (changeProp)
                     {
-                        foreach (string key in changePropkeys)
+                        if (changeProp.Count > 0)
                         {
-                            //Removed keys need not be returned
-                            if (!changeProp[key].Equals(removeElementDefinitionString))
+                            foreach (string key in changePropkeys)
                             {
-                                keysCol.Add(key);
+                                //Removed keys need not be returned
+                                if (!changeProp[key].Equals(removeElementDefinitionString))
+                                {
+                                    keysCol.Add(key);
+                                }
                             }
                         }
                     }
@@ -227,8 +233,8 @@ namespace dk.welvelio.Property
                 ArrayList valuesCol = null;
                 try
                 {
-                    // Each value goes through Get, so a key read from the file comes back
-                    // decrypted while a pending one is returned as stored.
+                    // Each value goes through Get, so it comes back decrypted whether it is read
+                    // from the file or still pending.
                     ICollection keysCol = Keys;
 
                     if (keysCol != null)
@@ -259,8 +265,9 @@ namespace dk.welvelio.Property
 
             lock (changeProp)
             {
-                // Stores the value as given; it reaches the file only on a flush.
-                changeProp[key] = value;
+                // Stores the value's text (null as empty), as the file holds it; it reaches the
+                // file only on a flush.
+                changeProp[key] = Convert.ToString(value);
             }
 
             if (FlushEveryTime)
@@ -314,13 +321,13 @@ namespace dk.welvelio.Property
             }
             if (value == null)
             {
-                // Only values taken from the file are passed through MagicDecrypt, so a value
-                // added unencrypted is decrypted once it has been written and read back.
                 value = readProp[key];
-                if (value != null)
-                {
-                    value = CryptUtils.MagicDecrypt(value.ToString());
-                }
+            }
+            // Pending and file values alike pass through MagicDecrypt, which returns a value that
+            // was added unencrypted unchanged.
+            if (value != null)
+            {
+                value = CryptUtils.MagicDecrypt(value.ToString());
             }
 
             return value;
@@ -355,7 +362,7 @@ namespace dk.welvelio.Property
                 RefreshReadProperties();
             }
 
-            lock (readProp)
+            lock (readPropLock)
             {
                 lock (changeProp)
                 {
@@ -422,7 +429,7 @@ namespace dk.welvelio.Property
 
         /// <summary>
         /// Missing or malformed XML is logged and yields an empty table rather than throwing; an
-        /// element without Key or Value makes the rest of the file be skipped.
+        /// element without Key or Value is skipped.
         /// </summary>
         private Hashtable GetDataFromFile(FileStream fileStream)
         {
@@ -441,7 +448,8 @@ namespace dk.welvelio.Property
                     XmlNode key = node.SelectSingleNode(keyName);
                     XmlNode val = node.SelectSingleNode(valueName);
 
-                    tmpdict[key.InnerText] = val.InnerText;
+                    if (key != null && val != null)
+                        tmpdict[key.InnerText] = val.InnerText;
                 }
             }
             catch (Exception e)
@@ -459,7 +467,7 @@ namespace dk.welvelio.Property
 			// The new table is built before taking the lock, so readers are blocked only for the
 			// reference swap.
 			tmpReadprop = ReadFileProperties();
-			lock(readProp)
+			lock(readPropLock)
 			{
 				readProp = tmpReadprop;
 			}
@@ -515,6 +523,9 @@ namespace dk.welvelio.Property
 			{
 				int maxread = 5;
 				bool keepon = true;
+				// Both tables are held over the write, so no edit slips in between building and clearing.
+				lock (readPropLock)
+				lock (changeProp)
 				while (keepon)
 				{
 					try
@@ -526,7 +537,7 @@ namespace dk.welvelio.Property
 							// since the last load are merged rather than overwritten.
 							Hashtable tmpHash = GetDataFromFile(fileStream);
 							//save current file content for reuse
-							lock (readProp)
+							lock (readPropLock)
 							{
 								readProp = tmpHash;
 							}
@@ -544,6 +555,8 @@ namespace dk.welvelio.Property
 								// Truncates leftovers when the new XML is shorter than the old
 								// file content.
 								fileStream.SetLength(fileStream.Position);
+								// Pending edits are dropped only once they are in the file.
+								changeProp.Clear();
 								keepon = false;
 							}
 						}
@@ -578,7 +591,7 @@ namespace dk.welvelio.Property
                 doc.AppendChild(doc.CreateNode(XmlNodeType.XmlDeclaration, "", ""));
                 doc.AppendChild(doc.CreateElement("", rootElementName, ""));
 
-                lock (readProp)
+                lock (readPropLock)
                 {
                     lock (changeProp)
                     {
@@ -609,9 +622,6 @@ namespace dk.welvelio.Property
                                     BuildPropertyDefinitionNode(doc, key, (string)changeProp[key]);
                                 }
                             }
-                            // Pending edits are cleared here while building, so a later failed
-                            // write loses them.
-                            changeProp.Clear();
                         }
                     }
                 }
