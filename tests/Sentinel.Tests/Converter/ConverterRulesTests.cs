@@ -22,6 +22,8 @@ namespace Sentinel.Tests.Converter
         [InlineData(false, "linie:5 position:8 Der er angivet 4 segmenter i UNT, der er 3", "BGM+LRP+1'", "UNT+4+1'", "UNZ+1+17'")]
         [InlineData(false, "linie:6 position:9 Kuvertnr i UNB er angivet som 17, men i UNZ er det angivet som 18", "BGM+LRP+1'", "UNT+3+1'", "UNZ+1+18'")]
         [InlineData(false, "linie:4 position:4 Kan ikke finde:S18", "S20+1'", "UNT+3+1'", "UNZ+1+17'")]
+        [InlineData(false, "linie:6 position:4 Uventet segment:FTX", "BGM+LRP+1'", "UNT+3+1'", "FTX+AAI'", "UNZ+1+17'")]
+        [InlineData(false, "linie:6 position:4 Uventet segment:S01", "BGM+LRP+1'", "UNT+3+1'", "S01+01'", "UNZ+1+17'")]
         public void Parse_reports_errors_with_line_and_position(bool broken, string error, params string[] rest)
         {
             AstEdifact ast = Edi.Parse(Edi.Lines(new[] { Edi.Una, Edi.Unb, "UNH+1+MEDRPT:D:96A:UN:R0130K'" }.Concat(rest).ToArray()), out PosErrors errors);
@@ -120,6 +122,7 @@ namespace Sentinel.Tests.Converter
             Assert.Equal(new[] { word.Substring(0, 70) + "\\", "aaaaa" }, EdiUtils.klipftx(word, false));
             Assert.Equal(new[] { words.Substring(0, 70) + "\\", "bb" }, EdiUtils.klipftx(words, false));
             Assert.Equal(new[] { new string('a', 60) + " \\", new string('b', 14) }, EdiUtils.klipftx(new string('a', 60) + " " + new string('b', 14), false));
+            Assert.Equal(new[] { new string('a', 60) + " \\", new string('b', 9) + "\\" }, EdiUtils.klipftx(new string('a', 60) + " " + new string('b', 9), true));
         }
     
         [Fact]

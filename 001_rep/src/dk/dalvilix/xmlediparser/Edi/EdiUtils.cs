@@ -149,8 +149,9 @@ namespace dk.dalvilix.xmlediparser.Edi
                         l += "\\";
                     }
                 }
-                // Skips the '\n' so the next line does not start with it.
-                if (isendoflinereached)
+                // Skips the '\n' so the next line does not start with it; at the end of the input
+                // there is none, and n may point at a rewound word.
+                if (n < xftx.Length && xftx[n] == '\n')
                 {
                     n++;
                 }

@@ -45,7 +45,7 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Model
             {
                 if (unt == null)
                 {
-                    unt = new AstSegment("UNT");
+                    unt = new AstSegment("UNT", this);
                 }
                 return unt;
             }

@@ -51,7 +51,7 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Model
         {
             if (create) {
                 for (int i = elms.Count; i <= elmNo; i++) {
-                    elms.Add(new AstElement());
+                    elms.Add(new AstElement(this));
                 }
             }
             if (0 > elmNo || elmNo >= elms.Count) {

@@ -180,10 +180,20 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Parser {
         else {
           currentEdifact.Unz = currentSegment;
           currentSegment.Parent = currentEdifact;
-          // Only an interchange closed by UNZ is stored as the result.
-          edifact = currentEdifact;
+          // Only an interchange closed by UNZ is stored as the result; a second one is reported
+          // and the first kept.
+          if (edifact != null) {
+            PosErrors.AddError(ref errors, parser.getlineno(), parser.getcharno(), ERRORTEXT_ET_UNZ_I_EN_EDIFACT);
+          }
+          else {
+            edifact = currentEdifact;
+          }
           currentEdifact = null;
         }
+      }
+      else if (currentBrev == null) {
+        // A segment or group outside a letter is reported and left out of the tree.
+        PosErrors.AddError(ref errors, parser.getlineno(), parser.getcharno(), ERRORTEXT_UVENTET_SEGMENT + type);
       }
       else {
         AstSegmentGroup newSegGrp = null;
@@ -242,7 +252,8 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Parser {
     }
 
     public void endSegment(string type) {
-      if ("UNB".Equals(type) ) {
+      // An ignored second UNB (see startSegment) does not replace the envelope id.
+      if ("UNB".Equals(type) && currentSegment == currentEdifact.Unb) {
         // Envelope id is element 4 of UNB; missing is treated as empty and reported.
         kuvertid = currentSegment.Value(4,0) ?? "";
         if (kuvertid.Equals("")) {
@@ -326,18 +337,18 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Parser {
     public void binaryElement(byte[] bin) {
       // A binary element becomes its own OBJ segment with a Base64 value, added to the current
       // group.
-      currentSegment = new AstSegment("OBJ");
+      currentSegment = new AstSegment("OBJ", currentSegGrp);
       currentSegment.IsBinary = true;
       setLocation(currentSegment);
-      currentElm = new AstElement();
+      currentElm = new AstElement(currentSegment);
       setLocation(currentElm);
-      currentSubElement = new AstSubElement();
+      currentSubElement = new AstSubElement(currentElm);
       currentSubElement.IsBase64 = true;
       setLocation(currentSubElement);
       currentSubElement.Value +=  System.Convert.ToBase64String(bin);
       currentElm.Subelms.Add(currentSubElement);
       currentSegment.Elms.Add(currentElm);
-      currentSegGrp.Segs.Add(currentSegment);
+      currentSegGrp?.Segs.Add(currentSegment);
     }
 
     public void error(PosError error) {
