@@ -260,8 +260,9 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Parser {
           PosErrors.AddError(ref errors, parser.getlineno(), parser.getcharno(), ERRORTEXT_INTET_KUVERTNR_I_UNB);
         }
       }
-      else if ("UNH".Equals(type)) {
-        // Type, version and id from UNH; these key the group lookups for the rest of the letter.
+      else if ("UNH".Equals(type) && currentBrev != null && currentSegment == currentBrev.Unh) {
+        // Type, version and id from the UNH that opened the letter (not an ignored one); these key
+        // the group lookups for the rest of the letter.
         brevtype    = currentSegment.Value(1,0) ?? "";
         brevversion = currentSegment.Value(1,4) ?? "";
         brevid     = currentSegment.Value(0,0) ?? "";
