@@ -9,11 +9,13 @@ namespace Sentinel
 {
 	/// <summary>
 	/// Tracks connections by AsyncReply, registrations by identifier and unique id, and users by
-	/// the id from User.getUserId. Lock order is connections, then registeredConnections.
+	/// the id from User.getUserId. Lock order is connectionsLock, then registeredConnections.
 	/// </summary>
 	public class Connections : IConnectionUsers, IUserConnections
 	{
 		private Dictionary<AsyncReply, Connection> connections = new Dictionary<AsyncReply, Connection>();
+		/// <summary>Guards connections, which removeConnection replaces by a new dictionary.</summary>
+		private readonly object connectionsLock = new object();
 		/// <summary>
 		/// Maps an identifier to its unique ids and their connections. One identifier can have
 		/// several registered connections at once.
@@ -30,7 +32,7 @@ namespace Sentinel
 
 		public Connection getConnection(AsyncReply client)
 		{
-			lock (connections)
+			lock (connectionsLock)
 			{
 				try
 				{
@@ -116,7 +118,7 @@ namespace Sentinel
 
 		private void removeConnection(Connection c)
 		{
-			lock (connections)
+			lock (connectionsLock)
 			{
 				// The dictionary is rebuilt rather than edited while it is being enumerated. Every
 				// key that maps to c is dropped, including old AsyncReply keys added by
@@ -186,7 +188,7 @@ namespace Sentinel
 
 		private Connection getOrCreateConnection(AsyncReply client, bool UpdateClient)
 		{
-			lock (connections)
+			lock (connectionsLock)
 			{
 				Connection c = getConnection(client);
 
@@ -355,9 +357,9 @@ namespace Sentinel
 		public void broadcastMessage(string xml)
 		{
 			// Copies the connections first, because message can end in removeConnection, which
-			// locks connections and replaces the dictionary.
+			// takes connectionsLock and replaces the dictionary.
 			List<Connection> clientConnections = new List<Connection>();
-			lock (connections)
+			lock (connectionsLock)
 			{
 				clientConnections.AddRange(connections.Values);
 			}
@@ -389,7 +391,7 @@ namespace Sentinel
 			Logs.doTryLogState(this.GetType(), "numOfRealClients", "Start", "");
 
 			int result = 0;
-			lock (connections)
+			lock (connectionsLock)
 			{
 				foreach (Connection connection in connections.Values)
 				{

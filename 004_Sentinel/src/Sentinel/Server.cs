@@ -375,7 +375,7 @@ namespace Sentinel
 
                 Version version3_6_5 = new Version(3, 6, 5);
                 DateTime version3_6_5_LastSuccess = new DateTime(2014, 8, 15);
-                if (db_version.CompareTo(version3_5_50) < 0 && lastSuccessFullUpdate > version3_6_5_LastSuccess)
+                if (db_version.CompareTo(version3_6_5) < 0 && lastSuccessFullUpdate > version3_6_5_LastSuccess)
                 {
                     lastSuccessFullUpdate = version3_6_5_LastSuccess;
                 }
@@ -1890,7 +1890,7 @@ namespace Sentinel
                                 using (var databaseRef = databasePool.Get())
                                 {
                                     var database = databaseRef.Resource;
-                                    sdb.SetYdernrLokalDatabaseSidstSlettet(ydernr, initialer, false, false, true, closureProgress, sidstSlettet);
+                                    database.SetYdernrLokalDatabaseSidstSlettet(ydernr, initialer, false, false, true, closureProgress, sidstSlettet);
                                     BroadcastLokaldatabaseSidstSlettet(database, ydernr);
                                 }
                                 return true;
@@ -1923,7 +1923,7 @@ namespace Sentinel
                             using (var databaseRef = databasePool.Get())
                             {
                                 var database = databaseRef.Resource;
-                                sdb.SetYdernrLokalDatabaseSidstSlettet(ydernr, initialer, true, false, false, 1, sidstSlettet);
+                                database.SetYdernrLokalDatabaseSidstSlettet(ydernr, initialer, true, false, false, 1, sidstSlettet);
                                 Logs.doLog(string.Format("Ydernummer {0} blev slettet ", ydernr), LogSeverity.Info);
                                 BroadcastLokaldatabaseSidstSlettet(database, ydernr);
                             }
@@ -2153,16 +2153,12 @@ namespace Sentinel
             int res = 0;
             try
             {
+                string fileName = postEllerFilNavn;
                 if (fraFil && paaServer)
                 {
-                    string fileName = postEllerFilNavn;
                     using (StreamReader reader = new StreamReader(fileName))
                     {
                         postEllerFilNavn = reader.ReadToEnd();
-                    }
-                    if (sletEfterImport)
-                    {
-                        File.Delete(fileName);
                     }
                 }
                 postEllerFilNavn = Zip.ToZippedBase64Str(postEllerFilNavn);
@@ -2170,6 +2166,11 @@ namespace Sentinel
                     new string[] { "opdateret", "lokalid", "ydernr", "initialer", "udgaaende", "post" },
                     new object[] { DateTime.Now, lokalid, ydernr, initialer, udgaaende, postEllerFilNavn }, false);
                 res = doXmlCommand(sdb, client, insert);
+                // the file goes only once its text is stored (not for a ydernr whose data is ignored)
+                if (fraFil && paaServer && sletEfterImport && res == 0 && sdb.YdernrIsUsingSentinel(ydernr))
+                {
+                    File.Delete(fileName);
+                }
             }
             catch (Exception e)
             {

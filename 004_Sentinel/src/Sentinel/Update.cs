@@ -101,13 +101,14 @@ namespace Sentinel
 
                 if (File.Exists(fullname))
                 {
-                    BinaryReader br = new BinaryReader(File.OpenRead(fullname));
-                    // A position past the end is allowed, and ReadBytes then returns an empty
-                    // array. Near the end it returns fewer than maxLen bytes. A negative position
-                    // throws and yields null.
-                    br.BaseStream.Position = from;
-                    retur = br.ReadBytes(maxLen);
-                    br.Close();
+                    using (BinaryReader br = new BinaryReader(File.OpenRead(fullname)))
+                    {
+                        // A position past the end is allowed, and ReadBytes then returns an empty
+                        // array. Near the end it returns fewer than maxLen bytes. A negative position
+                        // throws and yields null.
+                        br.BaseStream.Position = from;
+                        retur = br.ReadBytes(maxLen);
+                    }
                 }
                 else
                 {

@@ -212,6 +212,11 @@ namespace Sentinel.Tests.Server
             for (int i = 0; i < 100 && client.KeepAlive() != "100"; i++) Thread.Sleep(100);
             Assert.Equal("100", client.KeepAlive());
             Assert.Empty(Query(client, "Haendelse", "Cpr = '0508010001'"));
+            string file = Path.Combine(server.Dir, "post5999.txt");
+            File.WriteAllText(file, "fra fil");
+            Posted(client, "<indsaetpost><ydernr>5999</ydernr><lokalid>I1</lokalid><frafil>true</frafil><paaserver>true</paaserver><sletefterimport>true</sletefterimport><postellerfilnavn>" + file + "</postellerfilnavn></indsaetpost>");
+            Assert.Empty(Query(client, "ElektroniskPost", "LokalId = 'I1'"));
+            Assert.True(File.Exists(file));   // not stored, so not deleted
 
             client.Post("<aendreydernrbenytterreduceretdata><ydernr>5008</ydernr><initialer>AB</initialer><benytreduceretdata>true</benytreduceretdata></aendreydernrbenytterreduceretdata>");
             Assert.NotNull(client.Next("ydernrbenytterreduceretdata"));

@@ -107,5 +107,27 @@ namespace Sentinel.Tests.Server
             Assert.Equal(new[] { "konsultation", "diabetes" }, export.Descendants(plo + "OverskriftTekst").Select(e => e.Value));
             Assert.Empty(Directory.GetFiles(folder, "005103_0510300002_*"));
         }
+
+        private class Starting : SentinelServer.Services.BaseService
+        {
+            public int Starts;
+            public readonly ManualResetEvent Go = new ManualResetEvent(false);
+            public Starting() : base("Test", null, null) { }
+            protected override void StartAllJobs(Func<bool> ForceTerminate) { Interlocked.Increment(ref Starts); Go.WaitOne(); }
+            protected override void StopAllJobs(Func<bool> ForceTerminate) { }
+        }
+
+        [Fact]
+        public void ServiceStoppedWhileStartingRunsAgainOnStart()
+        {
+            Starting service = new Starting();
+            service.start();
+            for (int i = 0; i < 100 && service.Starts == 0; i++) Thread.Sleep(50);
+            service.stop(false);
+            service.start();
+            service.Go.Set();
+            for (int i = 0; i < 100 && service.Starts < 2; i++) Thread.Sleep(50);
+            Assert.Equal(2, service.Starts);
+        }
     }
 }

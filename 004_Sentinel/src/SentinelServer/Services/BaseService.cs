@@ -46,7 +46,7 @@ namespace SentinelServer.Services
 		/// 
 		/// This function generally should not return with an exception. If this happens, no warning will be given, apart from a warning in the log. This can be considered as a fatal error for the service.
 		/// </summary>
-		private void OnRunExecute(DelegatedJob<int> job)
+		private void OnRunExecute(DelegatedJob<int> job, System.Threading.ManualResetEvent stopEvent)
 		{
 			// Passed to subclasses so they can poll the run job's Terminated flag and return
 			// early.
@@ -61,7 +61,7 @@ namespace SentinelServer.Services
 				StartAllJobs(ForceTerminate);
 				Logs.doTryLog(ServiceName + " startet", LogSeverity.Debug);
 				// Blocks until stop is called. StopAllJobs runs only after that.
-				should_stop.WaitOne();
+				stopEvent.WaitOne();
 
 				Logs.doTryLog("Lukker " + ServiceName, LogSeverity.Debug);
 
@@ -137,9 +137,9 @@ namespace SentinelServer.Services
 		/// </summary>
 		public void start()
 		{
-			// Cleared first so that a stop left over from the previous run does not end the new
-			// run at once.
-			should_stop.Reset();
+			// A new event for each run, so that a stop left over from the previous run does not end
+			// the new run at once, and a run still starting keeps the stop meant for it.
+			System.Threading.ManualResetEvent stopEvent = should_stop = new System.Threading.ManualResetEvent(false);
 
 			// After a terminated run, clear the flag and wait up to a second for the previous job
 			// to finish before queuing a new one.
@@ -149,7 +149,7 @@ namespace SentinelServer.Services
 				RunQueue.AllDone.WaitOne(1000);
 			}
 
-			IJob run = new DelegatedJob<int>(OnRunExecute);
+			IJob run = new DelegatedJob<int>(job => OnRunExecute(job, stopEvent));
 			RunQueue.Enqueue(run, 1);
 		}
 
