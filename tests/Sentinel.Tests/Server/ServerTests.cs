@@ -99,6 +99,43 @@ namespace Sentinel.Tests.Server
         }
 
         [Fact]
+        public void ConnectionsKeepEveryClientWhileOthersRegisterAndUnregister()
+        {
+            var connections = new Connections();
+            Exception error = null;
+            bool done = false;
+            var own = Enumerable.Range(0, 6).Select(i => new dk.welvelio.Communication.AsyncReply(null)).ToArray();
+            var threads = own.Select(a => new System.Threading.Thread(() =>
+            {
+                try
+                {
+                    while (!System.Threading.Volatile.Read(ref done))
+                    {
+                        connections.registerConnection(a, false, new Version(1, 0));
+                        connections.numOfRealClients();
+                        Assert.NotNull(connections.getConnection(a));
+                    }
+                }
+                catch (Exception e) { error = e; }
+            })).ToArray();
+            Array.ForEach(threads, t => t.Start());
+            Stopwatch watch = Stopwatch.StartNew();
+            try
+            {
+                while (error == null && watch.ElapsedMilliseconds < 3000)
+                {
+                    var other = new dk.welvelio.Communication.AsyncReply(null);
+                    connections.registerConnection(other, false, new Version(1, 0));
+                    connections.unregisterConnection(other);
+                }
+            }
+            catch (Exception e) { error = e; }
+            done = true;
+            Array.ForEach(threads, t => t.Join());
+            Assert.Null(error);
+        }
+
+        [Fact]
         public void RegisterFailsWhenTheClientCannotBeCalledBack()
         {
             Client client = NewClient();
