@@ -929,6 +929,7 @@ namespace Sentinel
                 catch (Exception exp)
                 {
                     Logs.doTryLog("SyncronizeWithCentralServer() fejl: " + exp.ToString(), LogSeverity.Error);
+                    anyError = false;
                 }
                 finally
                 {

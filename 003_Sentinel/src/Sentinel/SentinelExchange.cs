@@ -667,7 +667,7 @@ namespace Sentinel
                         //unzip to application directory
 
                         string nv = dk.welvelio.Property.Props.GetStr(Constants.updateVersionServiceNamePropName, Constants.defaultUpdateVersionServiceName);
-                        string onv2 = dk.welvelio.Property.Props.GetStr(Constants.updateVersionServiceNamePropName, Constants.defaultUpdateVersionServiceOldName);
+                        string onv2 = Constants.defaultUpdateVersionServiceOldName;
 						if (!dk.dalvilix.Service.WindowService.ServiceIsInstalled(nv) && !dk.dalvilix.Service.WindowService.ServiceIsInstalled(onv2))
                         {
 							string appDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);

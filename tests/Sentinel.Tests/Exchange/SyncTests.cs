@@ -146,6 +146,25 @@ namespace Sentinel.Tests.Exchange
 			Assert.InRange(watch.Elapsed.TotalSeconds, 1, 30);   // one wait of 1 s between the two attempts
 		}
 
+		[Fact]
+		public void ARetriedGetProjectStatusSendsTheSameZippedRequest()
+		{
+			int port = ExchangeTests.FreePort();
+			var bodies = new System.Collections.Concurrent.ConcurrentQueue<string>();
+			using (HttpListener failing = new HttpListener())   // answers every call with 500
+			{
+				failing.Prefixes.Add("http://127.0.0.1:" + port + "/");
+				failing.Start();
+				new Thread(() => { while (bodies.Count < 2) { var c = failing.GetContext(); bodies.Enqueue(new StreamReader(c.Request.InputStream).ReadToEnd()); c.Response.StatusCode = 500; c.Response.Close(); } }) { IsBackground = true }.Start();
+				key.SetValue("RetryCommunicate", 2);
+				WSClient.SetUrls("http://127.0.0.1:" + port + "/SentinelServices.asmx", (string)key.GetValue("restoreDataServerURL"));
+				string big = string.Concat(Enumerable.Range(0, 600).Select(i => Guid.NewGuid().ToString("N")));   // zipped still over 10000 chars
+				Assert.Throws<WSClientException>(() => WSClient.getProjectStatus(Sentinel.ComUtil.makeSimpleCommand("getProjectStatus", new[] { "YderNumre" }, new object[] { big })));
+			}
+			Assert.Equal(2, bodies.Count);
+			Assert.Single(bodies.Select(b => b.Length).Distinct());   // zipped once each time (the zip's time may differ)
+		}
+
 		private static XmlElement Xml(string xml)
 		{
 			XmlDocument doc = new XmlDocument();

@@ -133,11 +133,8 @@ namespace dk.dalvilix.sentinel.webservice.client
                     ProjectResp = new XmlDocument();
                     lock (sentinelWS)
                     {
-                        // The request is replaced by its zipped Base64 form inside the loop, so
-                        // from the second attempt on, the already zipped document is zipped again
-                        // before it is sent.
-                        XmlProjectReq = Zip.ToZippedBase64Xml(XmlProjectReq, 10000);
-                        XmlNode x = sentinelWS.getProjectStatus(XmlProjectReq);
+                        // Each attempt zips the caller's unzipped request, so a retry sends the same data.
+                        XmlNode x = sentinelWS.getProjectStatus(Zip.ToZippedBase64Xml(XmlProjectReq, 10000));
                         ProjectResp.LoadXml(x.OuterXml);
                         ProjectResp = Zip.FromZippedBase64Xml(ProjectResp);
                     }
@@ -284,7 +281,7 @@ namespace dk.dalvilix.sentinel.webservice.client
                     retText = XmlUtil.Value(responseelement, "ReturnVal/ReturnText", "");
                     wait = XmlUtil.Value(responseelement, "ReturnVal/Wait", wait);
                 }
-                catch (Exception) { }
+                catch (Exception e) { ret = -9; retText = e.Message; }
 
                 if (0 != ret)
                 {
