@@ -10,6 +10,7 @@ namespace dk.dalvilix.xmlediconverter.EdiParser
     {
         int t_eof;
         static string ERRORTEXT_FEJL_I_FORBINDELSE_MED_AT_LAESE_BINAERT_DATA = "Fejl i forbindelse med at læse binært data: ";
+        static string ERRORTEXT_FEJL_I_FORBINDELSE_MED_AT_LAESE = "Fejl i forbindelse med at læse: ";
         static string ERRORTEXT_ULOVLIGT_SEGMENTNAVN = "Ulovligt segmentnavn: ";
         static string ERRORTEXT_FEJL_I_UNA_SEGMENTET = "Fejl i UNA segmentet";
         static string ERRORTEXT_UVENTET_EOF_I_FORBINDELSE_MED_AT_LAESE_BINAERT_DATA = "Uventet eof i forbindelse med at læse binært data";
@@ -136,9 +137,9 @@ namespace dk.dalvilix.xmlediconverter.EdiParser
                     token = t_char;
                 }
             }
-            catch (IOException)
+            catch (IOException e)
             {
-                token = t_eof;
+                error(ERRORTEXT_FEJL_I_FORBINDELSE_MED_AT_LAESE + e.Message);
             }
             return token;
         }

@@ -233,7 +233,7 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Model
                         PosErrors valerrors = new PosErrors();
 
                         validations.validate(result, delegate (object o, System.Xml.Schema.ValidationEventArgs e) 
-                        { valerrors.Add(new PosError(string.Format("Fejl i schemavalidering af [{0},{1}]: " + e.Severity.ToString() + ":" + e.Message, editype, ediversion))); });
+                        { valerrors.Add(new PosError(string.Format("Fejl i schemavalidering af [{0},{1}]: {2}:{3}", editype, ediversion, e.Severity, e.Message))); });
                         
                         if (!ignoreValErrors)
                         {

@@ -741,6 +741,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
             this.allergiKodeStrukturField = new KodeStrukturType();
         }
         
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
         [System.Runtime.Serialization.DataMemberAttribute()]
         public string UUID {
             get {
@@ -764,6 +765,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
         /// DateTime.MinValue until assigned. It is written by XmlSerializer only when
         /// StartDatoSpecified is true.
         /// </summary>
+        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
         [System.Runtime.Serialization.DataMemberAttribute()]
         public System.DateTime StartDato {
             get {
@@ -795,6 +797,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
             }
         }
         
+        [System.Xml.Serialization.XmlElementAttribute(Order=2)]
         [System.Runtime.Serialization.DataMemberAttribute()]
         public System.DateTime SlutDato {
             get {
@@ -826,6 +829,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
         /// Any KodeStrukturType instance is accepted. Replacing it with null goes through the
         /// non-null branch, raises a notification, and later reads return null.
         /// </summary>
+        [System.Xml.Serialization.XmlElementAttribute(Order=3)]
         [System.Runtime.Serialization.DataMemberAttribute()]
         public KodeStrukturType AllergiKodeStruktur {
             get {
@@ -845,6 +849,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
             }
         }
         
+        [System.Xml.Serialization.XmlElementAttribute(Order=4)]
         [System.Runtime.Serialization.DataMemberAttribute()]
         public string OverskriftTekst {
             get {
@@ -893,6 +898,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
             }
         }
         
+        [System.Xml.Serialization.XmlElementAttribute(Order=6)]
         [System.Runtime.Serialization.DataMemberAttribute()]
         public string BehandlerIdentifikator {
             get {

@@ -16,7 +16,7 @@ namespace oio.lorbetec.plo._2009._12._31
         image,
 
         /// <remarks/>
-        [System.Xml.Serialization.XmlEnumAttribute("image")]
+        [System.Xml.Serialization.XmlEnumAttribute("image1")]
         image1,
 
         /// <remarks/>

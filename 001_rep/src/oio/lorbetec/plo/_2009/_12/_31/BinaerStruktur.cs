@@ -37,6 +37,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
         public string UUID {
             get {
                 return this.uUIDField;
@@ -56,6 +57,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
         public string OverskriftTekst {
             get {
                 return this.overskriftTekstField;
@@ -101,6 +103,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Xml.Serialization.XmlElementAttribute(Order=3)]
         public System.DateTime DatoTid {
             get {
                 return this.datoTidField;
@@ -117,6 +120,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Xml.Serialization.XmlElementAttribute(Order=4)]
         public string ObjectReference {
             get {
                 return this.objectReferenceField;
@@ -136,6 +140,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Xml.Serialization.XmlElementAttribute(Order=5)]
         public string FilNavn {
             get {
                 return this.filNavnField;
@@ -155,6 +160,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Xml.Serialization.XmlElementAttribute(Order=6)]
         public BinaerIndholdKodeType BinaerIndholdKode {
             get {
                 return this.binaerIndholdKodeField;
@@ -168,6 +174,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Xml.Serialization.XmlElementAttribute(Order=7)]
         public FilTypeKodeType FilTypeKode {
             get {
                 return this.filTypeKodeField;
@@ -185,6 +192,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
         /// class keeps the two in step when the content is replaced.
         /// </summary>
         [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Xml.Serialization.XmlElementAttribute(Order=8)]
         public string FilLaengdeMaal {
             get {
                 return this.filLaengdeMaalField;
@@ -208,6 +216,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
         /// third larger than the raw bytes: 300 bytes become 400 characters.
         /// </summary>
         [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Xml.Serialization.XmlElementAttribute(Order=9)]
         public byte[] FilIndholdData {
             get {
                 return this.filIndholdDataField;

@@ -13,7 +13,7 @@ namespace oio.lorbetec.plo._2009._12._31
         UgerMellemGenudlevering,
 
         /// <remarks/>
-        [System.Xml.Serialization.XmlEnumAttribute("M\\u00E5nederMellemGenudlevering")]
+        [System.Xml.Serialization.XmlEnumAttribute("M\u00E5nederMellemGenudlevering")]
         Mu00E5nederMellemGenudlevering,
     }
 }

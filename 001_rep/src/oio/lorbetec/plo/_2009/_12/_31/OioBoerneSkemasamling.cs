@@ -95,6 +95,7 @@ namespace oio.lorbetec.plo._2009._12._31
             this.boerneUndersoegelsesKodeField = new System.Collections.Generic.List<BoerneUndersoegelsesKodeType>();
 }
         
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
         [System.Runtime.Serialization.DataMember()]
         public string UUID
         {
@@ -120,6 +121,7 @@ namespace oio.lorbetec.plo._2009._12._31
             }
         }
         
+        [System.Xml.Serialization.XmlArrayAttribute(Order=1)]
         [System.Runtime.Serialization.DataMember()]
         public System.Collections.Generic.List<BoerneUndersoegelsesKodeType> BoerneUndersoegelsesKode
         {
@@ -147,6 +149,7 @@ namespace oio.lorbetec.plo._2009._12._31
             }
         }
         
+        [System.Xml.Serialization.XmlElementAttribute(Order=2)]
         [System.Runtime.Serialization.DataMember()]
         public System.DateTime DatoTid
         {
@@ -166,6 +169,7 @@ namespace oio.lorbetec.plo._2009._12._31
             }
         }
         
+        [System.Xml.Serialization.XmlElementAttribute(Order=3)]
         [System.Runtime.Serialization.DataMember()]
         public string BehandlerIdentifikator
         {
@@ -224,6 +228,7 @@ namespace oio.lorbetec.plo._2009._12._31
             }
         }
         
+        [System.Xml.Serialization.XmlArrayAttribute(Order=5)]
         [System.Runtime.Serialization.DataMember()]
         public System.Collections.Generic.List<BoerneSkemaAnalyseStrukturType> BoerneSkemaAnalyseStruktur
         {

@@ -31,6 +31,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
         public string UUID {
             get {
                 return this.uUIDField;
@@ -54,6 +55,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
         /// goes out as DateTime.MinValue.
         /// </summary>
         [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
         public System.DateTime Dato {
             get {
                 return this.datoField;
@@ -69,6 +71,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Xml.Serialization.XmlElementAttribute(Order=2)]
         public string YderIdentifikator {
             get {
                 return this.yderIdentifikatorField;
@@ -88,6 +91,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Xml.Serialization.XmlElementAttribute(Order=3)]
         public string SystemIdentifikator {
             get {
                 return this.systemIdentifikatorField;
@@ -107,6 +111,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Xml.Serialization.XmlElementAttribute(Order=4)]
         public string OverskriftTekst {
             get {
                 return this.overskriftTekstField;
@@ -155,6 +160,7 @@ namespace oio.lorbetec.plo._2009._12._31 {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Xml.Serialization.XmlElementAttribute(Order=6)]
         public string URLTekst {
             get {
                 return this.uRLTekstField;
