@@ -6,6 +6,9 @@ using System.Xml.Linq;
 using dk.welvelio.Log;
 using Xunit;
 
+// One test at a time: Mono's runtime can crash when test collections load assemblies on several threads at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Sentinel.Tests.Server
 {
     [CollectionDefinition("Server")]
