@@ -44,23 +44,23 @@ namespace dk.dalvilix.SentinelDBMaintenance
 			string fileExtension = Path.GetExtension(filePath),
 					fileName = Path.GetFileNameWithoutExtension(filePath),
 					//Note remove trailing directoy marker from filePath; a bare file name lies in the current folder
-					filePath2 = Path.GetDirectoryName(Path.GetFullPath(filePath)),
+					directory = Path.GetDirectoryName(Path.GetFullPath(filePath)),
 					//Create the day appendix as yyyymmdd
-					days = DateTime.Now.ToString("_yyyyMMdd"),
+					dateSuffix = DateTime.Now.ToString("_yyyyMMdd"),
 					file;
 
 			//Recreate the filepath
-			file = filePath2 + Path.DirectorySeparatorChar + fileName + days + fileExtension;
+			file = directory + Path.DirectorySeparatorChar + fileName + dateSuffix + fileExtension;
 
 			// Create the dir, if it doesn't exist
-			if(!Directory.Exists(filePath2)){
+			if(!Directory.Exists(directory)){
 				// A failure here is only logged; the backup still runs and the server reports the
 				// bad path.
 				try {
-					Directory.CreateDirectory(filePath2);
+					Directory.CreateDirectory(directory);
 				}
 				catch (Exception e) {
-					Logs.doTryLog("CreateDatabase: cannot create " + filePath2 +
+					Logs.doTryLog("CreateDatabase: cannot create " + directory +
 						"(" + e.GetType() + " " + e.Message + ")", LogSeverity.Error);
 				}
 			}
@@ -90,9 +90,9 @@ namespace dk.dalvilix.SentinelDBMaintenance
 				retval = 0;
 			}
 			catch(SqlException myException) {
-				string tmp = "SQL server exception (doBackup): " + myException.Message;
-				Console.WriteLine(tmp);
-				Logs.doTryLog(tmp, LogSeverity.Critical);
+				string message = "SQL server exception (doBackup): " + myException.Message;
+				Console.WriteLine(message);
+				Logs.doTryLog(message, LogSeverity.Critical);
 			}
 			finally {
 				// Runs even when Open itself threw.

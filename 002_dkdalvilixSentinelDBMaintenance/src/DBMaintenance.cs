@@ -22,10 +22,10 @@ namespace dk.dalvilix.SentinelDBMaintenance
 			}
 
 			//If the first arguement isn't -b or -r, then the arguements doesn't fit.
-			string tmp = args[0].ToLower();
+			string task = args[0].ToLower();
 			// The flag is matched case-insensitively, so -B and -R are also accepted.
-			if(tmp.CompareTo("-b") != 0 &&
-				tmp.CompareTo("-r") != 0 ) {
+			if(task.CompareTo("-b") != 0 &&
+				task.CompareTo("-r") != 0 ) {
 				ShowUsage();
 				return 0;
 			}

@@ -61,9 +61,9 @@ namespace dk.dalvilix.SentinelDBMaintenance
 				retval = 0;
 			}
 			catch(SqlException myException) {
-				string tmp = "SQL server exception (doRestore): " + myException.Message;
-				Console.WriteLine(tmp);
-				log.log(tmp, LogSeverity.Critical);
+				string message = "SQL server exception (doRestore): " + myException.Message;
+				Console.WriteLine(message);
+				log.log(message, LogSeverity.Critical);
 			}
 			finally {
 				myConnection.Close();
