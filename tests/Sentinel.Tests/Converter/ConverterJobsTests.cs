@@ -20,11 +20,11 @@ using Xunit;
 
 namespace Sentinel.Tests.Converter
 {
-    /// <summary>One test per job of the converter library (issue 2, jobs 1-9).</summary>
+    /// <summary>One test per task of the converter library.</summary>
     public class ConverterJobsTests
     {
         [Fact]
-        public void Job1_Parse_reads_the_letters_of_an_interchange()
+        public void Parse_reads_the_letters_of_an_interchange()
         {
             AstEdifact ast = Edi.Parse(Edi.TwoLetters, out PosErrors errors);
 
@@ -52,7 +52,7 @@ namespace Sentinel.Tests.Converter
         }
 
         [Fact]
-        public void Job2_SEdiParser_calls_the_handler_in_order()
+        public void SEdiParser_calls_the_handler_in_order()
         {
             Recorder handler = new Recorder();
 
@@ -64,7 +64,7 @@ namespace Sentinel.Tests.Converter
         }
 
         [Fact]
-        public void Job3_Xml11_and_back_keeps_every_segment()
+        public void Xml11_and_back_keeps_every_segment()
         {
             AstEdifact ast = Edi.Parse(Edi.TwoLetters, out _);
             XDocument xml11 = ast.ToXml11();
@@ -77,13 +77,13 @@ namespace Sentinel.Tests.Converter
 
             Assert.Equal(xml11.ToString(), written.ToString());
             Assert.Equal("Lægehuset", xml11.XPathSelectElement("/Edifact/Brev[1]/BrevIndhold/S01/NAD/Elm[4]/SubElm").Value);
-            // A group keeps all its own elements (S01+01+XX), not only the first (R4).
+            // A group keeps all its own elements (S01+01+XX), not only the first.
             Assert.Equal(Edi.TwoLetters, AstEdifact.Parse(xml11.CreateReader(), ref errors).ToString());
             Assert.Null(errors);
         }
 
         [Fact]
-        public void Job4_ToString_writes_default_separators_and_escapes()
+        public void ToString_writes_default_separators_and_escapes()
         {
             AstEdifact ast = Edi.Parse(Edi.Lines("UNA|*,# \"", "UNB*UNOC|3*1*2*100126*9\"", "UNH*1*MEDRPT|D|96A|UN|R0130K\"",
                 "FTX*AAI***a+b#*c:d'e?#\"\"", "UNT*3*1\"", "UNZ*1*9\""), out PosErrors errors);
@@ -97,7 +97,7 @@ namespace Sentinel.Tests.Converter
         }
 
         [Fact]
-        public void Job5_Fix_and_XFTX2FTX_rewrite_the_tree()
+        public void Fix_and_XFTX2FTX_rewrite_the_tree()
         {
             AstEdifact ast = Edi.Parse(Edi.Lines(Edi.Una, Edi.Unb, "UNH+1+MEDRPT:D:96A:UN:R0130K'", "BGM+LRP+1::+:'", "UNT+9+1'", "UNZ+5+17'"),
                 out _, new AstEdifactParserOptions { IgnoreUNTCountErrors = true, IgnoreUNZCountErrors = true });
@@ -119,7 +119,7 @@ namespace Sentinel.Tests.Converter
         [InlineData("MEDRUC", "U1131U", "lorbetec.dk/xml/schemas/2010/07/01/")]
         [InlineData("MEDDIS", "D3234L", "lorbetec.dk/xml/schemas/2011/02/17/")]
         [InlineData("MEDBIN", "B0131X", "lorbetec.dk/xml/schemas/2012/03/28/")]
-        public void Job6_Emessage_html_and_back_for_every_namespace(string type, string version, string ns)
+        public void Emessage_html_and_back_for_every_namespace(string type, string version, string ns)
         {
             string edi = Edi.Letter(type, version, "BGM+X+1'", "FTX+AAI+++Tekst'");
             AstEdifact ast = Edi.Parse(edi, out PosErrors errors);
@@ -137,7 +137,7 @@ namespace Sentinel.Tests.Converter
         }
 
         [Fact]
-        public void Job7_Lookups_and_helpers()
+        public void Lookups_and_helpers()
         {
             // DOMEdiQuickProperties: in MEDRPT a GIS in S16 opens the hidden group S18, and S20 goes inside S18.
             string edi = Edi.Letter("MEDRPT", "R0130K", "S16+1'", "GIS+N'", "S20+2'");
@@ -155,13 +155,13 @@ namespace Sentinel.Tests.Converter
         }
 
         [Fact]
-        public void Job8_TestAll_runs_every_routine()
+        public void TestAll_runs_every_routine()
         {
             new global::Converter.Test().TestAll();
         }
 
         [Fact]
-        public void Job9_generated_classes_serialize()
+        public void generated_classes_serialize()
         {
             Type[] types = typeof(Emessage).Assembly.GetTypes().Where(t => t.IsClass && t.IsPublic && !t.IsGenericType).ToArray();
             foreach (Type type in types.Where(t => t.Namespace == typeof(Emessage).Namespace))
