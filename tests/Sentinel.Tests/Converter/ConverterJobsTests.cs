@@ -46,7 +46,7 @@ namespace Sentinel.Tests.Converter
             public void startElement() => Events.Add("startElement");
             public void endElement() => Events.Add("endElement");
             public void subElement(string text) => Events.Add($"subElement({text})");
-            public void skibedChars(string chars) => Events.Add($"skibedChars({chars})");
+            public void skippedChars(string chars) => Events.Add($"skippedChars({chars})");
             public void binaryElement(byte[] bin) => Events.Add($"binaryElement({Convert.ToBase64String(bin)})");
             public void error(PosError error) => Events.Add($"error({error})");
         }
@@ -57,7 +57,7 @@ namespace Sentinel.Tests.Converter
             Recorder handler = new Recorder();
 
             Assert.True(new SEdiParser(handler, new SEdiParserOptions()).parse(new StringReader("UNA:+.? 'UNB+a:b?+c' UNO+1+2+3+4'\u0001\u0002\u0003\u0004UNZ+1'")));
-            Assert.Equal("startEDI una(:+.? ') startSegment(UNB) startElement subElement(a) subElement(b+c) endElement endSegment(UNB) skibedChars( ) "
+            Assert.Equal("startEDI una(:+.? ') startSegment(UNB) startElement subElement(a) subElement(b+c) endElement endSegment(UNB) skippedChars( ) "
                 + "startSegment(UNO) startElement subElement(1) endElement startElement subElement(2) endElement startElement subElement(3) endElement "
                 + "startElement subElement(4) endElement endSegment(UNO) binaryElement(AQIDBA==) "
                 + "startSegment(UNZ) startElement subElement(1) endElement endSegment(UNZ) endEDI", string.Join(" ", handler.Events));

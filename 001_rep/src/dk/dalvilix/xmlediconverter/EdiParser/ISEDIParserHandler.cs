@@ -68,7 +68,7 @@ namespace dk.dalvilix.xmlediconverter.EdiParser
             This event is triggered everytime the parser finds a char
             that is not defined as an edifact character in the unb (una) segment.
             */
-        void skibedChars(String chars);
+        void skippedChars(String chars);
 
 
         /// <summary>

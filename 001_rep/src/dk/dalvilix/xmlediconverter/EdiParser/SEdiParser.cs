@@ -206,7 +206,7 @@ namespace dk.dalvilix.xmlediconverter.EdiParser
             }
             if (spaces.Length > 0)
             {
-                resp.skibedChars(spaces);
+                resp.skippedChars(spaces);
             }
             for (int i = 0; i < 3 && (token == t_char || c == '\n' || c == '\r'); token = lex())
             {

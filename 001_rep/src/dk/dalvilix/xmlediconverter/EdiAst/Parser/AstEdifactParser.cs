@@ -331,7 +331,7 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Parser {
       subelement.Parent = currentElm;
     }
 
-    public void skibedChars(string chars) {
+    public void skippedChars(string chars) {
       
     }
 
