@@ -49,21 +49,21 @@ namespace dk.dalvilix.xmlediconverter.DOMEdi
         /// Returns null, not an empty list, when e has no child nodes, because the list is only
         /// created once a node is visited. Callers must check for null.
         /// </summary>
-        public static List<EdiUtils.FormattedText> readFormatedTexts(XElement e, EdiUtils.Format f)
+        public static List<EdiUtils.FormattedText> readFormattedTexts(XElement e, EdiUtils.Format f)
         {
             List<EdiUtils.FormattedText> l = null;
-            readFormatedTextsFromChildren(e, f, ref l);
+            readFormattedTextsFromChildren(e, f, ref l);
             return l;
         }
 
-        static void readFormatedTextsFromChildren(XElement e, EdiUtils.Format f, ref List<EdiUtils.FormattedText> l)
+        static void readFormattedTextsFromChildren(XElement e, EdiUtils.Format f, ref List<EdiUtils.FormattedText> l)
         {
             foreach (XNode n in e.Nodes())
             {
-                readFormatedTexts(n, f, ref l);
+                readFormattedTexts(n, f, ref l);
             }
         }
-        static void readFormatedTexts(XNode n, EdiUtils.Format f, ref List<EdiUtils.FormattedText> l)
+        static void readFormattedTexts(XNode n, EdiUtils.Format f, ref List<EdiUtils.FormattedText> l)
         {
             // The list is created here rather than by the caller, so a non-null list is guaranteed
             // once any node has been visited.
@@ -82,32 +82,32 @@ namespace dk.dalvilix.xmlediconverter.DOMEdi
                         {
                             case FIXEDFONT:
                                 {
-                                    readFormatedTextsFromChildren(e, f.SetFixed(), ref l);
+                                    readFormattedTextsFromChildren(e, f.SetFixed(), ref l);
                                     break;
                                 }
                             case CENTER:
                                 {
-                                    readFormatedTextsFromChildren(e, f.SetCenter(), ref l);
+                                    readFormattedTextsFromChildren(e, f.SetCenter(), ref l);
                                     break;
                                 }
                             case RIGHT:
                                 {
-                                    readFormatedTextsFromChildren(e, f.SetRight(), ref l);
+                                    readFormattedTextsFromChildren(e, f.SetRight(), ref l);
                                     break;
                                 }
                             case BOLD:
                                 {
-                                    readFormatedTextsFromChildren(e, f.SetBold(), ref l);
+                                    readFormattedTextsFromChildren(e, f.SetBold(), ref l);
                                     break;
                                 }
                             case ITALIC:
                                 {
-                                    readFormatedTextsFromChildren(e, f.SetItalic(), ref l);
+                                    readFormattedTextsFromChildren(e, f.SetItalic(), ref l);
                                     break;
                                 }
                             case UNDERLINE:
                                 {
-                                    readFormatedTextsFromChildren(e, f.SetUnderline(), ref l);
+                                    readFormattedTextsFromChildren(e, f.SetUnderline(), ref l);
                                     break;
                                 }
                             case BREAK:

@@ -11,14 +11,14 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Model
     /// </summary>
     public class AstSubElement : AstObject
     {
-        private List<FormattedText> formatedTexts;
+        private List<FormattedText> formattedTexts;
         private String value;
         private bool isBase64;
 
-        public List<FormattedText> FormatedTexts
+        public List<FormattedText> FormattedTexts
         {
-            get { return formatedTexts; }
-            set { formatedTexts = value; }
+            get { return formattedTexts; }
+            set { formattedTexts = value; }
         }
 
         public String Value

@@ -257,7 +257,7 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Parser
             // Starts empty so the text and CDATA nodes below can be appended; a SubElm with no
             // text gets an empty string, never null.
             subelm.Value = "";
-            subelm.FormatedTexts = DOMEdiUtils.readFormatedTexts(subelmE, Edi.EdiUtils.Format.Empty);
+            subelm.FormattedTexts = DOMEdiUtils.readFormattedTexts(subelmE, Edi.EdiUtils.Format.Empty);
 
             // Text and CDATA pieces are joined in order; child elements and comments add nothing
             // to the value.

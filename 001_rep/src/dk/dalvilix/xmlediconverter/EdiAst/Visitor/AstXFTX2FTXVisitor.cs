@@ -218,7 +218,7 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Visitor {
 
           //First place the code elements
           int maxop = ftxtext.MaxOccurs ?? 5;
-          foreach (EdiUtils.FormattedText formattedText in ftxtext.FormatedTexts) {
+          foreach (EdiUtils.FormattedText formattedText in ftxtext.FormattedTexts) {
             List<string> texts = EdiUtils.klipftx(formattedText.text, false);
             int tix = 0;
             // cnt counts FTX segments across the whole XFTX and stops at max.
