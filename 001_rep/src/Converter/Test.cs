@@ -140,14 +140,14 @@ namespace Converter
                 testedi = AstEdifact.Parse(new StreamReader(s, System.Text.Encoding.GetEncoding("ISO-8859-1")), ref errors);
             // The message is turned into XML and then parsed back, first from memory and then from
             // a file, so both read paths are exercised on the same content.
-            XDocument documet = testedi.ToXml11();
+            XDocument document = testedi.ToXml11();
 
-            using (XmlReader r = documet.CreateReader())
+            using (XmlReader r = document.CreateReader())
                 testedi = AstEdifact.Parse(r, ref errors);
 
             // Writes to a file in the temp folder, so this routine needs write access there.
             using (XmlWriter w = XmlWriter.Create(Path.Combine(Path.GetTempPath(), "sletmig.xml")))
-                documet.WriteTo(w);
+                document.WriteTo(w);
 
             using (XmlReader r = XmlReader.Create(Path.Combine(Path.GetTempPath(), "sletmig.xml")))
                 testedi = AstEdifact.Parse(r, ref errors);

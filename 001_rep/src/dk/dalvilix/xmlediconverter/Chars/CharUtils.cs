@@ -17,7 +17,7 @@ namespace dk.dalvilix.xmlediconverter.Chars
         public const char quot = (char)0x22;
 
 
-        public const char zerro = '0';
+        public const char zero = '0';
         public const char nine = '9';
 
         public static string crlf = "\r\n";
@@ -28,7 +28,7 @@ namespace dk.dalvilix.xmlediconverter.Chars
         /// </summary>
         public static bool isDigit(  char ch)
         {
-            return ch >= zerro && ch <= nine;
+            return ch >= zero && ch <= nine;
         }
     }
 }

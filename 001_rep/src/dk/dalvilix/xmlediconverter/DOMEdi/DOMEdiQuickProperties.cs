@@ -255,11 +255,11 @@ namespace dk.dalvilix.xmlediconverter.DOMEdi
         /// <summary>
         /// Nothing is ever added to this list, so the count is always 0.
         /// </summary>
-        public int getNotCompareableCount()
+        public int getNotComparableCount()
         {
             return notComparable.Count;
         }
-        public string getNotCompareableSelect(int idx)
+        public string getNotComparableSelect(int idx)
         {
             return notComparable[idx];
         }

@@ -225,7 +225,7 @@ namespace dk.dalvilix.xmlediparser.Edi
             {
             }
 
-            public Format SetPropertional()
+            public Format SetProportional()
             {
                 return new Format(this, FontType.Proportional, null, null);
             }

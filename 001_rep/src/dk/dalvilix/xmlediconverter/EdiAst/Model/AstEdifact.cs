@@ -288,18 +288,18 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Model
 
             if (eMessage != null)
             {
-                Uri transEmassageToHtml = null;
+                Uri transEmessageToHtml = null;
                 
                 if (viewEmessage)
                 {
-                    transEmassageToHtml = props.GetViewEmessageUri(DOMEdiUtils.getNS(eMessage.Root));
+                    transEmessageToHtml = props.GetViewEmessageUri(DOMEdiUtils.getNS(eMessage.Root));
                 }
                 else
                 {
-                    transEmassageToHtml = props.GetShowEmessageUri(DOMEdiUtils.getNS(eMessage.Root));
+                    transEmessageToHtml = props.GetShowEmessageUri(DOMEdiUtils.getNS(eMessage.Root));
                 }
               
-                result = transformations.Transform(eMessage, transEmassageToHtml);
+                result = transformations.Transform(eMessage, transEmessageToHtml);
 
 
                 // Type and subtype are read only to build the error text.
