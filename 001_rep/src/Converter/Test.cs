@@ -91,7 +91,7 @@ namespace Converter
             // partner in cs23l.
             var qs3 = from e1 in cs23
                       join e2 in cs23l on e1.Value + (1).ToString() equals e2.Key
-                      select new { és1 = e1.Key, é2 = e2.Value, s = e2.Key };
+                      select new { n1 = e1.Key, n2 = e2.Value, s = e2.Key };
 
             int q = 0;
             foreach (var a in qs3)

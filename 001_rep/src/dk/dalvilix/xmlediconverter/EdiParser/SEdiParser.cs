@@ -276,7 +276,7 @@ namespace dk.dalvilix.xmlediconverter.EdiParser
                     {
                         resp.startSegment(segnavn);
                         bool isUNO = "UNO".Equals(segnavn, StringComparison.OrdinalIgnoreCase);
-                        int imatiskellength = 0;
+                        int binlength = 0;
                         int elmno = 0;
                         while (token == t_elmdelimiter)
                         {
@@ -301,7 +301,7 @@ namespace dk.dalvilix.xmlediconverter.EdiParser
                                 // is not a number throws, and parse then returns false.
                                 if (isUNO && elmno == 4 && subelmno == 1)
                                 {
-                                    imatiskellength = Int32.Parse(subelmvalue);
+                                    binlength = Int32.Parse(subelmvalue);
                                 }
                                 resp.subElement(subelmvalue);
                             } while (token == t_subdelimiter);
@@ -316,11 +316,11 @@ namespace dk.dalvilix.xmlediconverter.EdiParser
                             error(ERRORTEXT_SEGMENT_ER_IKKE_RIGTIGT_AFSLUTTET);
                         }
                         resp.endSegment(segnavn);
-                        if (imatiskellength > 0)
+                        if (binlength > 0)
                         {
                             // The binary bytes are read raw after the segment separator, with no
                             // escape handling.
-                            resp.binaryElement(binbytes(imatiskellength));
+                            resp.binaryElement(binbytes(binlength));
                         }
                     }
                     segnavn = readsegstart(false);

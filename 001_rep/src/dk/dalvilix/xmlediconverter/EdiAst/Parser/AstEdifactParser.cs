@@ -247,8 +247,8 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Parser {
         }
       }
     }
-    void setLocation(AstObject AstObject) {
-      AstObject.Location = new Location(parser.getlineno(), parser.getcharno());
+    void setLocation(AstObject astObject) {
+      astObject.Location = new Location(parser.getlineno(), parser.getcharno());
     }
 
     public void endSegment(string type) {

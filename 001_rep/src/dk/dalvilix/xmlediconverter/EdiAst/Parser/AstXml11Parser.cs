@@ -171,9 +171,9 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Parser
 
             // Every child element becomes a segment or segment group, in document order; FEJL
             // children were removed just above.
-            foreach (var serviceElementE in brevIndholdE.Elements())
+            foreach (var segorseggrpE in brevIndholdE.Elements())
             {
-                brevIndhold.Segs.Add(readSegOrSeggrp(serviceElementE, brevIndhold));
+                brevIndhold.Segs.Add(readSegOrSeggrp(segorseggrpE, brevIndhold));
             }
 
             return brevIndhold;
