@@ -359,8 +359,7 @@ namespace dk.dalvilix.xmlediparser.Edi
             /// </summary>
             internal FormattedText Copy()
             {
-                FormattedText fchar = new FormattedText(format, text);
-                return fchar;
+                return new FormattedText(format, text);
             }
         }
     }

@@ -105,7 +105,7 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Model
         {
 
             AstEdifactParser parser = new AstEdifactParser();
-            return parser.parse(sr, (IDOMEdiParserProperties)null, ref errors);
+            return parser.parse(sr, null, ref errors);
         }
 
 
@@ -113,7 +113,7 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Model
         {
 
             AstEdifactParser parser = new AstEdifactParser();
-            return parser.parse(sr, (IDOMEdiParserProperties)null, ref errors, options);
+            return parser.parse(sr, null, ref errors, options);
         }
 
 
