@@ -6,7 +6,7 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Model
     /// <summary>
     /// Visits the held objects in list order and stops at the first one that returns false.
     /// </summary>
-    public class IAstObjectList<T> : AstObject where T : AstObject
+    public class AstObjectList<T> : AstObject where T : AstObject
     {
         private List<T> list = new List<T>();
         public override bool accept(IAstVisitor visitor, object data)
