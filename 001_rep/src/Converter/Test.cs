@@ -91,7 +91,7 @@ namespace Converter
             // partner in cs23l.
             var qs3 = from e1 in cs23
                       join e2 in cs23l on e1.Value + (1).ToString() equals e2.Key
-                      select new { és1 = e1.Key, é2 = e2.Value, s = e2.Key };
+                      select new { n1 = e1.Key, n2 = e2.Value, s = e2.Key };
 
             int q = 0;
             foreach (var a in qs3)
@@ -140,14 +140,14 @@ namespace Converter
                 testedi = AstEdifact.Parse(new StreamReader(s, System.Text.Encoding.GetEncoding("ISO-8859-1")), ref errors);
             // The message is turned into XML and then parsed back, first from memory and then from
             // a file, so both read paths are exercised on the same content.
-            XDocument documet = testedi.ToXml11();
+            XDocument document = testedi.ToXml11();
 
-            using (XmlReader r = documet.CreateReader())
+            using (XmlReader r = document.CreateReader())
                 testedi = AstEdifact.Parse(r, ref errors);
 
             // Writes to a file in the temp folder, so this routine needs write access there.
             using (XmlWriter w = XmlWriter.Create(Path.Combine(Path.GetTempPath(), "sletmig.xml")))
-                documet.WriteTo(w);
+                document.WriteTo(w);
 
             using (XmlReader r = XmlReader.Create(Path.Combine(Path.GetTempPath(), "sletmig.xml")))
                 testedi = AstEdifact.Parse(r, ref errors);

@@ -225,7 +225,7 @@ namespace dk.dalvilix.xmlediparser.Edi
             {
             }
 
-            public Format SetPropertional()
+            public Format SetProportional()
             {
                 return new Format(this, FontType.Proportional, null, null);
             }
@@ -359,8 +359,7 @@ namespace dk.dalvilix.xmlediparser.Edi
             /// </summary>
             internal FormattedText Copy()
             {
-                FormattedText fchar = new FormattedText(format, text);
-                return fchar;
+                return new FormattedText(format, text);
             }
         }
     }

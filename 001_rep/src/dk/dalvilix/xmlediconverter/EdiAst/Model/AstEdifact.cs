@@ -105,7 +105,7 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Model
         {
 
             AstEdifactParser parser = new AstEdifactParser();
-            return parser.parse(sr, (IDOMEdiParserProperties)null, ref errors);
+            return parser.parse(sr, null, ref errors);
         }
 
 
@@ -113,7 +113,7 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Model
         {
 
             AstEdifactParser parser = new AstEdifactParser();
-            return parser.parse(sr, (IDOMEdiParserProperties)null, ref errors, options);
+            return parser.parse(sr, null, ref errors, options);
         }
 
 
@@ -288,18 +288,18 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Model
 
             if (eMessage != null)
             {
-                Uri transEmassageToHtml = null;
+                Uri transEmessageToHtml = null;
                 
                 if (viewEmessage)
                 {
-                    transEmassageToHtml = props.GetViewEmessageUri(DOMEdiUtils.getNS(eMessage.Root));
+                    transEmessageToHtml = props.GetViewEmessageUri(DOMEdiUtils.getNS(eMessage.Root));
                 }
                 else
                 {
-                    transEmassageToHtml = props.GetShowEmessageUri(DOMEdiUtils.getNS(eMessage.Root));
+                    transEmessageToHtml = props.GetShowEmessageUri(DOMEdiUtils.getNS(eMessage.Root));
                 }
               
-                result = transformations.Transform(eMessage, transEmassageToHtml);
+                result = transformations.Transform(eMessage, transEmessageToHtml);
 
 
                 // Type and subtype are read only to build the error text.

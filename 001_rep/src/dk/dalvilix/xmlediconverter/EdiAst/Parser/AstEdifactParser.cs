@@ -247,8 +247,8 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Parser {
         }
       }
     }
-    void setLocation(AstObject AstObject) {
-      AstObject.Location = new Location(parser.getlineno(), parser.getcharno());
+    void setLocation(AstObject astObject) {
+      astObject.Location = new Location(parser.getlineno(), parser.getcharno());
     }
 
     public void endSegment(string type) {
@@ -331,7 +331,7 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Parser {
       subelement.Parent = currentElm;
     }
 
-    public void skibedChars(string chars) {
+    public void skippedChars(string chars) {
       
     }
 

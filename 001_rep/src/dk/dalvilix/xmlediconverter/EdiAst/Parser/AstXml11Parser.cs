@@ -171,9 +171,9 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Parser
 
             // Every child element becomes a segment or segment group, in document order; FEJL
             // children were removed just above.
-            foreach (var serviceElementE in brevIndholdE.Elements())
+            foreach (var segorseggrpE in brevIndholdE.Elements())
             {
-                brevIndhold.Segs.Add(readSegOrSeggrp(serviceElementE, brevIndhold));
+                brevIndhold.Segs.Add(readSegOrSeggrp(segorseggrpE, brevIndhold));
             }
 
             return brevIndhold;
@@ -257,7 +257,7 @@ namespace dk.dalvilix.xmlediconverter.EdiAst.Parser
             // Starts empty so the text and CDATA nodes below can be appended; a SubElm with no
             // text gets an empty string, never null.
             subelm.Value = "";
-            subelm.FormatedTexts = DOMEdiUtils.readFormatedTexts(subelmE, Edi.EdiUtils.Format.Empty);
+            subelm.FormattedTexts = DOMEdiUtils.readFormattedTexts(subelmE, Edi.EdiUtils.Format.Empty);
 
             // Text and CDATA pieces are joined in order; child elements and comments add nothing
             // to the value.
