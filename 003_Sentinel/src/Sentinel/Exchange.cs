@@ -534,7 +534,7 @@ namespace Sentinel
             return anyError;
         }
 
-        public bool DoTermiate()
+        public bool DoTerminate()
         {
             return _shouldStop.Value;
         }
@@ -558,7 +558,7 @@ namespace Sentinel
                 Logs.doTryLog(string.Format("uploader data for perioden {0} - {1}", dt.ToString("dd-MM-yyyy HH':'mm':'ss"), dtTo.ToString("dd-MM-yyyy HH':'mm':'ss")), LogSeverity.Information);
                 anyError &= doUpdateRecordsAccordingToSynkRules(dt, dtTo);
 
-                anyError &= sdb.ExportData(UploadRecords, dt, dtTo, DoTermiate);
+                anyError &= sdb.ExportData(UploadRecords, dt, dtTo, DoTerminate);
                 if (anyError)
                 {
                     lastSuccessFullUpdate = dt;
@@ -662,7 +662,7 @@ namespace Sentinel
                 while (!repeat)
                 {
                     sdb.GetTextProperty("SynkGetState", null, null, ref state);
-                    var changes = WSClient.GetChanges(DB_Id, filtrer, DateTime.MinValue, DateTime.Now, acknx, state, out newState, out repeat, DoTermiate);
+                    var changes = WSClient.GetChanges(DB_Id, filtrer, DateTime.MinValue, DateTime.Now, acknx, state, out newState, out repeat, DoTerminate);
                     sdb.SetTextProperty("SynkGetState", "", "", newState);
                     acknx = new List<XmlElement>();
                     foreach (var package in changes)
