@@ -655,21 +655,21 @@ namespace Sentinel
             {
                 string DB_Id = sdb.GetDB_Id();
                 string filtrer = Props.GetStr(Constants.ydernumrePropName, "");
-                List<XmlElement> acknx = null;
-                bool repeat = false;
+                List<XmlElement> packagesToCommit = null;
+                bool finished = false;
                 string state = "";
                 string newState = null;
-                while (!repeat)
+                while (!finished)
                 {
                     sdb.GetTextProperty("SynkGetState", null, null, ref state);
-                    var changes = WSClient.GetChanges(DB_Id, filtrer, DateTime.MinValue, DateTime.Now, acknx, state, out newState, out repeat, DoTerminate);
+                    var changes = WSClient.GetChanges(DB_Id, filtrer, DateTime.MinValue, DateTime.Now, packagesToCommit, state, out newState, out finished, DoTerminate);
                     sdb.SetTextProperty("SynkGetState", "", "", newState);
-                    acknx = new List<XmlElement>();
+                    packagesToCommit = new List<XmlElement>();
                     foreach (var package in changes)
                     {
                         if (HandlePackage(package))
                         {
-                            acknx.Add(package);
+                            packagesToCommit.Add(package);
                         }
                     }
                 }
