@@ -154,9 +154,9 @@ namespace Sentinel
                     string dbServer = Props.GetStr(Constants.databaseServerNamePropName, Constants.defaultDatabaseServerName);
                     string dbUser = Props.GetStr(Constants.databaseUserPropName, Constants.defaultDatabaseUser);
                     string dbPass = Props.GetStr(Constants.databasePasswordPropName, Constants.defaultDatabasePassword);
-                    string dbExchangeOrds = Props.GetStr(Constants.databaseFilepathPropName, Constants.defaultDatabaseFilepath);
-                    string fastBorAssist = exePath + "\\FasteTabeller.xml";
-                    sdb = new Database.SentinelLokal.SentinelLokalDatabase(dbServer, dbExchangeOrds, "Sentinel", fastBorAssist, "sentinel", "<db-password>");
+                    string dbFilepath = Props.GetStr(Constants.databaseFilepathPropName, Constants.defaultDatabaseFilepath);
+                    string fasteTabellerXmlPath = exePath + "\\FasteTabeller.xml";
+                    sdb = new Database.SentinelLokal.SentinelLokalDatabase(dbServer, dbFilepath, "Sentinel", fasteTabellerXmlPath, "sentinel", "<db-password>");
                     bool aok = false;
                     while (!aok && !_shouldStop.Value)
                     {
