@@ -130,7 +130,7 @@ namespace Sentinel
                 lock (exchangeLock)
                 {
                     Assembly asm = Assembly.GetExecutingAssembly();
-                    string exePath = Path.GetDirectoryName(asm.Location);
+                    string exeDir = Path.GetDirectoryName(asm.Location);
                     SetFirewallRules();
 
                     sender = new AsyncReply(this);
@@ -155,7 +155,7 @@ namespace Sentinel
                     string dbUser = Props.GetStr(Constants.databaseUserPropName, Constants.defaultDatabaseUser);
                     string dbPass = Props.GetStr(Constants.databasePasswordPropName, Constants.defaultDatabasePassword);
                     string dbFilepath = Props.GetStr(Constants.databaseFilepathPropName, Constants.defaultDatabaseFilepath);
-                    string fasteTabellerXmlPath = exePath + "\\FasteTabeller.xml";
+                    string fasteTabellerXmlPath = exeDir + "\\FasteTabeller.xml";
                     sdb = new Database.SentinelLokal.SentinelLokalDatabase(dbServer, dbFilepath, "Sentinel", fasteTabellerXmlPath, "sentinel", "<db-password>");
                     bool aok = false;
                     while (!aok && !_shouldStop.Value)
