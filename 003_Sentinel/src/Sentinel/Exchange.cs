@@ -432,14 +432,14 @@ namespace Sentinel
         private void setweeklyschedule(DayOfWeek weekday, string weekdaypropname, string hourpropname, string minutepropname, bool defchecked, int defhour, int defminute)
         {
 
-            bool uploadMandag = bool.Parse(Props.GetStr(weekdaypropname, defchecked.ToString()));
-            if (uploadMandag)
+            bool uploadOnDay = bool.Parse(Props.GetStr(weekdaypropname, defchecked.ToString()));
+            if (uploadOnDay)
             {
                 int hour = Props.GetInt(hourpropname, defhour);
                 int minute = Props.GetInt(minutepropname, defminute);
-                ITask mondayTask =
+                ITask weeklyTask =
                     new OnceAWeekTask(weekday, hour, minute, 0, shouldupdate);
-                Schedule.add(weekday, mondayTask);
+                Schedule.add(weekday, weeklyTask);
             }
 
         }
@@ -486,9 +486,9 @@ namespace Sentinel
         private void setintervalschedule(int uploadInterval)
         {
             Random rand = new Random();
-            ITask mondayTask =
+            ITask intervalTask =
                 new RepeatingTask(DateTime.Now.AddMinutes(rand.Next(1, uploadInterval)), uploadInterval * 60, shouldupdate);
-            Schedule.add("UploadByInterval", mondayTask);
+            Schedule.add("UploadByInterval", intervalTask);
         }
 
         /// <summary>
