@@ -549,17 +549,17 @@ namespace Sentinel
         {
             sdb.RefreshSentinelDatabase();
             doAliveProc(null);
-            bool anyError = true;
+            bool success = true;
 
             DateTime dt = Props.GetDateTime(Constants.lastSuccessFullUpdatePropName, new DateTime(2005, 5, 1));
-            while(anyError && dt < DateTime.Now)
+            while(success && dt < DateTime.Now)
             {
                 DateTime dtTo = dt.AddDays(Props.GetInt(Constants.UploadNumOfDaysPropName, Constants.defaultUploadNumOfDays));
                 Logs.doTryLog(string.Format("uploader data for perioden {0} - {1}", dt.ToString("dd-MM-yyyy HH':'mm':'ss"), dtTo.ToString("dd-MM-yyyy HH':'mm':'ss")), LogSeverity.Information);
-                anyError &= doUpdateRecordsAccordingToSynkRules(dt, dtTo);
+                success &= doUpdateRecordsAccordingToSynkRules(dt, dtTo);
 
-                anyError &= sdb.ExportData(UploadRecords, dt, dtTo, DoTerminate);
-                if (anyError)
+                success &= sdb.ExportData(UploadRecords, dt, dtTo, DoTerminate);
+                if (success)
                 {
                     lastSuccessFullUpdate = dt;
                     Logs.doTryLog(string.Format("lastSuccessfullUpdate = {0}", dt.ToString("dd-MM-yyyy")), LogSeverity.Information);
@@ -570,9 +570,9 @@ namespace Sentinel
                     Logs.doTryLog(string.Format("upload fejlede, lastSuccessfullUpdate = {0}", dt.ToString("dd-MM-yyyy")), LogSeverity.Information);
 
                 }
-                anyError &= (!_shouldStop.Value);
+                success &= (!_shouldStop.Value);
             }
-            return anyError;
+            return success;
         }
 
 
@@ -581,7 +581,7 @@ namespace Sentinel
         /// </summary>
         public bool doDownload()
         {
-            bool anyError = true;
+            bool success = true;
             try
             {
 
@@ -635,14 +635,14 @@ namespace Sentinel
                 {
                     Logs.doTryLog("Fejl i kommunikation med central server (download data): " + exp.ErrorText, LogSeverity.Error);
                 }
-                anyError = false;
+                success = false;
             }
             catch (Exception exp)
             {
                 Logs.doTryLog("Fejl i kommunikation med central server (download data): " + exp.ToString(), LogSeverity.Error);
-                anyError = false;
+                success = false;
             }
-            return anyError;
+            return success;
         }
 
         /// <summary>
@@ -650,7 +650,7 @@ namespace Sentinel
         /// </summary>
         public bool doGetChangesFromCentral()
         {
-            bool anyError = true;
+            bool success = true;
             try
             {
                 string DB_Id = sdb.GetDB_Id();
@@ -674,7 +674,7 @@ namespace Sentinel
                     }
                 }
 
-                anyError = true;
+                success = true;
             }
             catch (WSClientException exp)
             {
@@ -686,19 +686,19 @@ namespace Sentinel
                 {
                     Logs.doTryLog("Fejl i kommunikation med central server (download): " + exp.ErrorText, LogSeverity.Error);
                 }
-                anyError = false;
+                success = false;
             }
             catch (Exception exp)
             {
                 Logs.doTryLog("Fejl i kommunikation med central server (download): " + exp.ToString(), LogSeverity.Error);
-                anyError = false;
+                success = false;
             }
-            return anyError;
+            return success;
         }
 
         private bool HandlePackage(XmlElement package)
         {
-            bool anyError = false;
+            bool success = false;
             string packageType = XmlUtil.Value(package, "PackageType", "");
             XmlElement packageParams = XmlUtil.Element(package, "PackageParams");
 
@@ -707,38 +707,38 @@ namespace Sentinel
             {
                 case "projects":
                     List<XmlElement> projectrecords = XmlUtil.Elements(packageData, "DataRecord");
-                    anyError = sdb.UpdateSentinelProjects(projectrecords, true);
+                    success = sdb.UpdateSentinelProjects(projectrecords, true);
                     break;
                 case "projectpermissions":
                     List<XmlElement> projectPermissionsrecords = XmlUtil.Elements(packageData, "DataRecord");
-                    anyError = sdb.UpdateProjectUserPrivileges(projectPermissionsrecords);
+                    success = sdb.UpdateProjectUserPrivileges(projectPermissionsrecords);
                     break;
                 case "records":
                     string operation = XmlUtil.Value(packageParams, "Operation", "").ToLower();
                     List<XmlElement> records = XmlUtil.Elements(packageData, "DataRecord");
                     if (operation.ToLower() == "insertorupdate")
                     {
-                        anyError = sdb.ImportDataToLocalServer(records);
+                        success = sdb.ImportDataToLocalServer(records);
                     }
                     else
                     {
-                        anyError = false;
+                        success = false;
                     }
                     break;
                 case "sqlstatements":
-                    anyError = true;
+                    success = true;
                     foreach (XmlElement node in XmlUtil.Elements(packageData, "SqlStatement"))
                     {
                         string sql = XmlUtil.Value(node, "Sql", "");
                         int timeOut = XmlUtil.Value(node, "Timeout", -1);
-                        anyError &= (-1 < sdb.DoExecuteNonQuery(sql, timeOut));
+                        success &= (-1 < sdb.DoExecuteNonQuery(sql, timeOut));
                     }
                     break;
                 default:
-                    anyError = false;
+                    success = false;
                     break;
             }
-            return anyError;
+            return success;
         }
 
         /// <summary>
@@ -746,7 +746,7 @@ namespace Sentinel
         /// </summary>
         public bool doRefreshProjects()
         {
-            bool anyError = true;
+            bool success = true;
             try
             {
                 DateTime from = Props.GetDateTime(Constants.lastSuccessFullUpdatePropName, new DateTime(2005, 5, 1));
@@ -794,14 +794,14 @@ namespace Sentinel
                 {
                     Logs.doTryLog("Fejl i kommunikation med central server (download): " + exp.ErrorText, LogSeverity.Error);
                 }
-                anyError = false;
+                success = false;
             }
             catch (Exception exp)
             {
                 Logs.doTryLog("Fejl i kommunikation med central server (download): " + exp.ToString(), LogSeverity.Error);
-                anyError = false;
+                success = false;
             }
-            return anyError;
+            return success;
         }
 
         private bool doSendLast(DateTime dt)
@@ -871,7 +871,7 @@ namespace Sentinel
                 EnsureFullSynch.Value = true;
             }
             Logs.doTryLog("SyncronizeWithCentralServer", LogSeverity.Information);
-            bool anyError = true;
+            bool success = true;
             if (Syncronizing.TrySet(true))
             {
                 try
@@ -886,7 +886,7 @@ namespace Sentinel
                         {
                             EnsureFullSynch.Value = false;
                             update.updateSentinel();
-                            anyError &= doGetChangesFromCentral();
+                            success &= doGetChangesFromCentral();
 
                             rlsipostCommand("<ProjectsChanged/>");
                         }
@@ -898,16 +898,16 @@ namespace Sentinel
                             ContinueSyncronizing.Value = false;
                             
                             DateTime timeOfSynk = DateTime.Now;
-                            if (anyError)
+                            if (success)
                             {
-                                anyError &= doUpload();
+                                success &= doUpload();
                             }
-                            if (anyError && UseDownloadData.GetValue())
+                            if (success && UseDownloadData.GetValue())
                             {
                                 doDownload();
                             }
 
-                            if (anyError)
+                            if (success)
                             {
                                 // gemmer hvilken tid den efterlysende server bruger som reference til
                                 // next download                            
@@ -915,21 +915,21 @@ namespace Sentinel
                                 // gemmer hvornår den efterlysende computer har haft succes med upload.
                                 this.lastSuccessFullUpdate = timeOfSynk;
                             }
-                        } while (!_shouldStop.Value && anyError && ContinueSyncronizing.Value && DateTime.Now < endTime && !EnsureFullSynch.Value);
+                        } while (!_shouldStop.Value && success && ContinueSyncronizing.Value && DateTime.Now < endTime && !EnsureFullSynch.Value);
 
-                        if (!_shouldStop.Value && anyError && ContinueSyncronizing.Value && !EnsureFullSynch.Value)
+                        if (!_shouldStop.Value && success && ContinueSyncronizing.Value && !EnsureFullSynch.Value)
                         {
                             // if this full syncronization was triggered by a database change we do a complete
                             // syncronization after the quick update has completed
                             EnsureFullSynch.Value = true;
                         }
                         doMarkOldProjectsAsDeleted();
-                    } while (!_shouldStop.Value && anyError && (ContinueSyncronizing.Value || EnsureFullSynch.Value));
+                    } while (!_shouldStop.Value && success && (ContinueSyncronizing.Value || EnsureFullSynch.Value));
                 }
                 catch (Exception exp)
                 {
                     Logs.doTryLog("SyncronizeWithCentralServer() fejl: " + exp.ToString(), LogSeverity.Error);
-                    anyError = false;
+                    success = false;
                 }
                 finally
                 {
@@ -937,7 +937,7 @@ namespace Sentinel
                 }
             }
 
-            return anyError;
+            return success;
         }
 
         private static void SetCentralWSUrls()
