@@ -1114,7 +1114,7 @@ namespace Sentinel
                     if (!RestoreDataUtil.ExistRestoreDataProperty(sdb, ydernr, "Restore"))
                     {
                         Logs.doTryLog("RequestRestoreDataFromCentralServer: SetRestoreDataProperty " + ydernr, LogSeverity.Information);
-                        RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "Restore", ydernr, 1, "Anmodning modtaget om data til at gendanne db.");
+                        RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "Restore", ydernr, (int)StatusRestoreDataRestoreType.RestoreDataRequest, "Anmodning modtaget om data til at gendanne db.");
 
                         Schedule.remove("DBRestoreDataFromCS");
                         DateTime dtSet = DateTime.Now;
@@ -1239,7 +1239,7 @@ namespace Sentinel
                         }
                         else
                         {
-                            RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "RestoreDataId", restoreDataID, 10, returnText);
+                            RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "RestoreDataId", restoreDataID, (int)StatusRestoreDataRestoreType.FinishAtError, returnText);
                             restoreLevel = StatusRestoreDataRestoreType.FinishAtError;
                         }
                         break;
@@ -1271,7 +1271,7 @@ namespace Sentinel
                             {
                                 Zip.DoUnZipFolder(zipFile, null, restoreDataDir);
                                 File.Delete(zipFile);
-                                RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "Restore", ydernr, 6, RD_INSTALL_RESTOREDATA_STATUS);
+                                RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "Restore", ydernr, (int)StatusRestoreDataRestoreType.InstallDownloadedRestoreData, RD_INSTALL_RESTOREDATA_STATUS);
                                 restoreLevel = StatusRestoreDataRestoreType.InstallDownloadedRestoreData;
                             }
                             else
@@ -1310,7 +1310,7 @@ namespace Sentinel
                                 {
                                     RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "RestoreRemark", ydernr, 0, RD_FINISHED_STATUS_REMARK);
                                 }
-                                RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "Restore", ydernr, 7, RD_REBUILD_PROJECTPATIENTTRIGGET_STATUS);
+                                RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "Restore", ydernr, (int)StatusRestoreDataRestoreType.RebuildProjektPatientTrigget, RD_REBUILD_PROJECTPATIENTTRIGGET_STATUS);
                                 restoreLevel = StatusRestoreDataRestoreType.RebuildProjektPatientTrigget;
                             }
                             else

@@ -2,7 +2,7 @@ namespace Sentinel
 {
 	/// <summary>
 	/// The steps of a restore of data from the central server, in the order RestoreDataJob takes them; the value is
-	/// the status kept in the "Restore" property and sent to the central server (1, 6, 7 and 10 are written as such).
+	/// the status kept in the "Restore" property and sent to the central server.
 	/// </summary>
 	public enum StatusRestoreDataRestoreType
 	{
