@@ -130,14 +130,14 @@ namespace Sentinel
 
                 webService = new SentinelLib.dk.welvelio.sentinel.webservice.client.lorbetec.fea.sentinelupdate.SentinelUpdateService();
 
-                string url1 =
+                string url =
                     dk.welvelio.Property.Props.GetAddress_ResetIfRequired(
                     Constants.Address,
                     Constants.UpdServerURLPropName, 
                     adds => adds.DefaultUpdServerURL);
 
-                webService.Url = url1;
-                dk.welvelio.Log.Logs.doTryLog("UpdateServer URL = '" + url1 + "'", dk.welvelio.Log.LogSeverity.INFORMATION);
+                webService.Url = url;
+                dk.welvelio.Log.Logs.doTryLog("UpdateServer URL = '" + url + "'", dk.welvelio.Log.LogSeverity.INFORMATION);
             }
             catch (Exception e3) 
             {
@@ -272,8 +272,8 @@ namespace Sentinel
 
             System.IO.BinaryWriter fout = null;
             int bufSize = dk.welvelio.Property.Props.GetInt(Constants.UpdBufSizePropName, Constants.defaultUpdBufSize);
-            int maxRetry2 = dk.welvelio.Property.Props.GetInt(Constants.UpdRetryCommunicatePropName, Constants.defaultUpdRetryCommunicate);
-            int retyWaitTime1 = dk.welvelio.Property.Props.GetInt(Constants.UpdRetryWaitCommunicatePropName, Constants.defaultUpdRetryWaitCommunicate);
+            int maxRetry = dk.welvelio.Property.Props.GetInt(Constants.UpdRetryCommunicatePropName, Constants.defaultUpdRetryCommunicate);
+            int retryWaitTime = dk.welvelio.Property.Props.GetInt(Constants.UpdRetryWaitCommunicatePropName, Constants.defaultUpdRetryWaitCommunicate);
 
 			string zipPath = tempDownloadDirname + "\\Service_" + newVersion + ".zip";
             if (type.CompareTo(Constants.versionUserPrivilegeTypeSentinel) == 0)
@@ -344,10 +344,10 @@ namespace Sentinel
 						{
 							buf = null;
 						}
-						retry = (buf == null) && (j < maxRetry2);
+						retry = (buf == null) && (j < maxRetry);
 						if (retry)
 						{
-							System.Threading.Thread.Sleep(retyWaitTime1);
+							System.Threading.Thread.Sleep(retryWaitTime);
 						}
 
 					} while (retry);
@@ -497,9 +497,9 @@ namespace Sentinel
 		{
 			bool ret = true;
 
-			int maxSvn2 = dk.welvelio.Property.Props.GetInt(Constants.UpdMaxBackupsPropName, Constants.defaultUpdMaxBackups);
-			if (maxSvn2 < 2)
-				maxSvn2 = 2;
+			int maxBackups = dk.welvelio.Property.Props.GetInt(Constants.UpdMaxBackupsPropName, Constants.defaultUpdMaxBackups);
+			if (maxBackups < 2)
+				maxBackups = 2;
 
 			try
 			{
@@ -509,7 +509,7 @@ namespace Sentinel
 				{
 					files = System.IO.Directory.GetFiles(newZipDirname, "Server_*.zip");
 				}
-				int c1 = 0;
+				int fileCount = 0;
 				foreach (string filename in files)
 				{
 					System.Text.RegularExpressions.Match backupMatch = System.Text.RegularExpressions.Regex.Match(
@@ -523,7 +523,7 @@ namespace Sentinel
 					}
 					if (backupMatch.Success)
 					{
-						c1++;
+						fileCount++;
 						string fileVersion = backupMatch.Groups[1].ToString();
 						fileVersion.Trim();
 						System.Version tempVersion = new System.Version(fileVersion);
@@ -535,7 +535,7 @@ namespace Sentinel
 				}
 
 
-				if (maxSvn2 < c1)
+				if (maxBackups < fileCount)
 				{
 					if (type.CompareTo(Constants.versionUserPrivilegeTypeSentinel) == 0)
 					{
@@ -580,7 +580,7 @@ namespace Sentinel
 							}
 						}
 					}
-				} //if (maxSvn2 < c1)
+				} //if (maxBackups < fileCount)
 			}
 			catch (Exception e)
 			{
@@ -715,14 +715,14 @@ namespace Sentinel
                     {
                         try
                         {
-                            string url1 =
+                            string url =
                                 dk.welvelio.Property.Props.GetAddress_ResetIfRequired(
                                 Constants.Address,
                                 Constants.UpdServerURLPropName, 
                                 adds => adds.DefaultUpdServerURL);
 
-                            webService.Url = url1;
-                            dk.welvelio.Log.Logs.doTryLog("UpdateServer URL = '" + url1 + "'", dk.welvelio.Log.LogSeverity.INFORMATION);
+                            webService.Url = url;
+                            dk.welvelio.Log.Logs.doTryLog("UpdateServer URL = '" + url + "'", dk.welvelio.Log.LogSeverity.INFORMATION);
                         }
                         catch (Exception e3) 
                         {
@@ -735,8 +735,8 @@ namespace Sentinel
 							updateService = true;
 						}
 
-						int autoUpdate2 = dk.welvelio.Property.Props.GetInt(Constants.UpdAutoUpdatePropName, Constants.defaultUpdAutoUpdate);
-                        if (autoUpdate2 != 0)
+						int autoUpdate = dk.welvelio.Property.Props.GetInt(Constants.UpdAutoUpdatePropName, Constants.defaultUpdAutoUpdate);
+                        if (autoUpdate != 0)
                         {
                             versionsUpdate = true;
                             try
