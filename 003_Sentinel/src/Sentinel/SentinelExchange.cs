@@ -601,7 +601,7 @@ namespace Sentinel
         {
             bool versionsUpdate = false;
 
-            string newVersion1 = "0.0.0";
+            string newServiceVersion = "0.0.0";
 
             try
             {
@@ -613,26 +613,26 @@ namespace Sentinel
 							newZipDirname = dk.welvelio.Property.Props.GetStr(Constants.UpdNewZipDirPropName, Constants.defaultUpdNewZipDir);
 							newZipDirname = newZipDirname.TrimEnd(new char[] { '/', '\\', ' ' });
 							tempDownloadDirname = newZipDirname + Update.DIR_TEMP;
-							newVersion1 = this.getNewServiceVersionNumber(newVersion1);
-							if (newVersion1 != null)
+							newServiceVersion = this.getNewServiceVersionNumber(newServiceVersion);
+							if (newServiceVersion != null)
 							{
-								dk.welvelio.Log.Logs.doTryLog("Downloading new service version " + newVersion1.ToString(), dk.welvelio.Log.LogSeverity.INFORMATION);
-								versionsUpdate = this.downloadNewUpgrade(type, newVersion1);
+								dk.welvelio.Log.Logs.doTryLog("Downloading new service version " + newServiceVersion.ToString(), dk.welvelio.Log.LogSeverity.INFORMATION);
+								versionsUpdate = this.downloadNewUpgrade(type, newServiceVersion);
 
 								if (versionsUpdate)
 								{
 									//unzip zip-file
-									versionsUpdate = this.unzipDownloaded(type, newVersion1);
+									versionsUpdate = this.unzipDownloaded(type, newServiceVersion);
 								}
 
 								if (versionsUpdate)
 								{
-									versionsUpdate = this.acceptFiles(newVersion1);
+									versionsUpdate = this.acceptFiles(newServiceVersion);
 								}
 
 								if (versionsUpdate)
 								{
-									this.removeOldFiles(type, newVersion1);
+									this.removeOldFiles(type, newServiceVersion);
 								}
 							}
 							else
@@ -645,15 +645,15 @@ namespace Sentinel
 							versionsUpdate = false;
 							dk.welvelio.Log.Logs.doTryLog("updateVersionService - Unexpected: " + e, dk.welvelio.Log.LogSeverity.ERROR);
 							sdb.SetStatus("AutoopdDownload", "", "", 2, 0, DateTime.MinValue, "updateSentinel - Unexpected: " + e.Message, false);
-							this.giveStatus(newVersion1, "download", false, e.Message);
+							this.giveStatus(newServiceVersion, "download", false, e.Message);
 						}
 
-						if (versionsUpdate && newVersion1 != null)
+						if (versionsUpdate && newServiceVersion != null)
 						{
-							sdb.SetStatus("AutoopdDownload", "", "", 0, 0, DateTime.MinValue, "Ny version " + newVersion1.ToString() + " downloaded", false);
-							this.giveStatus(newVersion1, "download", true, "Ok");
+							sdb.SetStatus("AutoopdDownload", "", "", 0, 0, DateTime.MinValue, "Ny version " + newServiceVersion.ToString() + " downloaded", false);
+							this.giveStatus(newServiceVersion, "download", true, "Ok");
 						}
-						newVersion = newVersion1;
+						newVersion = newServiceVersion;
 						if (!versionsUpdate)
 						{
 							newVersion = null;
@@ -667,8 +667,8 @@ namespace Sentinel
                         //unzip to application directory
 
                         string nv = dk.welvelio.Property.Props.GetStr(Constants.updateVersionServiceNamePropName, Constants.defaultUpdateVersionServiceName);
-                        string onv2 = Constants.defaultUpdateVersionServiceOldName;
-						if (!dk.dalvilix.Service.WindowService.ServiceIsInstalled(nv) && !dk.dalvilix.Service.WindowService.ServiceIsInstalled(onv2))
+                        string oldServiceName = Constants.defaultUpdateVersionServiceOldName;
+						if (!dk.dalvilix.Service.WindowService.ServiceIsInstalled(nv) && !dk.dalvilix.Service.WindowService.ServiceIsInstalled(oldServiceName))
                         {
 							string appDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
 							dk.welvelio.Log.Logs.doTryLog(appDir, dk.welvelio.Log.LogSeverity.INFORMATION);
