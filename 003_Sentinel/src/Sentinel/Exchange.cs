@@ -262,7 +262,7 @@ namespace Sentinel
                 string localServerHost = Constants.defaultLocalServerHost;
                 if (hostIpAddrStr != null && hostIpAddrStr.Length > 0)
                 {
-                    localServerHost = hostIpAddrStr.ToString();
+                    localServerHost = hostIpAddrStr;
                 }
                 int localServerPort = Props.GetInt(Constants.localServerPortPropName, Constants.defaultLocalServerPort);
                 string localServerUrl = "http://" + localServerHost + ":" + localServerPort.ToString() + "/" + serverName + "/" + serverObject;

@@ -616,7 +616,7 @@ namespace Sentinel
 							newServiceVersion = this.getNewServiceVersionNumber(newServiceVersion);
 							if (newServiceVersion != null)
 							{
-								dk.welvelio.Log.Logs.doTryLog("Downloading new service version " + newServiceVersion.ToString(), dk.welvelio.Log.LogSeverity.INFORMATION);
+								dk.welvelio.Log.Logs.doTryLog("Downloading new service version " + newServiceVersion, dk.welvelio.Log.LogSeverity.INFORMATION);
 								versionsUpdate = this.downloadNewUpgrade(type, newServiceVersion);
 
 								if (versionsUpdate)
@@ -650,7 +650,7 @@ namespace Sentinel
 
 						if (versionsUpdate && newServiceVersion != null)
 						{
-							sdb.SetStatus("AutoopdDownload", "", "", 0, 0, DateTime.MinValue, "Ny version " + newServiceVersion.ToString() + " downloaded", false);
+							sdb.SetStatus("AutoopdDownload", "", "", 0, 0, DateTime.MinValue, "Ny version " + newServiceVersion + " downloaded", false);
 							this.giveStatus(newServiceVersion, "download", true, "Ok");
 						}
 						newVersion = newServiceVersion;
@@ -747,7 +747,7 @@ namespace Sentinel
                                 newVersion = this.getNewSentinelVersionNumber();
                                 if (newVersion != null)
                                 {
-                                    dk.welvelio.Log.Logs.doTryLog("Downloading new version " + newVersion.ToString(), dk.welvelio.Log.LogSeverity.INFORMATION);
+                                    dk.welvelio.Log.Logs.doTryLog("Downloading new version " + newVersion, dk.welvelio.Log.LogSeverity.INFORMATION);
                                     versionsUpdate = this.downloadNewUpgrade(Constants.versionUserPrivilegeTypeSentinel, newVersion);
 
 									if (versionsUpdate)
@@ -787,7 +787,7 @@ namespace Sentinel
 
                             if (versionsUpdate && newVersion != null)
                             {
-                                sdb.SetStatus("AutoopdDownload", "", "", 0, 0, DateTime.MinValue, "Ny version " + newVersion.ToString() + " downloaded", false);
+                                sdb.SetStatus("AutoopdDownload", "", "", 0, 0, DateTime.MinValue, "Ny version " + newVersion + " downloaded", false);
                                 this.giveStatus(newVersion, "download", true, "Ok");
                             }
 
