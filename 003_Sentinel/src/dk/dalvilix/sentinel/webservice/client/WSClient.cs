@@ -120,7 +120,7 @@ namespace dk.dalvilix.sentinel.webservice.client
         {
             doTryLog("getProjectStatus", LogSeverity.Info);
             int maxcount = Props.GetInt(Sentinel.Constants.RetryCommunicatePropName, Sentinel.Constants.defaultRetryCommunicate);
-            int telcounter = Props.GetInt(Sentinel.Constants.RetryWaitCommunicatePropName, Sentinel.Constants.defaultRetryWaitCommunicate);
+            int retryWait = Props.GetInt(Sentinel.Constants.RetryWaitCommunicatePropName, Sentinel.Constants.defaultRetryWaitCommunicate);
             int retCode = 0;
             string retText = "???";
             XmlDocument ProjectResp = new XmlDocument();
@@ -153,11 +153,11 @@ namespace dk.dalvilix.sentinel.webservice.client
                 }
                 k++;
                 // The sleep is skipped after the last attempt, so a failing call makes maxcount
-                // calls with maxcount-1 pauses of telcounter ms each.
+                // calls with maxcount-1 pauses of retryWait ms each.
                 if (0 != retCode && k < maxcount)
                 {
-                    doTryLog("getProjectStatus: kommunikation med centralserver fejlede. Prøver igen om " + telcounter.ToString() + "ms.", LogSeverity.Info);
-                    System.Threading.Thread.Sleep(telcounter);
+                    doTryLog("getProjectStatus: kommunikation med centralserver fejlede. Prøver igen om " + retryWait.ToString() + "ms.", LogSeverity.Info);
+                    System.Threading.Thread.Sleep(retryWait);
                 }
             } while (0 != retCode && k < maxcount);
 
@@ -257,13 +257,13 @@ namespace dk.dalvilix.sentinel.webservice.client
 
             int k = 0;
             int maxcount = Props.GetInt(Sentinel.Constants.RetryCommunicatePropName, Sentinel.Constants.defaultRetryCommunicate);
-            int telcounter = Props.GetInt(Sentinel.Constants.RetryWaitCommunicatePropName, Sentinel.Constants.defaultRetryWaitCommunicate);
+            int retryWait = Props.GetInt(Sentinel.Constants.RetryWaitCommunicatePropName, Sentinel.Constants.defaultRetryWaitCommunicate);
             do
             {
                 k++;
-                // Default wait in whole seconds grows linearly with the attempt, e.g. telcounter
+                // Default wait in whole seconds grows linearly with the attempt, e.g. retryWait
                 // 5000 gives 5 s, 10 s, 15 s. The server may override it through ReturnVal/Wait.
-                int wait = k * telcounter / 1000;
+                int wait = k * retryWait / 1000;
                 try
                 {
                     XmlNode x;
@@ -285,9 +285,9 @@ namespace dk.dalvilix.sentinel.webservice.client
 
                 if (0 != ret)
                 {
-                    // The logged delay is k*telcounter ms, which can differ from the real wait
+                    // The logged delay is k*retryWait ms, which can differ from the real wait
                     // when the server sent its own Wait value.
-                    doTryLog("Kommunikation med centralserver fejlede med kode=" + ret.ToString() + ". Prøver igen om " + (k * telcounter).ToString() + "ms.", LogSeverity.Info);
+                    doTryLog("Kommunikation med centralserver fejlede med kode=" + ret.ToString() + ". Prøver igen om " + (k * retryWait).ToString() + "ms.", LogSeverity.Info);
                     int l = 0;
                     // Sleeps in one second steps so that doTerminate is checked every second and a
                     // stop request is not held up by a long wait.
@@ -413,7 +413,7 @@ namespace dk.dalvilix.sentinel.webservice.client
         {
             doTryLog("WSClient.getRestoreDataPermission", LogSeverity.Info);
             int maxcount = Props.GetInt(Sentinel.Constants.RetryCommunicatePropName, Sentinel.Constants.defaultRetryCommunicate);
-            int telcounter = Props.GetInt(Sentinel.Constants.RetryWaitCommunicatePropName, Sentinel.Constants.defaultRetryWaitCommunicate);
+            int retryWait = Props.GetInt(Sentinel.Constants.RetryWaitCommunicatePropName, Sentinel.Constants.defaultRetryWaitCommunicate);
             int retCode = 0;
             string retText = "???";
             XmlDocument XmlStatusResp = new XmlDocument();
@@ -445,8 +445,8 @@ namespace dk.dalvilix.sentinel.webservice.client
                 k++;
                 if (0 != retCode && k < maxcount)
                 {
-                    doTryLog("getRestoreDataPermission: kommunikation med centralserver fejlede. Prøver igen om " + telcounter.ToString() + "ms.", LogSeverity.Info);
-                    System.Threading.Thread.Sleep(telcounter);
+                    doTryLog("getRestoreDataPermission: kommunikation med centralserver fejlede. Prøver igen om " + retryWait.ToString() + "ms.", LogSeverity.Info);
+                    System.Threading.Thread.Sleep(retryWait);
                 }
             } while (0 != retCode && k < maxcount);
 
@@ -471,7 +471,7 @@ namespace dk.dalvilix.sentinel.webservice.client
         {
             doTryLog("WSClient.setRestoreDataStatus: " + ydernr + " - " + status.ToString() + " - " + statusText, LogSeverity.Info);
             int maxcount = Props.GetInt(Sentinel.Constants.RetryCommunicatePropName, Sentinel.Constants.defaultRetryCommunicate);
-            int telcounter = Props.GetInt(Sentinel.Constants.RetryWaitCommunicatePropName, Sentinel.Constants.defaultRetryWaitCommunicate);
+            int retryWait = Props.GetInt(Sentinel.Constants.RetryWaitCommunicatePropName, Sentinel.Constants.defaultRetryWaitCommunicate);
             int retCode = 0;
             string retText = "???";
             XmlDocument XmlStatusResp = new XmlDocument();
@@ -509,8 +509,8 @@ namespace dk.dalvilix.sentinel.webservice.client
                 k++;
                 if (0 != retCode && k < maxcount)
                 {
-                    doTryLog("setRestoreDataStatus: kommunikation med centralserver fejlede. Prøver igen om " + telcounter.ToString() + "ms.", LogSeverity.Info);
-                    System.Threading.Thread.Sleep(telcounter);
+                    doTryLog("setRestoreDataStatus: kommunikation med centralserver fejlede. Prøver igen om " + retryWait.ToString() + "ms.", LogSeverity.Info);
+                    System.Threading.Thread.Sleep(retryWait);
                 }
             } while (0 != retCode && k < maxcount);
 
@@ -534,7 +534,7 @@ namespace dk.dalvilix.sentinel.webservice.client
         {
             doTryLog("WSClient.buildDataToRestore: " + ydernr, LogSeverity.Info);
             int maxcount = Props.GetInt(Sentinel.Constants.RetryCommunicatePropName, Sentinel.Constants.defaultRetryCommunicate);
-            int telcounter = Props.GetInt(Sentinel.Constants.RetryWaitCommunicatePropName, Sentinel.Constants.defaultRetryWaitCommunicate);
+            int retryWait = Props.GetInt(Sentinel.Constants.RetryWaitCommunicatePropName, Sentinel.Constants.defaultRetryWaitCommunicate);
             int retCode = 0;
             string retText = "???";
             XmlDocument XmlStatusResp = new XmlDocument();
@@ -564,8 +564,8 @@ namespace dk.dalvilix.sentinel.webservice.client
                 k++;
                 if (0 != retCode && k < maxcount)
                 {
-                    doTryLog("buildDataToRestore: kommunikation med centralserver fejlede. Prøver igen om " + telcounter.ToString() + "ms.", LogSeverity.Info);
-                    System.Threading.Thread.Sleep(telcounter);
+                    doTryLog("buildDataToRestore: kommunikation med centralserver fejlede. Prøver igen om " + retryWait.ToString() + "ms.", LogSeverity.Info);
+                    System.Threading.Thread.Sleep(retryWait);
                 }
             } while (0 != retCode && k < maxcount);
 
@@ -594,7 +594,7 @@ namespace dk.dalvilix.sentinel.webservice.client
             // settings above.
             int buf_size = Props.GetInt(Sentinel.Constants.restoreDataBufSizePropName, Sentinel.Constants.defaultRestoreDataBufSize);
             int maxcount = Props.GetInt(Sentinel.Constants.restoreDataRetryCommunicatePropName, Sentinel.Constants.defaultRestoreDataRetryCommunicate);
-            int telcounter = Props.GetInt(Sentinel.Constants.restoreDataRetryWaitCommunicatePropName, Sentinel.Constants.defaultRestoreDataRetryWaitCommunicate);
+            int retryWait = Props.GetInt(Sentinel.Constants.restoreDataRetryWaitCommunicatePropName, Sentinel.Constants.defaultRestoreDataRetryWaitCommunicate);
             string restoreDir = Props.GetStr(Sentinel.Constants.restoreDataDirNamePropName, Sentinel.Constants.defaultRestoreDataDir);
 
             // The unpacking folder and the downloaded zip share the restoreDataId name, so
@@ -662,7 +662,7 @@ namespace dk.dalvilix.sentinel.webservice.client
                         catch (Exception) { data = null; }
                         if (null == data && k < maxcount)
                         {
-                            System.Threading.Thread.Sleep(telcounter);
+                            System.Threading.Thread.Sleep(retryWait);
                         }
                     } while (null == data && k < maxcount);
 
