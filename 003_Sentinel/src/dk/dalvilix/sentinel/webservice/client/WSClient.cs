@@ -179,11 +179,11 @@ namespace dk.dalvilix.sentinel.webservice.client
             return packages?.Where(p => XmlUtil.Value(p, "PackageId", "") != "").Select(p => XmlUtil.Value(p, "PackageId", ""))?.ToArray();
         }
         public static List<XmlElement> GetChanges(string db_id, string ydernumre, DateTime fromdatetime, DateTime toDateTime
-            , IEnumerable<XmlElement> packageIds2Commit, string laststate, out string newstate, out bool finished, Func<bool> doTerminate)
+            , IEnumerable<XmlElement> packages2Commit, string laststate, out string newstate, out bool finished, Func<bool> doTerminate)
         {
             // Converts the package elements to their ids and delegates, so both overloads build
             // the same request.
-            return GetChanges(db_id, ydernumre, fromdatetime, toDateTime, GetPackageIds(packageIds2Commit), laststate, out newstate, out finished, doTerminate);
+            return GetChanges(db_id, ydernumre, fromdatetime, toDateTime, GetPackageIds(packages2Commit), laststate, out newstate, out finished, doTerminate);
         }
             public static List<XmlElement> GetChanges(string db_id, string ydernumre, DateTime fromdatetime, DateTime toDateTime
             , IEnumerable<string> packageIds2Commit, string laststate, out string newstate, out bool finished, Func<bool> doTerminate)
