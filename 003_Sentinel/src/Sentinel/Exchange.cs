@@ -130,7 +130,7 @@ namespace Sentinel
                 lock (exchangeLock)
                 {
                     Assembly asm = Assembly.GetExecutingAssembly();
-                    string exePath = Path.GetDirectoryName(asm.Location);
+                    string exeDir = Path.GetDirectoryName(asm.Location);
                     SetFirewallRules();
 
                     sender = new AsyncReply(this);
@@ -154,9 +154,9 @@ namespace Sentinel
                     string dbServer = Props.GetStr(Constants.databaseServerNamePropName, Constants.defaultDatabaseServerName);
                     string dbUser = Props.GetStr(Constants.databaseUserPropName, Constants.defaultDatabaseUser);
                     string dbPass = Props.GetStr(Constants.databasePasswordPropName, Constants.defaultDatabasePassword);
-                    string dbExchangeOrds = Props.GetStr(Constants.databaseFilepathPropName, Constants.defaultDatabaseFilepath);
-                    string fastBorAssist = exePath + "\\FasteTabeller.xml";
-                    sdb = new Database.SentinelLokal.SentinelLokalDatabase(dbServer, dbExchangeOrds, "Sentinel", fastBorAssist, "sentinel", "<db-password>");
+                    string dbFilepath = Props.GetStr(Constants.databaseFilepathPropName, Constants.defaultDatabaseFilepath);
+                    string fasteTabellerXmlPath = exeDir + "\\FasteTabeller.xml";
+                    sdb = new Database.SentinelLokal.SentinelLokalDatabase(dbServer, dbFilepath, "Sentinel", fasteTabellerXmlPath, "sentinel", "<db-password>");
                     bool aok = false;
                     while (!aok && !_shouldStop.Value)
                     {
@@ -262,7 +262,7 @@ namespace Sentinel
                 string localServerHost = Constants.defaultLocalServerHost;
                 if (hostIpAddrStr != null && hostIpAddrStr.Length > 0)
                 {
-                    localServerHost = hostIpAddrStr.ToString();
+                    localServerHost = hostIpAddrStr;
                 }
                 int localServerPort = Props.GetInt(Constants.localServerPortPropName, Constants.defaultLocalServerPort);
                 string localServerUrl = "http://" + localServerHost + ":" + localServerPort.ToString() + "/" + serverName + "/" + serverObject;
@@ -432,14 +432,14 @@ namespace Sentinel
         private void setweeklyschedule(DayOfWeek weekday, string weekdaypropname, string hourpropname, string minutepropname, bool defchecked, int defhour, int defminute)
         {
 
-            bool uploadMandag = bool.Parse(Props.GetStr(weekdaypropname, defchecked.ToString()));
-            if (uploadMandag)
+            bool uploadOnDay = bool.Parse(Props.GetStr(weekdaypropname, defchecked.ToString()));
+            if (uploadOnDay)
             {
                 int hour = Props.GetInt(hourpropname, defhour);
                 int minute = Props.GetInt(minutepropname, defminute);
-                ITask mondayTask =
+                ITask weeklyTask =
                     new OnceAWeekTask(weekday, hour, minute, 0, shouldupdate);
-                Schedule.add(weekday, mondayTask);
+                Schedule.add(weekday, weeklyTask);
             }
 
         }
@@ -486,9 +486,9 @@ namespace Sentinel
         private void setintervalschedule(int uploadInterval)
         {
             Random rand = new Random();
-            ITask mondayTask =
+            ITask intervalTask =
                 new RepeatingTask(DateTime.Now.AddMinutes(rand.Next(1, uploadInterval)), uploadInterval * 60, shouldupdate);
-            Schedule.add("UploadByInterval", mondayTask);
+            Schedule.add("UploadByInterval", intervalTask);
         }
 
         /// <summary>
@@ -534,7 +534,7 @@ namespace Sentinel
             return anyError;
         }
 
-        public bool DoTermiate()
+        public bool DoTerminate()
         {
             return _shouldStop.Value;
         }
@@ -549,17 +549,17 @@ namespace Sentinel
         {
             sdb.RefreshSentinelDatabase();
             doAliveProc(null);
-            bool anyError = true;
+            bool success = true;
 
             DateTime dt = Props.GetDateTime(Constants.lastSuccessFullUpdatePropName, new DateTime(2005, 5, 1));
-            while(anyError && dt < DateTime.Now)
+            while(success && dt < DateTime.Now)
             {
                 DateTime dtTo = dt.AddDays(Props.GetInt(Constants.UploadNumOfDaysPropName, Constants.defaultUploadNumOfDays));
                 Logs.doTryLog(string.Format("uploader data for perioden {0} - {1}", dt.ToString("dd-MM-yyyy HH':'mm':'ss"), dtTo.ToString("dd-MM-yyyy HH':'mm':'ss")), LogSeverity.Information);
-                anyError &= doUpdateRecordsAccordingToSynkRules(dt, dtTo);
+                success &= doUpdateRecordsAccordingToSynkRules(dt, dtTo);
 
-                anyError &= sdb.ExportData(UploadRecords, dt, dtTo, DoTermiate);
-                if (anyError)
+                success &= sdb.ExportData(UploadRecords, dt, dtTo, DoTerminate);
+                if (success)
                 {
                     lastSuccessFullUpdate = dt;
                     Logs.doTryLog(string.Format("lastSuccessfullUpdate = {0}", dt.ToString("dd-MM-yyyy")), LogSeverity.Information);
@@ -570,9 +570,9 @@ namespace Sentinel
                     Logs.doTryLog(string.Format("upload fejlede, lastSuccessfullUpdate = {0}", dt.ToString("dd-MM-yyyy")), LogSeverity.Information);
 
                 }
-                anyError &= (!_shouldStop.Value);
+                success &= (!_shouldStop.Value);
             }
-            return anyError;
+            return success;
         }
 
 
@@ -581,7 +581,7 @@ namespace Sentinel
         /// </summary>
         public bool doDownload()
         {
-            bool anyError = true;
+            bool success = true;
             try
             {
 
@@ -635,14 +635,14 @@ namespace Sentinel
                 {
                     Logs.doTryLog("Fejl i kommunikation med central server (download data): " + exp.ErrorText, LogSeverity.Error);
                 }
-                anyError = false;
+                success = false;
             }
             catch (Exception exp)
             {
                 Logs.doTryLog("Fejl i kommunikation med central server (download data): " + exp.ToString(), LogSeverity.Error);
-                anyError = false;
+                success = false;
             }
-            return anyError;
+            return success;
         }
 
         /// <summary>
@@ -650,31 +650,31 @@ namespace Sentinel
         /// </summary>
         public bool doGetChangesFromCentral()
         {
-            bool anyError = true;
+            bool success = true;
             try
             {
                 string DB_Id = sdb.GetDB_Id();
                 string filtrer = Props.GetStr(Constants.ydernumrePropName, "");
-                List<XmlElement> acknx = null;
-                bool repeat = false;
+                List<XmlElement> packagesToCommit = null;
+                bool finished = false;
                 string state = "";
                 string newState = null;
-                while (!repeat)
+                while (!finished)
                 {
                     sdb.GetTextProperty("SynkGetState", null, null, ref state);
-                    var changes = WSClient.GetChanges(DB_Id, filtrer, DateTime.MinValue, DateTime.Now, acknx, state, out newState, out repeat, DoTermiate);
+                    var changes = WSClient.GetChanges(DB_Id, filtrer, DateTime.MinValue, DateTime.Now, packagesToCommit, state, out newState, out finished, DoTerminate);
                     sdb.SetTextProperty("SynkGetState", "", "", newState);
-                    acknx = new List<XmlElement>();
+                    packagesToCommit = new List<XmlElement>();
                     foreach (var package in changes)
                     {
                         if (HandlePackage(package))
                         {
-                            acknx.Add(package);
+                            packagesToCommit.Add(package);
                         }
                     }
                 }
 
-                anyError = true;
+                success = true;
             }
             catch (WSClientException exp)
             {
@@ -686,19 +686,19 @@ namespace Sentinel
                 {
                     Logs.doTryLog("Fejl i kommunikation med central server (download): " + exp.ErrorText, LogSeverity.Error);
                 }
-                anyError = false;
+                success = false;
             }
             catch (Exception exp)
             {
                 Logs.doTryLog("Fejl i kommunikation med central server (download): " + exp.ToString(), LogSeverity.Error);
-                anyError = false;
+                success = false;
             }
-            return anyError;
+            return success;
         }
 
         private bool HandlePackage(XmlElement package)
         {
-            bool anyError = false;
+            bool success = false;
             string packageType = XmlUtil.Value(package, "PackageType", "");
             XmlElement packageParams = XmlUtil.Element(package, "PackageParams");
 
@@ -707,38 +707,38 @@ namespace Sentinel
             {
                 case "projects":
                     List<XmlElement> projectrecords = XmlUtil.Elements(packageData, "DataRecord");
-                    anyError = sdb.UpdateSentinelProjects(projectrecords, true);
+                    success = sdb.UpdateSentinelProjects(projectrecords, true);
                     break;
                 case "projectpermissions":
                     List<XmlElement> projectPermissionsrecords = XmlUtil.Elements(packageData, "DataRecord");
-                    anyError = sdb.UpdateProjectUserPrivileges(projectPermissionsrecords);
+                    success = sdb.UpdateProjectUserPrivileges(projectPermissionsrecords);
                     break;
                 case "records":
                     string operation = XmlUtil.Value(packageParams, "Operation", "").ToLower();
                     List<XmlElement> records = XmlUtil.Elements(packageData, "DataRecord");
                     if (operation.ToLower() == "insertorupdate")
                     {
-                        anyError = sdb.ImportDataToLocalServer(records);
+                        success = sdb.ImportDataToLocalServer(records);
                     }
                     else
                     {
-                        anyError = false;
+                        success = false;
                     }
                     break;
                 case "sqlstatements":
-                    anyError = true;
+                    success = true;
                     foreach (XmlElement node in XmlUtil.Elements(packageData, "SqlStatement"))
                     {
                         string sql = XmlUtil.Value(node, "Sql", "");
                         int timeOut = XmlUtil.Value(node, "Timeout", -1);
-                        anyError &= (-1 < sdb.DoExecuteNonQuery(sql, timeOut));
+                        success &= (-1 < sdb.DoExecuteNonQuery(sql, timeOut));
                     }
                     break;
                 default:
-                    anyError = false;
+                    success = false;
                     break;
             }
-            return anyError;
+            return success;
         }
 
         /// <summary>
@@ -746,7 +746,7 @@ namespace Sentinel
         /// </summary>
         public bool doRefreshProjects()
         {
-            bool anyError = true;
+            bool success = true;
             try
             {
                 DateTime from = Props.GetDateTime(Constants.lastSuccessFullUpdatePropName, new DateTime(2005, 5, 1));
@@ -794,14 +794,14 @@ namespace Sentinel
                 {
                     Logs.doTryLog("Fejl i kommunikation med central server (download): " + exp.ErrorText, LogSeverity.Error);
                 }
-                anyError = false;
+                success = false;
             }
             catch (Exception exp)
             {
                 Logs.doTryLog("Fejl i kommunikation med central server (download): " + exp.ToString(), LogSeverity.Error);
-                anyError = false;
+                success = false;
             }
-            return anyError;
+            return success;
         }
 
         private bool doSendLast(DateTime dt)
@@ -871,7 +871,7 @@ namespace Sentinel
                 EnsureFullSynch.Value = true;
             }
             Logs.doTryLog("SyncronizeWithCentralServer", LogSeverity.Information);
-            bool anyError = true;
+            bool success = true;
             if (Syncronizing.TrySet(true))
             {
                 try
@@ -886,7 +886,7 @@ namespace Sentinel
                         {
                             EnsureFullSynch.Value = false;
                             update.updateSentinel();
-                            anyError &= doGetChangesFromCentral();
+                            success &= doGetChangesFromCentral();
 
                             rlsipostCommand("<ProjectsChanged/>");
                         }
@@ -898,16 +898,16 @@ namespace Sentinel
                             ContinueSyncronizing.Value = false;
                             
                             DateTime timeOfSynk = DateTime.Now;
-                            if (anyError)
+                            if (success)
                             {
-                                anyError &= doUpload();
+                                success &= doUpload();
                             }
-                            if (anyError && UseDownloadData.GetValue())
+                            if (success && UseDownloadData.GetValue())
                             {
                                 doDownload();
                             }
 
-                            if (anyError)
+                            if (success)
                             {
                                 // gemmer hvilken tid den efterlysende server bruger som reference til
                                 // next download                            
@@ -915,21 +915,21 @@ namespace Sentinel
                                 // gemmer hvornår den efterlysende computer har haft succes med upload.
                                 this.lastSuccessFullUpdate = timeOfSynk;
                             }
-                        } while (!_shouldStop.Value && anyError && ContinueSyncronizing.Value && DateTime.Now < endTime && !EnsureFullSynch.Value);
+                        } while (!_shouldStop.Value && success && ContinueSyncronizing.Value && DateTime.Now < endTime && !EnsureFullSynch.Value);
 
-                        if (!_shouldStop.Value && anyError && ContinueSyncronizing.Value && !EnsureFullSynch.Value)
+                        if (!_shouldStop.Value && success && ContinueSyncronizing.Value && !EnsureFullSynch.Value)
                         {
                             // if this full syncronization was triggered by a database change we do a complete
                             // syncronization after the quick update has completed
                             EnsureFullSynch.Value = true;
                         }
                         doMarkOldProjectsAsDeleted();
-                    } while (!_shouldStop.Value && anyError && (ContinueSyncronizing.Value || EnsureFullSynch.Value));
+                    } while (!_shouldStop.Value && success && (ContinueSyncronizing.Value || EnsureFullSynch.Value));
                 }
                 catch (Exception exp)
                 {
                     Logs.doTryLog("SyncronizeWithCentralServer() fejl: " + exp.ToString(), LogSeverity.Error);
-                    anyError = false;
+                    success = false;
                 }
                 finally
                 {
@@ -937,7 +937,7 @@ namespace Sentinel
                 }
             }
 
-            return anyError;
+            return success;
         }
 
         private static void SetCentralWSUrls()
@@ -1114,7 +1114,7 @@ namespace Sentinel
                     if (!RestoreDataUtil.ExistRestoreDataProperty(sdb, ydernr, "Restore"))
                     {
                         Logs.doTryLog("RequestRestoreDataFromCentralServer: SetRestoreDataProperty " + ydernr, LogSeverity.Information);
-                        RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "Restore", ydernr, 1, "Anmodning modtaget om data til at gendanne db.");
+                        RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "Restore", ydernr, (int)StatusRestoreDataRestoreType.RestoreDataRequest, "Anmodning modtaget om data til at gendanne db.");
 
                         Schedule.remove("DBRestoreDataFromCS");
                         DateTime dtSet = DateTime.Now;
@@ -1239,7 +1239,7 @@ namespace Sentinel
                         }
                         else
                         {
-                            RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "RestoreDataId", restoreDataID, 10, returnText);
+                            RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "RestoreDataId", restoreDataID, (int)StatusRestoreDataRestoreType.FinishAtError, returnText);
                             restoreLevel = StatusRestoreDataRestoreType.FinishAtError;
                         }
                         break;
@@ -1271,7 +1271,7 @@ namespace Sentinel
                             {
                                 Zip.DoUnZipFolder(zipFile, null, restoreDataDir);
                                 File.Delete(zipFile);
-                                RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "Restore", ydernr, 6, RD_INSTALL_RESTOREDATA_STATUS);
+                                RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "Restore", ydernr, (int)StatusRestoreDataRestoreType.InstallDownloadedRestoreData, RD_INSTALL_RESTOREDATA_STATUS);
                                 restoreLevel = StatusRestoreDataRestoreType.InstallDownloadedRestoreData;
                             }
                             else
@@ -1310,7 +1310,7 @@ namespace Sentinel
                                 {
                                     RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "RestoreRemark", ydernr, 0, RD_FINISHED_STATUS_REMARK);
                                 }
-                                RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "Restore", ydernr, 7, RD_REBUILD_PROJECTPATIENTTRIGGET_STATUS);
+                                RestoreDataUtil.SetRestoreDataProperty(sdb, ydernr, "Restore", ydernr, (int)StatusRestoreDataRestoreType.RebuildProjektPatientTrigget, RD_REBUILD_PROJECTPATIENTTRIGGET_STATUS);
                                 restoreLevel = StatusRestoreDataRestoreType.RebuildProjektPatientTrigget;
                             }
                             else

@@ -130,14 +130,14 @@ namespace Sentinel
 
                 webService = new SentinelLib.dk.welvelio.sentinel.webservice.client.lorbetec.fea.sentinelupdate.SentinelUpdateService();
 
-                string url1 =
+                string url =
                     dk.welvelio.Property.Props.GetAddress_ResetIfRequired(
                     Constants.Address,
                     Constants.UpdServerURLPropName, 
                     adds => adds.DefaultUpdServerURL);
 
-                webService.Url = url1;
-                dk.welvelio.Log.Logs.doTryLog("UpdateServer URL = '" + url1 + "'", dk.welvelio.Log.LogSeverity.INFORMATION);
+                webService.Url = url;
+                dk.welvelio.Log.Logs.doTryLog("UpdateServer URL = '" + url + "'", dk.welvelio.Log.LogSeverity.INFORMATION);
             }
             catch (Exception e3) 
             {
@@ -272,8 +272,8 @@ namespace Sentinel
 
             System.IO.BinaryWriter fout = null;
             int bufSize = dk.welvelio.Property.Props.GetInt(Constants.UpdBufSizePropName, Constants.defaultUpdBufSize);
-            int maxRetry2 = dk.welvelio.Property.Props.GetInt(Constants.UpdRetryCommunicatePropName, Constants.defaultUpdRetryCommunicate);
-            int retyWaitTime1 = dk.welvelio.Property.Props.GetInt(Constants.UpdRetryWaitCommunicatePropName, Constants.defaultUpdRetryWaitCommunicate);
+            int maxRetry = dk.welvelio.Property.Props.GetInt(Constants.UpdRetryCommunicatePropName, Constants.defaultUpdRetryCommunicate);
+            int retryWaitTime = dk.welvelio.Property.Props.GetInt(Constants.UpdRetryWaitCommunicatePropName, Constants.defaultUpdRetryWaitCommunicate);
 
 			string zipPath = tempDownloadDirname + "\\Service_" + newVersion + ".zip";
             if (type.CompareTo(Constants.versionUserPrivilegeTypeSentinel) == 0)
@@ -344,10 +344,10 @@ namespace Sentinel
 						{
 							buf = null;
 						}
-						retry = (buf == null) && (j < maxRetry2);
+						retry = (buf == null) && (j < maxRetry);
 						if (retry)
 						{
-							System.Threading.Thread.Sleep(retyWaitTime1);
+							System.Threading.Thread.Sleep(retryWaitTime);
 						}
 
 					} while (retry);
@@ -497,9 +497,9 @@ namespace Sentinel
 		{
 			bool ret = true;
 
-			int maxSvn2 = dk.welvelio.Property.Props.GetInt(Constants.UpdMaxBackupsPropName, Constants.defaultUpdMaxBackups);
-			if (maxSvn2 < 2)
-				maxSvn2 = 2;
+			int maxBackups = dk.welvelio.Property.Props.GetInt(Constants.UpdMaxBackupsPropName, Constants.defaultUpdMaxBackups);
+			if (maxBackups < 2)
+				maxBackups = 2;
 
 			try
 			{
@@ -509,7 +509,7 @@ namespace Sentinel
 				{
 					files = System.IO.Directory.GetFiles(newZipDirname, "Server_*.zip");
 				}
-				int c1 = 0;
+				int fileCount = 0;
 				foreach (string filename in files)
 				{
 					System.Text.RegularExpressions.Match backupMatch = System.Text.RegularExpressions.Regex.Match(
@@ -523,7 +523,7 @@ namespace Sentinel
 					}
 					if (backupMatch.Success)
 					{
-						c1++;
+						fileCount++;
 						string fileVersion = backupMatch.Groups[1].ToString();
 						fileVersion.Trim();
 						System.Version tempVersion = new System.Version(fileVersion);
@@ -535,7 +535,7 @@ namespace Sentinel
 				}
 
 
-				if (maxSvn2 < c1)
+				if (maxBackups < fileCount)
 				{
 					if (type.CompareTo(Constants.versionUserPrivilegeTypeSentinel) == 0)
 					{
@@ -580,7 +580,7 @@ namespace Sentinel
 							}
 						}
 					}
-				} //if (maxSvn2 < c1)
+				} //if (maxBackups < fileCount)
 			}
 			catch (Exception e)
 			{
@@ -601,7 +601,7 @@ namespace Sentinel
         {
             bool versionsUpdate = false;
 
-            string newVersion1 = "0.0.0";
+            string newServiceVersion = "0.0.0";
 
             try
             {
@@ -613,26 +613,26 @@ namespace Sentinel
 							newZipDirname = dk.welvelio.Property.Props.GetStr(Constants.UpdNewZipDirPropName, Constants.defaultUpdNewZipDir);
 							newZipDirname = newZipDirname.TrimEnd(new char[] { '/', '\\', ' ' });
 							tempDownloadDirname = newZipDirname + Update.DIR_TEMP;
-							newVersion1 = this.getNewServiceVersionNumber(newVersion1);
-							if (newVersion1 != null)
+							newServiceVersion = this.getNewServiceVersionNumber(newServiceVersion);
+							if (newServiceVersion != null)
 							{
-								dk.welvelio.Log.Logs.doTryLog("Downloading new service version " + newVersion1.ToString(), dk.welvelio.Log.LogSeverity.INFORMATION);
-								versionsUpdate = this.downloadNewUpgrade(type, newVersion1);
+								dk.welvelio.Log.Logs.doTryLog("Downloading new service version " + newServiceVersion, dk.welvelio.Log.LogSeverity.INFORMATION);
+								versionsUpdate = this.downloadNewUpgrade(type, newServiceVersion);
 
 								if (versionsUpdate)
 								{
 									//unzip zip-file
-									versionsUpdate = this.unzipDownloaded(type, newVersion1);
+									versionsUpdate = this.unzipDownloaded(type, newServiceVersion);
 								}
 
 								if (versionsUpdate)
 								{
-									versionsUpdate = this.acceptFiles(newVersion1);
+									versionsUpdate = this.acceptFiles(newServiceVersion);
 								}
 
 								if (versionsUpdate)
 								{
-									this.removeOldFiles(type, newVersion1);
+									this.removeOldFiles(type, newServiceVersion);
 								}
 							}
 							else
@@ -645,15 +645,15 @@ namespace Sentinel
 							versionsUpdate = false;
 							dk.welvelio.Log.Logs.doTryLog("updateVersionService - Unexpected: " + e, dk.welvelio.Log.LogSeverity.ERROR);
 							sdb.SetStatus("AutoopdDownload", "", "", 2, 0, DateTime.MinValue, "updateSentinel - Unexpected: " + e.Message, false);
-							this.giveStatus(newVersion1, "download", false, e.Message);
+							this.giveStatus(newServiceVersion, "download", false, e.Message);
 						}
 
-						if (versionsUpdate && newVersion1 != null)
+						if (versionsUpdate && newServiceVersion != null)
 						{
-							sdb.SetStatus("AutoopdDownload", "", "", 0, 0, DateTime.MinValue, "Ny version " + newVersion1.ToString() + " downloaded", false);
-							this.giveStatus(newVersion1, "download", true, "Ok");
+							sdb.SetStatus("AutoopdDownload", "", "", 0, 0, DateTime.MinValue, "Ny version " + newServiceVersion + " downloaded", false);
+							this.giveStatus(newServiceVersion, "download", true, "Ok");
 						}
-						newVersion = newVersion1;
+						newVersion = newServiceVersion;
 						if (!versionsUpdate)
 						{
 							newVersion = null;
@@ -667,8 +667,8 @@ namespace Sentinel
                         //unzip to application directory
 
                         string nv = dk.welvelio.Property.Props.GetStr(Constants.updateVersionServiceNamePropName, Constants.defaultUpdateVersionServiceName);
-                        string onv2 = Constants.defaultUpdateVersionServiceOldName;
-						if (!dk.dalvilix.Service.WindowService.ServiceIsInstalled(nv) && !dk.dalvilix.Service.WindowService.ServiceIsInstalled(onv2))
+                        string oldServiceName = Constants.defaultUpdateVersionServiceOldName;
+						if (!dk.dalvilix.Service.WindowService.ServiceIsInstalled(nv) && !dk.dalvilix.Service.WindowService.ServiceIsInstalled(oldServiceName))
                         {
 							string appDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
 							dk.welvelio.Log.Logs.doTryLog(appDir, dk.welvelio.Log.LogSeverity.INFORMATION);
@@ -715,14 +715,14 @@ namespace Sentinel
                     {
                         try
                         {
-                            string url1 =
+                            string url =
                                 dk.welvelio.Property.Props.GetAddress_ResetIfRequired(
                                 Constants.Address,
                                 Constants.UpdServerURLPropName, 
                                 adds => adds.DefaultUpdServerURL);
 
-                            webService.Url = url1;
-                            dk.welvelio.Log.Logs.doTryLog("UpdateServer URL = '" + url1 + "'", dk.welvelio.Log.LogSeverity.INFORMATION);
+                            webService.Url = url;
+                            dk.welvelio.Log.Logs.doTryLog("UpdateServer URL = '" + url + "'", dk.welvelio.Log.LogSeverity.INFORMATION);
                         }
                         catch (Exception e3) 
                         {
@@ -735,8 +735,8 @@ namespace Sentinel
 							updateService = true;
 						}
 
-						int autoUpdate2 = dk.welvelio.Property.Props.GetInt(Constants.UpdAutoUpdatePropName, Constants.defaultUpdAutoUpdate);
-                        if (autoUpdate2 != 0)
+						int autoUpdate = dk.welvelio.Property.Props.GetInt(Constants.UpdAutoUpdatePropName, Constants.defaultUpdAutoUpdate);
+                        if (autoUpdate != 0)
                         {
                             versionsUpdate = true;
                             try
@@ -747,7 +747,7 @@ namespace Sentinel
                                 newVersion = this.getNewSentinelVersionNumber();
                                 if (newVersion != null)
                                 {
-                                    dk.welvelio.Log.Logs.doTryLog("Downloading new version " + newVersion.ToString(), dk.welvelio.Log.LogSeverity.INFORMATION);
+                                    dk.welvelio.Log.Logs.doTryLog("Downloading new version " + newVersion, dk.welvelio.Log.LogSeverity.INFORMATION);
                                     versionsUpdate = this.downloadNewUpgrade(Constants.versionUserPrivilegeTypeSentinel, newVersion);
 
 									if (versionsUpdate)
@@ -787,7 +787,7 @@ namespace Sentinel
 
                             if (versionsUpdate && newVersion != null)
                             {
-                                sdb.SetStatus("AutoopdDownload", "", "", 0, 0, DateTime.MinValue, "Ny version " + newVersion.ToString() + " downloaded", false);
+                                sdb.SetStatus("AutoopdDownload", "", "", 0, 0, DateTime.MinValue, "Ny version " + newVersion + " downloaded", false);
                                 this.giveStatus(newVersion, "download", true, "Ok");
                             }
 
