@@ -293,8 +293,8 @@ namespace Sentinel
                 //Changes to Opgaver done in 3.5.x
                 Version assemblyVersion3 = new Version(assemblyVersion.Major, assemblyVersion.Minor, assemblyVersion.Build);
                 int default_ge_mode = Props.GetInt(Constants.DefaultTransferModePropName, 0);
-                Version version3_5_10 = new Version(3, 5, 12);
-                if (assemblyVersion3.Equals(version3_5_10) && db_version.CompareTo(version3_5_10) < 0)
+                Version version3_5_12 = new Version(3, 5, 12);
+                if (assemblyVersion3.Equals(version3_5_12) && db_version.CompareTo(version3_5_12) < 0)
                 {
                     default_ge_mode = 2;
                     Props.Add(Constants.DefaultTransferModePropName, default_ge_mode);
