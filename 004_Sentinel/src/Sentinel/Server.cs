@@ -517,8 +517,8 @@ namespace Sentinel
                 converterService = new SentinelServer.Services.ConverterService(databasePool, null, null, converterServiceQueue);
                 converterService.start();
 
-                var abonnemetnServiceQueue = new JobQueuePriorityWrapper<BaseService.JobPriority, JobPriority>(jobQueue, (p) => (p == BaseService.JobPriority.High) ? JobPriority.High : JobPriority.Low);
-                abonnementService = new AbonnementService(databasePool, abonnemetnServiceQueue);
+                var abonnementServiceQueue = new JobQueuePriorityWrapper<BaseService.JobPriority, JobPriority>(jobQueue, (p) => (p == BaseService.JobPriority.High) ? JobPriority.High : JobPriority.Low);
+                abonnementService = new AbonnementService(databasePool, abonnementServiceQueue);
                 abonnementService.start();
 
                 // deletions of a practice's data stopped before they finished go on
@@ -601,12 +601,12 @@ namespace Sentinel
             dk.dalvilix.Util.Schedule.@remove("DBAutoBackup");
             bool autoDBBackup = 1 == Props.GetInt(Constants.AutoBackupPropName, Constants.defaultAutoBackup);
             int inWhatHour = Props.GetInt(Constants.AutoBackupHHPropName, Constants.defaultAutoBackupMM);
-            int inWhatMinut = Props.GetInt(Constants.AutoBackupMMPropName, Constants.defaultAutoBackupMM);
+            int inWhatMinute = Props.GetInt(Constants.AutoBackupMMPropName, Constants.defaultAutoBackupMM);
 
             if (autoDBBackup)
             {
                 DateTime now = DateTime.Now;
-                DateTime firstBackupRun = new DateTime(now.Year, now.Month, now.Day, inWhatHour, inWhatMinut, 0, 0);
+                DateTime firstBackupRun = new DateTime(now.Year, now.Month, now.Day, inWhatHour, inWhatMinute, 0, 0);
                 if (firstBackupRun.CompareTo(now) < 0)
                     firstBackupRun = firstBackupRun.AddDays(1);
 
@@ -1838,7 +1838,7 @@ namespace Sentinel
             return value == null ? null : value.Replace("'", "''");
         }
 
-        private void DoDeleteYdernummer(SentinelLokalDatabase sdb, string ydernr, string initialer, bool restartIfNotFinihed)
+        private void DoDeleteYdernummer(SentinelLokalDatabase sdb, string ydernr, string initialer, bool restartIfNotFinished)
         {
             lock (DELETEYDERNRLOCK)
             {
@@ -1848,8 +1848,8 @@ namespace Sentinel
                 bool? udfoert, iGang, fejl;
                 double? progress;
                 bool found = sdb.GetYdernrLokalDatabaseSidstSlettet(ydernr, out sidstSlettet, out sidstSlettetAf, out udfoert, out iGang, out fejl, out progress);
-                bool restart = restartIfNotFinihed && found && !udfoert.GetValueOrDefault();
-                bool startNew = !restartIfNotFinihed && !iGang.GetValueOrDefault();
+                bool restart = restartIfNotFinished && found && !udfoert.GetValueOrDefault();
+                bool startNew = !restartIfNotFinished && !iGang.GetValueOrDefault();
                 if (startNew)
                 {
                     sidstSlettetAf = initialer;
@@ -2305,9 +2305,9 @@ namespace Sentinel
             return res;
         }
 
-        private void ExamineTriggers(SentinelLokalDatabase sdb, AsyncReply sender, AsyncReply client, string TriggerName, string tabelnavn, bool BenytterReduceretLokaldatabase, string ydernr, string initialer, string egenLaegeYdernr, string egenLaegeInitialser, string cpr, bool virt, string kode, int s_id, IDictionary serverContext)
+        private void ExamineTriggers(SentinelLokalDatabase sdb, AsyncReply sender, AsyncReply client, string TriggerName, string tabelnavn, bool BenytterReduceretLokaldatabase, string ydernr, string initialer, string egenLaegeYdernr, string egenLaegeInitialer, string cpr, bool virt, string kode, int s_id, IDictionary serverContext)
         {
-            XmlNode triggedProjects = sdb.TrigSentinelProject(TriggerName, BenytterReduceretLokaldatabase, ydernr, initialer, egenLaegeYdernr, egenLaegeInitialser, cpr, tabelnavn, s_id, virt, kode, serverContext);
+            XmlNode triggedProjects = sdb.TrigSentinelProject(TriggerName, BenytterReduceretLokaldatabase, ydernr, initialer, egenLaegeYdernr, egenLaegeInitialer, cpr, tabelnavn, s_id, virt, kode, serverContext);
             if (triggedProjects.ChildNodes != null)
             {
                 foreach (XmlNode project in triggedProjects.ChildNodes)
