@@ -961,19 +961,19 @@ namespace Sentinel
                 Logs.doTryLog("Kunne ikke gendanne data fra Centralserver via Exchange service", LogSeverity.Error);
             }
         }
-        private void SyncronizeWithCentralServer()
+        private void SynchronizeWithCentralServer()
         {
-            SyncronizeWithCentralServer(null);
+            SynchronizeWithCentralServer(null);
         }
-        private void SyncronizeWithCentralServer(bool onlydata)
+        private void SynchronizeWithCentralServer(bool onlydata)
         {
-            SyncronizeWithCentralServer(null, onlydata);
+            SynchronizeWithCentralServer(null, onlydata);
         }
-        private void SyncronizeWithCentralServer(AsyncReply sender)
+        private void SynchronizeWithCentralServer(AsyncReply sender)
         {
-            SyncronizeWithCentralServer(sender, false);
+            SynchronizeWithCentralServer(sender, false);
         }
-        private void SyncronizeWithCentralServer(AsyncReply sender, bool onlydata)
+        private void SynchronizeWithCentralServer(AsyncReply sender, bool onlydata)
         {
             string msg = ComUtil.makeSimpleCommand("syncronizewithcentralserver", new string[] { "onlydata" }, new object[] { onlydata }).OuterXml;
             if (!connections.connectionMessage(exchangeIdentifier, msg))
@@ -1701,7 +1701,7 @@ namespace Sentinel
                     connections.connectionMessage("__serveradministration", cmd.OuterXml);
                     break;
                 case "syncronizewithcentralserver":
-                    SyncronizeWithCentralServer(sender);
+                    SynchronizeWithCentralServer(sender);
                     break;
                 case "refreshschedule":
                     connections.broadcastMessage("<refreshschedule/>");
@@ -2468,7 +2468,7 @@ namespace Sentinel
 
             public void SynchronizeWithCentralServer(bool onlydata)
             {
-                GetServer().SyncronizeWithCentralServer(onlydata);
+                GetServer().SynchronizeWithCentralServer(onlydata);
             }
         }
         private object rti_sendCommand(AsyncReply sender, string command)
