@@ -617,13 +617,13 @@ namespace Sentinel
         public void doAutoBackup(dk.dalvilix.Util.Task target)
         {
             string fileName = Props.GetStr(Constants.BackupFilenamePatternPropName, Sentinel.Database.SentinelDBBackupShortcut.getDefaultBackupFilePattern());
-            bool supportflag = (1 == Props.GetInt(Constants.AutoBackupAllowedOnNetworkPropName, Constants.defaultAutoBackupAllowedOnNetwork));
+            bool allowNetwork = (1 == Props.GetInt(Constants.AutoBackupAllowedOnNetworkPropName, Constants.defaultAutoBackupAllowedOnNetwork));
 
             Logs.doTryLog(string.Format("Starter auto backup af Sentinel databasen -> {0}", fileName), LogSeverity.Log);
             
             string DBBackupMsg = "";
             string DBBackupStatusText = "";
-            if (sdb.doBackup(fileName, supportflag, 2, Props.GetInt("DBBackUpTimeout", 1200), ref DBBackupStatusText, ref DBBackupMsg))
+            if (sdb.doBackup(fileName, allowNetwork, 2, Props.GetInt("DBBackUpTimeout", 1200), ref DBBackupStatusText, ref DBBackupMsg))
             {
                 Logs.doTryLog("Auto backup afsluttet successfuldt ", LogSeverity.Log);
 
