@@ -51,7 +51,7 @@ namespace Sentinel
 		private Version version;
 		private int NoOfFailedResponses;
 		private bool isClosed;
-		private static Stopwatch x;
+		private static Stopwatch sinceReplyThreadsRead;
 		/// <summary>
 		/// Counts messages across all connections. It is changed with Interlocked outside any
 		/// single lock.
@@ -283,9 +283,9 @@ namespace Sentinel
 
 					// Reads the thread count setting again at most once every 60 seconds. The pool
 					// only grows to the configured size and is never shrunk here.
-					if (x == null || x.ElapsedMilliseconds > 60000)
+					if (sinceReplyThreadsRead == null || sinceReplyThreadsRead.ElapsedMilliseconds > 60000)
 					{
-						x = Stopwatch.StartNew();
+						sinceReplyThreadsRead = Stopwatch.StartNew();
 						numberOfReplyThreads = Props.GetInt(SentinelLib.Constants.NumOfReplyThreadsPropName, Constants.defaultNumOfReplyThreads);
 					}
 					for (int i = threads.Count; i < numberOfReplyThreads; i++)
