@@ -352,7 +352,7 @@ namespace Sentinel
 			}
 		}
 
-		private static void EnqueConnection(Connection connection)
+		private static void EnqueueConnection(Connection connection)
 		{
 			Logs.doTryLogState(typeof(Connection), "EnqueConnection", "Start", "");
 			lock (connectionQueue)
@@ -433,7 +433,7 @@ namespace Sentinel
 			{
 				try
 				{
-					EnqueConnection(this);
+					EnqueueConnection(this);
 				}
 				catch (Exception)
 				{
