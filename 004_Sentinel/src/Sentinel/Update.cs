@@ -180,7 +180,7 @@ namespace Sentinel
 
         /// <summary>
         /// Sletter ALLE mapper i 'newZipDirname' hvor mappennavnet indeholder "Server_"</summary>
-        private void deleteUnzippetServer(String newZipDirname)
+        private void deleteUnzippedServer(String newZipDirname)
         {
             try
             {
@@ -266,7 +266,7 @@ namespace Sentinel
             newZipDirname = newZipDirname.TrimEnd(new char[] { '/', '\\', ' ' });
 
             // First delete the old versions to save disk space
-            deleteUnzippetServer(newZipDirname);
+            deleteUnzippedServer(newZipDirname);
 
             Version newVersion = getNewestDownloadedVersionNumber(newZipDirname);
 
