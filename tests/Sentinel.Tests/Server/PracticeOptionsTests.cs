@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Sentinel.Tests.Server
 {
-    /// <summary>Issue 7: practice options and consent, rule sign-up, deletion of a practice's data, transfer modes, status rows.</summary>
+    /// <summary>Practice options and consent, rule sign-up, deletion of a practice's data, transfer modes, status rows.</summary>
     [Collection("Server")]
     public class PracticeOptionsTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Sentinel.Tests.Server
 {
-    /// <summary>The record commands (issue 5) as a remote client posts them; every test on a ydernr and cprs of its own.</summary>
+    /// <summary>The record commands as a remote client posts them; every test on a ydernr and cprs of its own.</summary>
     [Collection("Server")]
     public class RecordsTests
     {

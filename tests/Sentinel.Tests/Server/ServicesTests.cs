@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Sentinel.Tests.Server
 {
-    /// <summary>The converter service and the abonnement service (issue 9) as a remote client drives them; each test on a ydernr of its own.</summary>
+    /// <summary>The converter service and the abonnement service as a remote client drives them; each test on a ydernr of its own.</summary>
     [Collection("Server")]
     public class ServicesTests
     {
