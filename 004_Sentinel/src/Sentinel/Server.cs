@@ -2556,8 +2556,7 @@ namespace Sentinel
                                     res = 1;
                                     packet = new byte[] { };
                                 }
-                                string p = Convert.ToBase64String(packet);
-                                XmlUtil.SetValue(result.DocumentElement, "packet", p);
+                                XmlUtil.SetValue(result.DocumentElement, "packet", Convert.ToBase64String(packet));
                                 replyCmdSent = true;
                             }
                             break;
