@@ -293,8 +293,8 @@ namespace Sentinel
                 //Changes to Opgaver done in 3.5.x
                 Version assemblyVersion3 = new Version(assemblyVersion.Major, assemblyVersion.Minor, assemblyVersion.Build);
                 int default_ge_mode = Props.GetInt(Constants.DefaultTransferModePropName, 0);
-                Version version3_5_10 = new Version(3, 5, 12);
-                if (assemblyVersion3.Equals(version3_5_10) && db_version.CompareTo(version3_5_10) < 0)
+                Version version3_5_12 = new Version(3, 5, 12);
+                if (assemblyVersion3.Equals(version3_5_12) && db_version.CompareTo(version3_5_12) < 0)
                 {
                     default_ge_mode = 2;
                     Props.Add(Constants.DefaultTransferModePropName, default_ge_mode);
@@ -517,8 +517,8 @@ namespace Sentinel
                 converterService = new SentinelServer.Services.ConverterService(databasePool, null, null, converterServiceQueue);
                 converterService.start();
 
-                var abonnemetnServiceQueue = new JobQueuePriorityWrapper<BaseService.JobPriority, JobPriority>(jobQueue, (p) => (p == BaseService.JobPriority.High) ? JobPriority.High : JobPriority.Low);
-                abonnementService = new AbonnementService(databasePool, abonnemetnServiceQueue);
+                var abonnementServiceQueue = new JobQueuePriorityWrapper<BaseService.JobPriority, JobPriority>(jobQueue, (p) => (p == BaseService.JobPriority.High) ? JobPriority.High : JobPriority.Low);
+                abonnementService = new AbonnementService(databasePool, abonnementServiceQueue);
                 abonnementService.start();
 
                 // deletions of a practice's data stopped before they finished go on
@@ -601,12 +601,12 @@ namespace Sentinel
             dk.dalvilix.Util.Schedule.@remove("DBAutoBackup");
             bool autoDBBackup = 1 == Props.GetInt(Constants.AutoBackupPropName, Constants.defaultAutoBackup);
             int inWhatHour = Props.GetInt(Constants.AutoBackupHHPropName, Constants.defaultAutoBackupMM);
-            int inWhatMinut = Props.GetInt(Constants.AutoBackupMMPropName, Constants.defaultAutoBackupMM);
+            int inWhatMinute = Props.GetInt(Constants.AutoBackupMMPropName, Constants.defaultAutoBackupMM);
 
             if (autoDBBackup)
             {
                 DateTime now = DateTime.Now;
-                DateTime firstBackupRun = new DateTime(now.Year, now.Month, now.Day, inWhatHour, inWhatMinut, 0, 0);
+                DateTime firstBackupRun = new DateTime(now.Year, now.Month, now.Day, inWhatHour, inWhatMinute, 0, 0);
                 if (firstBackupRun.CompareTo(now) < 0)
                     firstBackupRun = firstBackupRun.AddDays(1);
 
@@ -617,13 +617,13 @@ namespace Sentinel
         public void doAutoBackup(dk.dalvilix.Util.Task target)
         {
             string fileName = Props.GetStr(Constants.BackupFilenamePatternPropName, Sentinel.Database.SentinelDBBackupShortcut.getDefaultBackupFilePattern());
-            bool supportflag = (1 == Props.GetInt(Constants.AutoBackupAllowedOnNetworkPropName, Constants.defaultAutoBackupAllowedOnNetwork));
+            bool allowNetwork = (1 == Props.GetInt(Constants.AutoBackupAllowedOnNetworkPropName, Constants.defaultAutoBackupAllowedOnNetwork));
 
             Logs.doTryLog(string.Format("Starter auto backup af Sentinel databasen -> {0}", fileName), LogSeverity.Log);
             
             string DBBackupMsg = "";
             string DBBackupStatusText = "";
-            if (sdb.doBackup(fileName, supportflag, 2, Props.GetInt("DBBackUpTimeout", 1200), ref DBBackupStatusText, ref DBBackupMsg))
+            if (sdb.doBackup(fileName, allowNetwork, 2, Props.GetInt("DBBackUpTimeout", 1200), ref DBBackupStatusText, ref DBBackupMsg))
             {
                 Logs.doTryLog("Auto backup afsluttet successfuldt ", LogSeverity.Log);
 
@@ -961,19 +961,19 @@ namespace Sentinel
                 Logs.doTryLog("Kunne ikke gendanne data fra Centralserver via Exchange service", LogSeverity.Error);
             }
         }
-        private void SyncronizeWithCentralServer()
+        private void SynchronizeWithCentralServer()
         {
-            SyncronizeWithCentralServer(null);
+            SynchronizeWithCentralServer(null);
         }
-        private void SyncronizeWithCentralServer(bool onlydata)
+        private void SynchronizeWithCentralServer(bool onlydata)
         {
-            SyncronizeWithCentralServer(null, onlydata);
+            SynchronizeWithCentralServer(null, onlydata);
         }
-        private void SyncronizeWithCentralServer(AsyncReply sender)
+        private void SynchronizeWithCentralServer(AsyncReply sender)
         {
-            SyncronizeWithCentralServer(sender, false);
+            SynchronizeWithCentralServer(sender, false);
         }
-        private void SyncronizeWithCentralServer(AsyncReply sender, bool onlydata)
+        private void SynchronizeWithCentralServer(AsyncReply sender, bool onlydata)
         {
             string msg = ComUtil.makeSimpleCommand("syncronizewithcentralserver", new string[] { "onlydata" }, new object[] { onlydata }).OuterXml;
             if (!connections.connectionMessage(exchangeIdentifier, msg))
@@ -1701,7 +1701,7 @@ namespace Sentinel
                     connections.connectionMessage("__serveradministration", cmd.OuterXml);
                     break;
                 case "syncronizewithcentralserver":
-                    SyncronizeWithCentralServer(sender);
+                    SynchronizeWithCentralServer(sender);
                     break;
                 case "refreshschedule":
                     connections.broadcastMessage("<refreshschedule/>");
@@ -1838,7 +1838,7 @@ namespace Sentinel
             return value == null ? null : value.Replace("'", "''");
         }
 
-        private void DoDeleteYdernummer(SentinelLokalDatabase sdb, string ydernr, string initialer, bool restartIfNotFinihed)
+        private void DoDeleteYdernummer(SentinelLokalDatabase sdb, string ydernr, string initialer, bool restartIfNotFinished)
         {
             lock (DELETEYDERNRLOCK)
             {
@@ -1848,8 +1848,8 @@ namespace Sentinel
                 bool? udfoert, iGang, fejl;
                 double? progress;
                 bool found = sdb.GetYdernrLokalDatabaseSidstSlettet(ydernr, out sidstSlettet, out sidstSlettetAf, out udfoert, out iGang, out fejl, out progress);
-                bool restart = restartIfNotFinihed && found && !udfoert.GetValueOrDefault();
-                bool startNew = !restartIfNotFinihed && !iGang.GetValueOrDefault();
+                bool restart = restartIfNotFinished && found && !udfoert.GetValueOrDefault();
+                bool startNew = !restartIfNotFinished && !iGang.GetValueOrDefault();
                 if (startNew)
                 {
                     sidstSlettetAf = initialer;
@@ -2305,9 +2305,9 @@ namespace Sentinel
             return res;
         }
 
-        private void ExamineTriggers(SentinelLokalDatabase sdb, AsyncReply sender, AsyncReply client, string TriggerName, string tabelnavn, bool BenytterReduceretLokaldatabase, string ydernr, string initialer, string egenLaegeYdernr, string egenLaegeInitialser, string cpr, bool virt, string kode, int s_id, IDictionary serverContext)
+        private void ExamineTriggers(SentinelLokalDatabase sdb, AsyncReply sender, AsyncReply client, string TriggerName, string tabelnavn, bool BenytterReduceretLokaldatabase, string ydernr, string initialer, string egenLaegeYdernr, string egenLaegeInitialer, string cpr, bool virt, string kode, int s_id, IDictionary serverContext)
         {
-            XmlNode triggedProjects = sdb.TrigSentinelProject(TriggerName, BenytterReduceretLokaldatabase, ydernr, initialer, egenLaegeYdernr, egenLaegeInitialser, cpr, tabelnavn, s_id, virt, kode, serverContext);
+            XmlNode triggedProjects = sdb.TrigSentinelProject(TriggerName, BenytterReduceretLokaldatabase, ydernr, initialer, egenLaegeYdernr, egenLaegeInitialer, cpr, tabelnavn, s_id, virt, kode, serverContext);
             if (triggedProjects.ChildNodes != null)
             {
                 foreach (XmlNode project in triggedProjects.ChildNodes)
@@ -2468,7 +2468,7 @@ namespace Sentinel
 
             public void SynchronizeWithCentralServer(bool onlydata)
             {
-                GetServer().SyncronizeWithCentralServer(onlydata);
+                GetServer().SynchronizeWithCentralServer(onlydata);
             }
         }
         private object rti_sendCommand(AsyncReply sender, string command)
@@ -2556,8 +2556,7 @@ namespace Sentinel
                                     res = 1;
                                     packet = new byte[] { };
                                 }
-                                string p = Convert.ToBase64String(packet);
-                                XmlUtil.SetValue(result.DocumentElement, "packet", p);
+                                XmlUtil.SetValue(result.DocumentElement, "packet", Convert.ToBase64String(packet));
                                 replyCmdSent = true;
                             }
                             break;
