@@ -4,9 +4,9 @@ namespace SentinelLib.Script
     /// Empty internal placeholder type; it holds no state and defines no members beyond a
     /// parameterless constructor.
     /// </summary>
-    internal class IndentedTextWriterr 
+    internal class IndentedTextWriter 
     {
-        public IndentedTextWriterr()
+        public IndentedTextWriter()
         {
         }
     }
