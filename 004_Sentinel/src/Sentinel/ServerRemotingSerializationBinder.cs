@@ -12,7 +12,7 @@ namespace Sentinel
 	/// Maps RemoteLog, RemoteProperties and ServerInterface onto their interfaces when
 	/// deserializing; every other type goes to the base binder.
 	/// </summary>
-	public class ServerRemotingSerializationBinder : RemotingBaseSeializationBinder 
+	public class ServerRemotingSerializationBinder : RemotingBaseSerializationBinder 
 	{
 		public override Type BindToType(string assemblyName, string typeName) 
 		{ 

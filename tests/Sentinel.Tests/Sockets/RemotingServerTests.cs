@@ -25,7 +25,7 @@ namespace Sentinel.Tests.Sockets
         public void AnObjectFoundByItsIdThrowsItsExceptionAtTheClient()
         {
             var server = new RemotingServer(new IPEndPoint(IPAddress.Loopback, 0), null);
-            server.Binder = new RemotingBaseSeializationBinder();
+            server.Binder = new RemotingBaseSerializationBinder();
             var id = Guid.NewGuid();
             server.RegisterWellKnowObject(new WellKnownObject("Fail", typeof(IFailService), new FailService(), id));
             server.Start();

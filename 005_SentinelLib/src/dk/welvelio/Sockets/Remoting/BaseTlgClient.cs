@@ -46,7 +46,7 @@ namespace dk.welvelio.Sockets.Remoting
 			this.stream = tcpClient.GetStream();
 			this.clientService = clientService;
 			this.findWellKnown = findWellKnown;
-			Binder = new RemotingBaseSeializationBinder();
+			Binder = new RemotingBaseSerializationBinder();
 			reader = new Thread(ReadLoop) { IsBackground = true, Name = "BaseTlgClient" };
 			if (clientService != null)
 				clientService.Created(this);

@@ -8,7 +8,7 @@ namespace dk.welvelio.Sockets.Remoting
 	/// Finds the types named in a telegram: by the full assembly name, else by the simple assembly name among the
 	/// loaded assemblies; null when not found. Subclasses map further names (e.g. onto interfaces).
 	/// </summary>
-	public class RemotingBaseSeializationBinder : SerializationBinder
+	public class RemotingBaseSerializationBinder : SerializationBinder
 	{
 		public override Type BindToType(string assemblyName, string typeName)
 		{
