@@ -48,7 +48,7 @@ namespace Sentinel
 
         private dk.dalvilix.ThreadQueue.ThreadQueue threadQ = new dk.dalvilix.ThreadQueue.ThreadQueue();
         private JobQueue jobQueue = new JobQueue(10);
-        private static CashedProperty<bool> UseDownloadData = new CashedProperty<bool>("UseDownloadData", false, 10000);
+        private static CachedProperty<bool> UseDownloadData = new CachedProperty<bool>("UseDownloadData", false, 10000);
 
 
         private ThreadSafeBool _shouldStop = new ThreadSafeBool(false);

@@ -24,7 +24,7 @@ namespace Sentinel
 		/// </summary>
 		public static WaitHandle AllDone { get { return allDone; } }
 
-		private static CashedProperty<bool> logConnectionWarnings = new CashedProperty<bool>("LogConnectionWarnings", false, 10000);
+		private static CachedProperty<bool> logConnectionWarnings = new CachedProperty<bool>("LogConnectionWarnings", false, 10000);
 		private static int numberOfReplyThreads = 10;
 		private IConnectionUsers users;
 		private ThreadSafeBool acceptsZippedBase64 = new ThreadSafeBool(false);

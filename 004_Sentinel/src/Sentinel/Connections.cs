@@ -28,7 +28,7 @@ namespace Sentinel
 		private Dictionary<String, Connection> lastRegisteredConnections = new Dictionary<String, Connection>();
 		private Dictionary<string, User> users = new Dictionary<string, User>();
 		private Logins logins = new Logins();
-		private static CashedProperty<bool> logConnectionWarnings = new CashedProperty<bool>("LogConnectionWarnings", false, 10000);
+		private static CachedProperty<bool> logConnectionWarnings = new CachedProperty<bool>("LogConnectionWarnings", false, 10000);
 
 		public Connection getConnection(AsyncReply client)
 		{

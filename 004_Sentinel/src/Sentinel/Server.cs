@@ -53,12 +53,12 @@ namespace Sentinel
 
         private DelegatedResourcePool<SentinelLokalDatabase> databasePool = null;
 
-        private static CashedProperty<bool> logTriggetUserWarnings = new CashedProperty<bool>("LogTriggetUserWarnings", false, 10000);
-        private static CashedProperty<bool> logPerformanceProfile = new CashedProperty<bool>("PerformanceProfile", false, 10000);
-        private static CashedProperty<bool> logInserts = new CashedProperty<bool>("LogInserts", false, 10000);
-        private static CashedProperty<int> numOfServerQueueThreads = new CashedProperty<int>(Constants.NumOfServerQueueThreadsPropName, Constants.defaultNumOfServerQueueThreads, 10 * 1000);
-        private static CashedProperty<int> sizeOfServerDBPool = new CashedProperty<int>(Constants.SizeOfServerDBPoolPropName, Constants.defaultSizeOfServerDBPool, 10 * 1000);
-        private CashedProperty<bool> LogSocketRemoting = new CashedProperty<bool>("LogSocketRemoting", false, 10 * 1000);
+        private static CachedProperty<bool> logTriggetUserWarnings = new CachedProperty<bool>("LogTriggetUserWarnings", false, 10000);
+        private static CachedProperty<bool> logPerformanceProfile = new CachedProperty<bool>("PerformanceProfile", false, 10000);
+        private static CachedProperty<bool> logInserts = new CachedProperty<bool>("LogInserts", false, 10000);
+        private static CachedProperty<int> numOfServerQueueThreads = new CachedProperty<int>(Constants.NumOfServerQueueThreadsPropName, Constants.defaultNumOfServerQueueThreads, 10 * 1000);
+        private static CachedProperty<int> sizeOfServerDBPool = new CachedProperty<int>(Constants.SizeOfServerDBPoolPropName, Constants.defaultSizeOfServerDBPool, 10 * 1000);
+        private CachedProperty<bool> LogSocketRemoting = new CachedProperty<bool>("LogSocketRemoting", false, 10 * 1000);
         SQIToken serverToken = new SQIToken("SentinelServer");
         object serverLock = new object();
         private ConverterService converterService = null;

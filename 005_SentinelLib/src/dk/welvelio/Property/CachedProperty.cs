@@ -8,7 +8,7 @@ namespace dk.welvelio.Property
 	/// A bool is true for 1 or True (any case) and false otherwise; another value that does not
 	/// convert gives the default.
 	/// </summary>
-	public class CashedProperty<T>
+	public class CachedProperty<T>
 	{
 		private string propName;
 		private T defaultValue;
@@ -16,7 +16,7 @@ namespace dk.welvelio.Property
 		private T value;
 		private DateTime readAt = DateTime.MinValue;
 
-		public CashedProperty(string propName, T defaultValue, int cacheMilliseconds)
+		public CachedProperty(string propName, T defaultValue, int cacheMilliseconds)
 		{
 			this.propName = propName;
 			this.defaultValue = defaultValue;
