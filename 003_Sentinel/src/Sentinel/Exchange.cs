@@ -308,7 +308,7 @@ namespace Sentinel
         /// </summary>
         private void doAliveProc(Task sender)
         {
-            Props.Add(Constants.exchngeAlivePropName, DateTime.Now.ToString("yyyy-MM-dd HH':'mm':'ss"));
+            Props.Add(Constants.exchangeAlivePropName, DateTime.Now.ToString("yyyy-MM-dd HH':'mm':'ss"));
         }
 
 		/// <summary>

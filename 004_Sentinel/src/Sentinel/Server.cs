@@ -555,7 +555,7 @@ namespace Sentinel
                 db = new SentinelLokalDatabase(server, path, "Sentinel", fastetabellerFilePath, User: "sentinel", Password: "DB_PASSWORD_PLACEHOLDER");
 
                 bool dbinitialized = false;
-                int dbInitTimeoutInSeconds = Props.GetInt(Constants.databaseInitTimeoutPropName, Constants.defaultDatabaseInitTimout);
+                int dbInitTimeoutInSeconds = Props.GetInt(Constants.databaseInitTimeoutPropName, Constants.defaultDatabaseInitTimeout);
 
                 DateTime tryuntil = DateTime.Now.AddSeconds(dbInitTimeoutInSeconds);
                 while (!dbinitialized && DateTime.Now < tryuntil)
@@ -2510,7 +2510,7 @@ namespace Sentinel
                             }
 
                             TestClientConnection tc = new TestClientConnection(sender);
-                            int to = Props.GetInt(Constants.clientTestConnectTimeoutPropName, Constants.defaultClientTestConnectTimout);
+                            int to = Props.GetInt(Constants.clientTestConnectTimeoutPropName, Constants.defaultClientTestConnectTimeout);
                             if (tc.testConnection(to))
                             {
                                 connections.registerConnection(sender, acceptsZippedBase64, clientVersion);

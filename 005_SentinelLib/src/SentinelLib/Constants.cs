@@ -64,7 +64,7 @@ namespace SentinelLib
         public const string databaseServerNamePropName = "DatabaseServerName";
         public const string databaseUserPropName = "DatabaseUser";
         public const string exchangeVersionPropName = "ExchangeVersion";
-        public const string exchngeAlivePropName = "ExchangeAlive";
+        public const string exchangeAlivePropName = "ExchangeAlive";
         public const string lastSuccessFullBackupPropName = "lastSuccessFullBackup";
         public const string lastSuccessFullDownloadPropName = "lastSuccessFullDownload";
         public const string lastSuccessFullUpdatePropName = "lastSuccessFullUpdate";
@@ -91,8 +91,8 @@ namespace SentinelLib
         public const int defaultAutoBackup = 0;
         public const int defaultAutoBackupAllowedOnNetwork = 0;
         public const int defaultAutoBackupMM = 0;
-        public const int defaultClientTestConnectTimout = 5;
-        public const int defaultDatabaseInitTimout = 60;
+        public const int defaultClientTestConnectTimeout = 5;
+        public const int defaultDatabaseInitTimeout = 60;
         public const int defaultExtendedLog = 0;
         public const int defaultIndberetStatus = 1;
         public const int defaultLocalServerPort = 9050;
