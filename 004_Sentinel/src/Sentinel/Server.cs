@@ -701,7 +701,7 @@ namespace Sentinel
                 this.remotingServer.Binder = new ServerRemotingSerializationBinder();
 
                 Guid frozenId = new Guid("{5046E2D4-77F3-4323-9D83-DDB4C11EAAD5}");
-                this.remotingServer.RegisterWellKnowObject(new WellKnownObject("ServerInterface", typeof(IServerInterface), new ServerInterface(), frozenId));
+                this.remotingServer.RegisterWellKnownObject(new WellKnownObject("ServerInterface", typeof(IServerInterface), new ServerInterface(), frozenId));
 
                 this.remotingServer.Start();
                 Logs.doTryLog("Lokal Server: NewSocketCommunicationServer startet. Anvender ipAdresse " + serverIpAddr + " og lytter paa port " + newserverSocketPort.ToString(), LogSeverity.Log);
@@ -742,7 +742,7 @@ namespace Sentinel
                         remotingServer.Binder = new ServerRemotingSerializationBinder();
 
                         Guid frozenId = new Guid("{5046E2D4-77F3-4323-9D83-DDB4C11EAAD5}");
-                        remotingServer.RegisterWellKnowObject(new WellKnownObject("ServerInterface", typeof(IServerInterface), new ServerInterface(), frozenId));
+                        remotingServer.RegisterWellKnownObject(new WellKnownObject("ServerInterface", typeof(IServerInterface), new ServerInterface(), frozenId));
 
                         remotingServer.Start();
                         Logs.doTryLog("Lokal Server: NewSocketCommunicationServer startet. Anvender ipAdresse " + serverIpAddr.ToString() + " og lytter paa port " + newserverSocketPort.ToString(), LogSeverity.Log);

@@ -27,7 +27,7 @@ namespace Sentinel.Tests.Sockets
             var server = new RemotingServer(new IPEndPoint(IPAddress.Loopback, 0), null);
             server.Binder = new RemotingBaseSerializationBinder();
             var id = Guid.NewGuid();
-            server.RegisterWellKnowObject(new WellKnownObject("Fail", typeof(IFailService), new FailService(), id));
+            server.RegisterWellKnownObject(new WellKnownObject("Fail", typeof(IFailService), new FailService(), id));
             server.Start();
             try
             {

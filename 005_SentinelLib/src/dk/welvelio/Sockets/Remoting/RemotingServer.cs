@@ -36,7 +36,7 @@ namespace dk.welvelio.Sockets.Remoting
 			get { return (IPEndPoint)listener.LocalEndpoint; }
 		}
 
-		public void RegisterWellKnowObject(WellKnownObject wellKnownObject)
+		public void RegisterWellKnownObject(WellKnownObject wellKnownObject)
 		{
 			lock (wellKnownObjects)
 			{
