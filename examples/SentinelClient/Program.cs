@@ -59,7 +59,7 @@ namespace SentinelClient
             }
             else
             {
-                ChannelServices.RegisterChannel(ChannelUtil.createHttpSoupChannel(null, 0, "127.0.0.1"), false);
+                ChannelServices.RegisterChannel(ChannelUtil.createHttpSoapChannel(null, 0, "127.0.0.1"), false);
                 server = (IServerInterface)Activator.GetObject(typeof(IServerInterface), rest[0]);
             }
             AsyncReply sender = new AsyncReply(new Program());

@@ -254,7 +254,7 @@ namespace Sentinel
 
                 string hostIpAddrStr = IPAddressUtil.getLocalIPAddressStr(minIpAddrStr, maxIpAddrStr, false);
 
-                channel = ChannelUtil.createHttpSoupChannel(null, 0, hostIpAddrStr, false, null);
+                channel = ChannelUtil.createHttpSoapChannel(null, 0, hostIpAddrStr, false, null);
                 ChannelServices.RegisterChannel(channel, false);
 
                 string serverName = "SentinelLocalServer";

@@ -469,7 +469,7 @@ namespace Sentinel
 
                     try
                     {
-                        HttpChannel channel = ChannelUtil.createHttpSoupChannel("channel" + senderIpAddr.ToString(), serverPort,senderIpAddr.ToString());
+                        HttpChannel channel = ChannelUtil.createHttpSoapChannel("channel" + senderIpAddr.ToString(), serverPort,senderIpAddr.ToString());
 
                         ChannelServices.RegisterChannel(channel, false);
                         if (this.MULTIchannels == null)

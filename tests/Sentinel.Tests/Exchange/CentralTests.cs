@@ -51,7 +51,7 @@ namespace Sentinel.Tests.Exchange
 			key.SetValue("UpdAutoUpdate", 0);
 			Props.SetProps(new RegistryProperties(Registry.LocalMachine, @"Software\Sentinel"));
 
-			channel = ChannelUtil.createHttpSoupChannel(name + "testserver", port, "127.0.0.1");
+			channel = ChannelUtil.createHttpSoapChannel(name + "testserver", port, "127.0.0.1");
 			ChannelServices.RegisterChannel(channel, false);
 			RemotingServices.Marshal(server, "SentinelLocalServer/ServerInterface");
 		}

@@ -91,7 +91,7 @@ namespace Sentinel.Tests.Exchange
             key.SetValue("UploadIntervalMin", 60);
             key.SetValue("lastSuccessFullUpdate", DateTime.Now.ToString(XmlUtil.DateTimeFormat));
 
-            channel = ChannelUtil.createHttpSoupChannel("testserver", port, "127.0.0.1");
+            channel = ChannelUtil.createHttpSoapChannel("testserver", port, "127.0.0.1");
             ChannelServices.RegisterChannel(channel, false);
             RemotingServices.Marshal(server, "SentinelLocalServer/ServerInterface");
             logStart = File.Exists(logFile) ? new FileInfo(logFile).Length : 0;

@@ -135,7 +135,7 @@ namespace Sentinel.Tests.Server
             lock (channelLock)
                 if (!channel)
                 {
-                    ChannelServices.RegisterChannel(ChannelUtil.createHttpSoupChannel(null, 0, "127.0.0.1"), false);
+                    ChannelServices.RegisterChannel(ChannelUtil.createHttpSoapChannel(null, 0, "127.0.0.1"), false);
                     channel = true;
                 }
             Server = (IServerInterface)Activator.GetObject(typeof(IServerInterface), url);

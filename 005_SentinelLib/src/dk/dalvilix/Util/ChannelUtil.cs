@@ -8,13 +8,13 @@ namespace dk.dalvilix.Util
     public static class ChannelUtil
     {
         /// <summary>An HTTP remoting channel with the SOAP formatter, listening on bindIp:port.</summary>
-        public static HttpChannel createHttpSoupChannel(string name, int port, string bindIp)
+        public static HttpChannel createHttpSoapChannel(string name, int port, string bindIp)
         {
-            return createHttpSoupChannel(name, port, bindIp, false, null);
+            return createHttpSoapChannel(name, port, bindIp, false, null);
         }
 
         /// <summary>The same; rejectRemoteRequests refuses calls from other machines, moreProperties (may be null) are further channel properties.</summary>
-        public static HttpChannel createHttpSoupChannel(string name, int port, string bindIp, bool rejectRemoteRequests, IDictionary moreProperties)
+        public static HttpChannel createHttpSoapChannel(string name, int port, string bindIp, bool rejectRemoteRequests, IDictionary moreProperties)
         {
             IDictionary properties = new Hashtable();
             if (moreProperties != null)
