@@ -463,7 +463,7 @@ namespace Sentinel
 
                 if (maxIpAddr == Constants.defaultIpAddr)
                     maxIpAddr = Constants.defaultMaxIpAddr;
-                IPAddress[] serverIpAddrList = IPAddressUtil.getLocalMULTIIpAdresses(minIpAddr, maxIpAddr);
+                IPAddress[] serverIpAddrList = IPAddressUtil.getLocalMULTIIpAddresses(minIpAddr, maxIpAddr);
                 foreach (IPAddress senderIpAddr in serverIpAddrList)
                 {
 
@@ -497,7 +497,7 @@ namespace Sentinel
                     useSocket = true;
                     int serverSocketPort = Props.GetInt(Constants.localServerSocketPortPropName,Constants.defaultLocalServerSocketPort);
                     int newserverSocketPort = Props.GetInt(Constants.localServerNewSocketPortPropName, serverSocketPort + 10);
-                    IPAddress[] serverSocketIpAddrList = IPAddressUtil.getLocalMULTIIpAdresses(minIpAddr, maxIpAddr);
+                    IPAddress[] serverSocketIpAddrList = IPAddressUtil.getLocalMULTIIpAddresses(minIpAddr, maxIpAddr);
                     StartMULTISocketCommunicationServers(serverSocketIpAddrList, serverPort, serverSocketPort, newserverSocketPort);
                 }
 

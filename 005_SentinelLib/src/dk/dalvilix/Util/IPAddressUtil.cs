@@ -10,7 +10,7 @@ namespace dk.dalvilix.Util
     public static class IPAddressUtil
     {
         /// <summary>This machine's IPv4 addresses from minIp to maxIp, both included.</summary>
-        public static IPAddress[] getLocalMULTIIpAdresses(string minIp, string maxIp)
+        public static IPAddress[] getLocalMULTIIpAddresses(string minIp, string maxIp)
         {
             uint min = ToNumber(IPAddress.Parse(minIp)), max = ToNumber(IPAddress.Parse(maxIp));
             List<IPAddress> local = NetworkInterface.GetAllNetworkInterfaces()
@@ -24,7 +24,7 @@ namespace dk.dalvilix.Util
         /// <summary>The first of those addresses as text, or "" when there is none.</summary>
         public static string getLocalIPAddressStr(string minIp, string maxIp, bool preferLast)
         {
-            IPAddress[] addresses = getLocalMULTIIpAdresses(minIp, maxIp);
+            IPAddress[] addresses = getLocalMULTIIpAddresses(minIp, maxIp);
             if (addresses.Length == 0)
                 return "";
             return (preferLast ? addresses.Last() : addresses.First()).ToString();
