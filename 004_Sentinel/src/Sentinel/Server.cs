@@ -1916,7 +1916,7 @@ namespace Sentinel
                             }
                             return res;
                         };
-                    IAsyncResExtentions.OnFinished<bool>(IEnumerableAsyncFuncExtensions.Sequential<bool, bool>(asyncDeleteSteps, combineResults).Invoke(), (object s, bool r, Exception e) =>
+                    IAsyncResExtensions.OnFinished<bool>(IEnumerableAsyncFuncExtensions.Sequential<bool, bool>(asyncDeleteSteps, combineResults).Invoke(), (object s, bool r, Exception e) =>
                     {
                         if (e == null && r)
                         {

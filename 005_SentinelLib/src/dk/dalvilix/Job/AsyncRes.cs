@@ -55,7 +55,7 @@ namespace dk.dalvilix.Job
         }
     }
 
-    public static class IAsyncResExtentions
+    public static class IAsyncResExtensions
     {
         public static void OnFinished<T>(this IAsyncRes<T> res, Action<object, T, Exception> finished)
         {
