@@ -18,8 +18,7 @@ namespace Sentinel.Database
 
         public static HaendelsesType GetHaendelsesType(string kode)
         {
-            Dictionary<string, HaendelsesType> current = types;
-            return current.TryGetValue(kode ?? "", out HaendelsesType type) ? type : new HaendelsesType();
+            return types.TryGetValue(kode ?? "", out HaendelsesType type) ? type : new HaendelsesType();
         }
 
         internal static void SetTypes(Dictionary<string, HaendelsesType> loaded)
