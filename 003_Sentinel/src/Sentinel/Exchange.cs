@@ -48,7 +48,7 @@ namespace Sentinel
 
         private dk.dalvilix.ThreadQueue.ThreadQueue threadQ = new dk.dalvilix.ThreadQueue.ThreadQueue();
         private JobQueue jobQueue = new JobQueue(10);
-        private static CashedProperty<bool> UseDownloadData = new CashedProperty<bool>("UseDownloadData", false, 10000);
+        private static CachedProperty<bool> UseDownloadData = new CachedProperty<bool>("UseDownloadData", false, 10000);
 
 
         private ThreadSafeBool _shouldStop = new ThreadSafeBool(false);
@@ -254,7 +254,7 @@ namespace Sentinel
 
                 string hostIpAddrStr = IPAddressUtil.getLocalIPAddressStr(minIpAddrStr, maxIpAddrStr, false);
 
-                channel = ChannelUtil.createHttpSoupChannel(null, 0, hostIpAddrStr, false, null);
+                channel = ChannelUtil.createHttpSoapChannel(null, 0, hostIpAddrStr, false, null);
                 ChannelServices.RegisterChannel(channel, false);
 
                 string serverName = "SentinelLocalServer";
@@ -308,7 +308,7 @@ namespace Sentinel
         /// </summary>
         private void doAliveProc(Task sender)
         {
-            Props.Add(Constants.exchngeAlivePropName, DateTime.Now.ToString("yyyy-MM-dd HH':'mm':'ss"));
+            Props.Add(Constants.exchangeAlivePropName, DateTime.Now.ToString("yyyy-MM-dd HH':'mm':'ss"));
         }
 
 		/// <summary>

@@ -53,12 +53,12 @@ namespace Sentinel
 
         private DelegatedResourcePool<SentinelLokalDatabase> databasePool = null;
 
-        private static CashedProperty<bool> logTriggetUserWarnings = new CashedProperty<bool>("LogTriggetUserWarnings", false, 10000);
-        private static CashedProperty<bool> logPerformanceProfile = new CashedProperty<bool>("PerformanceProfile", false, 10000);
-        private static CashedProperty<bool> logInserts = new CashedProperty<bool>("LogInserts", false, 10000);
-        private static CashedProperty<int> numOfServerQueueThreads = new CashedProperty<int>(Constants.NumOfServerQueueThreadsPropName, Constants.defaultNumOfServerQueueThreads, 10 * 1000);
-        private static CashedProperty<int> sizeOfServerDBPool = new CashedProperty<int>(Constants.SizeOfServerDBPoolPropName, Constants.defaultSizeOfServerDBPool, 10 * 1000);
-        private CashedProperty<bool> LogSocketRemoting = new CashedProperty<bool>("LogSocketRemoting", false, 10 * 1000);
+        private static CachedProperty<bool> logTriggetUserWarnings = new CachedProperty<bool>("LogTriggetUserWarnings", false, 10000);
+        private static CachedProperty<bool> logPerformanceProfile = new CachedProperty<bool>("PerformanceProfile", false, 10000);
+        private static CachedProperty<bool> logInserts = new CachedProperty<bool>("LogInserts", false, 10000);
+        private static CachedProperty<int> numOfServerQueueThreads = new CachedProperty<int>(Constants.NumOfServerQueueThreadsPropName, Constants.defaultNumOfServerQueueThreads, 10 * 1000);
+        private static CachedProperty<int> sizeOfServerDBPool = new CachedProperty<int>(Constants.SizeOfServerDBPoolPropName, Constants.defaultSizeOfServerDBPool, 10 * 1000);
+        private CachedProperty<bool> LogSocketRemoting = new CachedProperty<bool>("LogSocketRemoting", false, 10 * 1000);
         SQIToken serverToken = new SQIToken("SentinelServer");
         object serverLock = new object();
         private ConverterService converterService = null;
@@ -463,13 +463,13 @@ namespace Sentinel
 
                 if (maxIpAddr == Constants.defaultIpAddr)
                     maxIpAddr = Constants.defaultMaxIpAddr;
-                IPAddress[] serverIpAddrList = IPAddressUtil.getLocalMULTIIpAdresses(minIpAddr, maxIpAddr);
+                IPAddress[] serverIpAddrList = IPAddressUtil.getLocalMULTIIpAddresses(minIpAddr, maxIpAddr);
                 foreach (IPAddress senderIpAddr in serverIpAddrList)
                 {
 
                     try
                     {
-                        HttpChannel channel = ChannelUtil.createHttpSoupChannel("channel" + senderIpAddr.ToString(), serverPort,senderIpAddr.ToString());
+                        HttpChannel channel = ChannelUtil.createHttpSoapChannel("channel" + senderIpAddr.ToString(), serverPort,senderIpAddr.ToString());
 
                         ChannelServices.RegisterChannel(channel, false);
                         if (this.MULTIchannels == null)
@@ -497,7 +497,7 @@ namespace Sentinel
                     useSocket = true;
                     int serverSocketPort = Props.GetInt(Constants.localServerSocketPortPropName,Constants.defaultLocalServerSocketPort);
                     int newserverSocketPort = Props.GetInt(Constants.localServerNewSocketPortPropName, serverSocketPort + 10);
-                    IPAddress[] serverSocketIpAddrList = IPAddressUtil.getLocalMULTIIpAdresses(minIpAddr, maxIpAddr);
+                    IPAddress[] serverSocketIpAddrList = IPAddressUtil.getLocalMULTIIpAddresses(minIpAddr, maxIpAddr);
                     StartMULTISocketCommunicationServers(serverSocketIpAddrList, serverPort, serverSocketPort, newserverSocketPort);
                 }
 
@@ -555,7 +555,7 @@ namespace Sentinel
                 db = new SentinelLokalDatabase(server, path, "Sentinel", fastetabellerFilePath, User: "sentinel", Password: "DB_PASSWORD_PLACEHOLDER");
 
                 bool dbinitialized = false;
-                int dbInitTimeoutInSeconds = Props.GetInt(Constants.databaseInitTimeoutPropName, Constants.defaultDatabaseInitTimout);
+                int dbInitTimeoutInSeconds = Props.GetInt(Constants.databaseInitTimeoutPropName, Constants.defaultDatabaseInitTimeout);
 
                 DateTime tryuntil = DateTime.Now.AddSeconds(dbInitTimeoutInSeconds);
                 while (!dbinitialized && DateTime.Now < tryuntil)
@@ -701,7 +701,7 @@ namespace Sentinel
                 this.remotingServer.Binder = new ServerRemotingSerializationBinder();
 
                 Guid frozenId = new Guid("{5046E2D4-77F3-4323-9D83-DDB4C11EAAD5}");
-                this.remotingServer.RegisterWellKnowObject(new WellKnownObject("ServerInterface", typeof(IServerInterface), new ServerInterface(), frozenId));
+                this.remotingServer.RegisterWellKnownObject(new WellKnownObject("ServerInterface", typeof(IServerInterface), new ServerInterface(), frozenId));
 
                 this.remotingServer.Start();
                 Logs.doTryLog("Lokal Server: NewSocketCommunicationServer startet. Anvender ipAdresse " + serverIpAddr + " og lytter paa port " + newserverSocketPort.ToString(), LogSeverity.Log);
@@ -742,7 +742,7 @@ namespace Sentinel
                         remotingServer.Binder = new ServerRemotingSerializationBinder();
 
                         Guid frozenId = new Guid("{5046E2D4-77F3-4323-9D83-DDB4C11EAAD5}");
-                        remotingServer.RegisterWellKnowObject(new WellKnownObject("ServerInterface", typeof(IServerInterface), new ServerInterface(), frozenId));
+                        remotingServer.RegisterWellKnownObject(new WellKnownObject("ServerInterface", typeof(IServerInterface), new ServerInterface(), frozenId));
 
                         remotingServer.Start();
                         Logs.doTryLog("Lokal Server: NewSocketCommunicationServer startet. Anvender ipAdresse " + serverIpAddr.ToString() + " og lytter paa port " + newserverSocketPort.ToString(), LogSeverity.Log);
@@ -1916,7 +1916,7 @@ namespace Sentinel
                             }
                             return res;
                         };
-                    IAsyncResExtentions.OnFinished<bool>(IEnumerableAsyncFuncExtensions.Sequential<bool, bool>(asyncDeleteSteps, combineResults).Invoke(), (object s, bool r, Exception e) =>
+                    IAsyncResExtensions.OnFinished<bool>(IEnumerableAsyncFuncExtensions.Sequential<bool, bool>(asyncDeleteSteps, combineResults).Invoke(), (object s, bool r, Exception e) =>
                     {
                         if (e == null && r)
                         {
@@ -2510,7 +2510,7 @@ namespace Sentinel
                             }
 
                             TestClientConnection tc = new TestClientConnection(sender);
-                            int to = Props.GetInt(Constants.clientTestConnectTimeoutPropName, Constants.defaultClientTestConnectTimout);
+                            int to = Props.GetInt(Constants.clientTestConnectTimeoutPropName, Constants.defaultClientTestConnectTimeout);
                             if (tc.testConnection(to))
                             {
                                 connections.registerConnection(sender, acceptsZippedBase64, clientVersion);

@@ -25,9 +25,9 @@ namespace Sentinel.Tests.Sockets
         public void AnObjectFoundByItsIdThrowsItsExceptionAtTheClient()
         {
             var server = new RemotingServer(new IPEndPoint(IPAddress.Loopback, 0), null);
-            server.Binder = new RemotingBaseSeializationBinder();
+            server.Binder = new RemotingBaseSerializationBinder();
             var id = Guid.NewGuid();
-            server.RegisterWellKnowObject(new WellKnownObject("Fail", typeof(IFailService), new FailService(), id));
+            server.RegisterWellKnownObject(new WellKnownObject("Fail", typeof(IFailService), new FailService(), id));
             server.Start();
             try
             {
